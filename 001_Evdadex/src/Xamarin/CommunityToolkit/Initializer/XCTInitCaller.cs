@@ -1,0 +1,13 @@
+using Xamarin.CommunityToolkit.Helpers;
+using Xamarin.CommunityToolkit;
+
+namespace Xamarin.CommunityToolkit.Initializer
+{
+    internal sealed class XCTInitCaller
+    {
+        public void CallInit()
+        {
+        	 XCT.Init();
+        }
+    }
+}

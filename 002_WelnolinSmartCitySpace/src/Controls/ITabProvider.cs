@@ -1,0 +1,10 @@
+namespace Welnolin.SmartCitySpace.Controls
+{
+    public interface ITabProvider
+    {
+        /// <summary>
+        /// Icon source for the tab.
+        /// </summary>
+        string ImageSource { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+using Welnolin.SmartCitySpace.Models;
+using System.Diagnostics.CodeAnalysis;
+
+namespace Welnolin.SmartCitySpace.Services
+{
+	/// <summary>
+	/// Base type for mock stores that fill items with sample data.
+	/// </summary>
+	public class BaseMockDataStore<T> : SimpleInMemoryDataStore<T> where T : IId {
+
+	}
+}

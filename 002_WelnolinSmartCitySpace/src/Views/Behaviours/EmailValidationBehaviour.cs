@@ -1,0 +1,40 @@
+namespace Welnolin.SmartCitySpace.Views.Behaviours
+{
+    /// <summary>
+    /// Поведение для email
+    /// </summary>
+    public class EmailValidationBehaviour : BaseEntryValidationBehaviour
+    {
+        private string message = string.Empty;
+
+        /// <summary>
+        /// Сообщение об ошибке
+        /// </summary>
+        public override string ValidationMessage => message;
+
+        /// <summary>
+        /// Проверка корректности email
+        /// </summary>
+        public override bool DoValidation(string text)
+        {
+            try
+            {
+                // Empty input fails as missing only when required. Otherwise it reaches
+                // MailAddress, which throws, and the input is reported as malformed.
+                if (string.IsNullOrWhiteSpace(text) && IsRequired)
+                {
+                    message = "Поле email не заполнено";
+                    return false;
+                }
+
+                var addr = new System.Net.Mail.MailAddress(text);
+                return addr.Address == text;
+            }
+            catch
+            {
+                message = "Поле email заполнено некорректно";
+                return false;
+            }
+        }
+    }
+}

@@ -13,6 +13,11 @@ namespace Welnolin.SmartCitySpace.Services
     /// </summary>
     public class MediaCache : IMediaCache
     {
+        /// <summary>
+        /// Message name for new-records notices; subscribers use nameof, so the value is the name.
+        /// </summary>
+        public const string MEDIA_UPDATES = nameof(MEDIA_UPDATES);
+
         private static MediaCache _instance;
         
         private MediaCache()

@@ -6,6 +6,7 @@ namespace Welnolin.SmartCitySpace.Views
     using System;
 
     using Xamarin.Forms;
+    using Xamarin.Forms.Xaml;
 
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MediaListPage : ContentPage, IRefreshableView

@@ -1,7 +1,5 @@
 using Welnolin.SmartCitySpace.Controls;
-using Welnolin.SmartCitySpace.Helpers;
 using Welnolin.SmartCitySpace.Models;
-using Welnolin.SmartCitySpace.Resources;
 using Welnolin.SmartCitySpace.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -11,7 +11,6 @@ using Welnolin.SmartCitySpace.WebWork;
 using Xamarin.Forms.Xaml;
 using Welnolin.SmartCitySpace.WebWork.Raw;
 using Welnolin.SmartCitySpace.Localization;
-using Welnolin.SmartCitySpace.Extensions;
 
 namespace Welnolin.SmartCitySpace.ViewModels.Marketplace {
 	/// <summary>

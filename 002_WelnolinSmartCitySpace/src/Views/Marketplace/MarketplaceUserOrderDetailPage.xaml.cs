@@ -1,4 +1,3 @@
-using Welnolin.SmartCitySpace.Interfaces;
 using Welnolin.SmartCitySpace.ViewModels.Marketplace;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -119,6 +119,8 @@ namespace Welnolin.SmartCitySpace.ViewModels
                     // a state the server refused.
                     if (result.Success)
                         item.IsFavorite = !item.IsFavorite;
+                    // The favourites view is a filtered copy, so it is rebuilt to drop an unstarred camera.
+                    OnPropertyChanged(nameof(CCTVItems));
                 }
                 finally
                 {
@@ -223,6 +225,7 @@ namespace Welnolin.SmartCitySpace.ViewModels
             // loads.
             if (SelectedRealty is null || SelectedRealty.PrimaryAccount is null)
             {
+                IsRefreshing = false;
                 return;
             }
 

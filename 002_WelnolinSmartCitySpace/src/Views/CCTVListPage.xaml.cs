@@ -22,6 +22,11 @@ namespace Welnolin.SmartCitySpace.Views
             // BindingContext is read on each appearance, not in the constructor, so it can be set
             // after construction; if it is not a CCTVListViewModel, ViewModel becomes null.
             ViewModel = BindingContext as CCTVListViewModel;
+            // Loads when the list is empty, so returning from a camera keeps the cameras shown.
+            if (ViewModel != null && ViewModel.CCTVItems.Count <= 0)
+            {
+                await ViewModel.LoadAsync();
+            }
         }
 
         private void CollectionView_SelectionChanged(object sender, SelectionChangedEventArgs e)

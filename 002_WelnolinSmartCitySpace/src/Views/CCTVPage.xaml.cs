@@ -25,6 +25,8 @@ namespace Welnolin.SmartCitySpace.Views
             // Repeated here so both bars stay hidden each time the page reappears.
             NavigationPage.SetHasNavigationBar(this, false);
             Shell.SetTabBarIsVisible(this, false);
+            // The Android activity lets the screen turn while the camera page is shown.
+            MessagingCenter.Send(this, "AllowLandscape");
 
             // BindingContext is read on every appearance rather than once in the constructor, so a
             // context assigned after construction is still picked up; any other context type
@@ -42,6 +44,7 @@ namespace Welnolin.SmartCitySpace.Views
         protected override void OnDisappearing()
         {
             base.OnDisappearing();
+            MessagingCenter.Send(this, "PreventLandscape");
         }
 
         private void VideoPlayer_PlayerStateChanged(object sender, VideoPlayerStateChangedEventArgs e)

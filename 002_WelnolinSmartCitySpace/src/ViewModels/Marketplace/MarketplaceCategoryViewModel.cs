@@ -66,8 +66,7 @@ namespace Welnolin.SmartCitySpace.ViewModels.Marketplace {
 		/// </summary>
 		protected override async Task<List<MarketplaceService>> GetListData(int offset, int limit) {
 			if (_category != null) {
-				// Services are requested by category title, not by an id.
-				return await DataStore.GetMarketplaceServices(_category.Title, SelectedRealty.AccountNumber);
+				return await DataStore.GetMarketplaceServices(_category.Id, SelectedRealty.AccountNumber);
 			} else {
 				return new List<MarketplaceService>();
 			}

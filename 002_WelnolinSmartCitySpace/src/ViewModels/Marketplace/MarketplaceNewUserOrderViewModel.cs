@@ -40,6 +40,14 @@ namespace Welnolin.SmartCitySpace.ViewModels.Marketplace {
 			}
 		}
 
+		/// <summary>
+		/// The time picker's value; the picked time of day is kept in UserTime.
+		/// </summary>
+		public TimeSpan UserTimeOfDay {
+			get { return UserTime.TimeOfDay; }
+			set { UserTime = UserTime.Date + value; }
+		}
+
 		public bool IsTimeActive {
 			get { return isTimeActive; }
 			set {

@@ -17,6 +17,8 @@ namespace Welnolin.SmartCitySpace.Views
         public MediaListPage()
         {
             InitializeComponent();
+            // The selection is cleared after it opened the item, so the same item can be opened again.
+            MyListView.SelectionChanged += (sender, e) => MyListView.SelectedItem = null;
         }
 
         protected override void OnAppearing()

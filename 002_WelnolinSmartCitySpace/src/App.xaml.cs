@@ -5,8 +5,6 @@ using dotMorten.Xamarin.Forms;
 using DLToolkit.Forms.Controls;
 using FFImageLoading.Forms;
 using Welnolin.SmartCitySpace.Applied;
-using Welnolin.SmartCitySpace.Applied.MediaLogic;
-using Welnolin.SmartCitySpace.Elements;
 using Welnolin.SmartCitySpace.Settings;
 using Welnolin.SmartCitySpace.Views;
 using Welnolin.SmartCitySpace.WebWork;
@@ -29,12 +27,12 @@ using System.Net;
 using System.Linq;
 using Plugin.Fingerprint;
 using Plugin.Fingerprint.Abstractions;
-using Welnolin.SmartCitySpace.Applied.Services;
 using Welnolin.SmartCitySpace.Models;
 
 namespace Welnolin.SmartCitySpace {
     public partial class App : Application {
         public static RealtyManager Realties;
+        public const string ModeChanged = "ModeChanged";
         static IAppSettings appSettings;
         bool webWorkErrors = false;
 
@@ -185,7 +183,7 @@ namespace Welnolin.SmartCitySpace {
             if (dictionaries.ContainsKey(theme))
             {
                 AppTheme = theme;
-                MessagingCenter.Send(this, "ModeChanged", theme);
+                MessagingCenter.Send(this, ModeChanged, theme);
                 Analytics.TrackEvent("Theme", new Dictionary<string, string>()
                 {
                     {
@@ -211,6 +209,8 @@ namespace Welnolin.SmartCitySpace {
         }
 
         public static string AppName => appSettings?.GetAppSettings()?.AppName;
+
+        public static bool IsUserLoggedIn => AccountManager.IsAuthorized;
 
         private void Connectivity_ConnectivityChanged(object sender, Xamarin.Essentials.ConnectivityChangedEventArgs e) {
             ProcessNetworkStatus(e.NetworkAccess);

@@ -1,5 +1,4 @@
 using Welnolin.SmartCitySpace.Settings;
-using Welnolin.SmartCitySpace.Settings.Path;
 using Welnolin.SmartCitySpace.Services;
 
 namespace Welnolin.SmartCitySpace

@@ -6,9 +6,7 @@ using System.Linq;
 using System.Reflection;
 using System.Web;
 using Welnolin.SmartCitySpace.Applied;
-using Welnolin.SmartCitySpace.Settings.Path;
 using Welnolin.SmartCitySpace.WebWork;
-using Welnolin.SmartCitySpace.WebWork.Query;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -17,7 +15,6 @@ using Newtonsoft.Json;
 using Welnolin.SmartCitySpace.Services;
 
 using System.IO.Compression;
-using Welnolin.SmartCitySpace.Models.TheReceipts.Device.Contracts;
 
 namespace Welnolin.SmartCitySpace
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using Welnolin.SmartCitySpace.Settings;
-using Welnolin.SmartCitySpace.Settings.Path;
 using System.Linq;
 using System.Reflection;
 using System.Collections;

@@ -1,9 +1,6 @@
-using Welnolin.SmartCitySpace.Disposables;
-using Welnolin.SmartCitySpace.Offline.USPD;
 using Welnolin.SmartCitySpace.Services;
 using Welnolin.SmartCitySpace.Settings;
 using Welnolin.SmartCitySpace.WebWork;
-using Welnolin.SmartCitySpace.WebWork.Query.USPD.UserSettings;
 using System;
 using System.Threading.Tasks;
 using Xamarin.Forms;

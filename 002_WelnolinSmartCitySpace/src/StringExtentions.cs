@@ -1,10 +1,5 @@
-using Welnolin.SmartCitySpace.Controls.Calendar;
-using Welnolin.SmartCitySpace.Controls.General;
-using Welnolin.SmartCitySpace.Controls.Localization;
-using Welnolin.SmartCitySpace.Controls.Scanner.Demo;
 using Welnolin.SmartCitySpace.Services;
 using Welnolin.SmartCitySpace.Settings;
-using Welnolin.SmartCitySpace.Settings.TheReceipts;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Bson;
 using System;

@@ -1,10 +1,8 @@
 using Welnolin.SmartCitySpace.Applied;
 using Xamarin.Forms;
 using Device = Xamarin.Forms.Device;
-using Welnolin.SmartCitySpace.Settings.Path;
 using System;
 using System.Threading.Tasks;
-using Welnolin.SmartCitySpace.Data.Resources.Images;
 using System.Collections.Generic;
 using Xamarin.Forms.PlatformConfiguration;
 using Welnolin.SmartCitySpace.Localization;
@@ -12,16 +10,12 @@ using Xamarin.Forms.Internals;
 using System.Linq;
 
 using Xamarin.Essentials;
-using Welnolin.SmartCitySpace.Offline.USPD;
 using Welnolin.SmartCitySpace.Settings;
 using Welnolin.SmartCitySpace.Services;
 using Xamarin.Forms.Shapes;
 using Octane.Xamarin.Forms.VideoPlayer;
-using Welnolin.SmartCitySpace.Pages.General;
 using Welnolin.SmartCitySpace.WebWork;
 using Newtonsoft.Json;
-using Welnolin.SmartCitySpace.WebWork.Query.RFI;
-using Welnolin.SmartCitySpace.WebWork.Query.TheReceipts;
 
 namespace Welnolin.SmartCitySpace
 {

@@ -9,7 +9,7 @@ namespace Welnolin.SmartCitySpace.Localization
 
         DEFAULT = 1,
 
-        [Language("Русский",    index: 0)] RU = 107,
-        [Language("English",    index: 1)] EN = 101,
+        [Language("Русский", latinize: 0)] RU = 107,
+        [Language("English", latinize: 1)] EN = 101,
     }
 }

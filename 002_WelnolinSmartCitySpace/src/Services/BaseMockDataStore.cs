@@ -1,7 +1,8 @@
 using Welnolin.SmartCitySpace.Models;
+using Welnolin.SmartCitySpace.Services;
 using System.Diagnostics.CodeAnalysis;
 
-namespace Welnolin.SmartCitySpace.Services
+namespace Welnolin.SmartCitySpace
 {
 	/// <summary>
 	/// Base type for mock stores that fill items with sample data.

@@ -22,7 +22,7 @@ namespace Welnolin.SmartCitySpace.Views {
             // the item that was tapped.
             tapGestureRecognizer.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("."));
             tapGestureRecognizer.SetBinding(TapGestureRecognizer.CommandProperty,
-                new Binding("BindingContext.OpenNewsCommand", source: this.FindByName<object>("newsList")));
+                new Binding("BindingContext.OpenNewsCommand", source: newsList));
             newsItemGrid.GestureRecognizers.Add(tapGestureRecognizer);
 
             var image = new CachedImage {

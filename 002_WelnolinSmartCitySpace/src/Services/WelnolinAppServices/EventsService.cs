@@ -1,7 +1,6 @@
 using Welnolin.SmartCitySpace.Models;
 using Welnolin.SmartCitySpace.Services.Utils.Abstractions;
 using Welnolin.SmartCitySpace.Services.WelnolinAppServices.Abstractions;
-using Welnolin.SmartCitySpace.Utils;
 using Newtonsoft.Json;
 using System.Net.Http;
 using System.Net.Http.Headers;

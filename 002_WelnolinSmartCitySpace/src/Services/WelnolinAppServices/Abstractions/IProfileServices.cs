@@ -1,5 +1,4 @@
 using Welnolin.SmartCitySpace.Models;
-using Welnolin.SmartCitySpace.Utils;
 using System.Net.Http;
 using System.Net.Http.Headers;
 

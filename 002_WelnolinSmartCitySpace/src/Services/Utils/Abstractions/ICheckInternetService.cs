@@ -1,0 +1,7 @@
+namespace Welnolin.SmartCitySpace.Services.Utils.Abstractions
+{
+    interface ICheckInternetService
+    {
+        bool IsNetworkAvailable();
+    }
+}

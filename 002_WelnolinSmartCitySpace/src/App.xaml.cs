@@ -183,7 +183,7 @@ namespace Welnolin.SmartCitySpace {
             if (dictionaries.ContainsKey(theme))
             {
                 AppTheme = theme;
-                MessagingCenter.Send(this, ModeChanged, theme);
+                MessagingCenter.Send(this, "ModeChanged", theme);
                 Analytics.TrackEvent("Theme", new Dictionary<string, string>()
                 {
                     {

@@ -13,7 +13,7 @@ namespace Welnolin.SmartCitySpace
         /// Does nothing, not even clear, when either argument is null. Each Add raises its own
         /// collection-changed notification.
         /// </summary>
-        public static void AddAll<T>(this ObservableCollection<T> collection, List<T> elements, bool clearBeforeAdd)
+        public static void AddAll<T>(this ObservableCollection<T> collection, List<T> elements, bool clearBeforeAdd = false)
         {
             if (collection != null && elements != null)
             {

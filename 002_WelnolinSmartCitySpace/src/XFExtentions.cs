@@ -50,7 +50,7 @@ namespace Welnolin.SmartCitySpace
             "CarouselView_Experimental", "IndicatorView_Experimental"
         };
 
-        public static void DialNumberFromButtonCommandParameter(Button button)
+        public static void DialNumberFromButtonCommandParameter(this Button button)
         {
             if (button == null) return;
 
@@ -61,7 +61,7 @@ namespace Welnolin.SmartCitySpace
         /// Non-string parameters are ignored silently. Dialer failures, such as no telephony, are
         /// reported and not thrown.
         /// </summary>
-        public static void DialNumberFromCommandParameter(object commandParam)
+        public static void DialNumberFromCommandParameter(this object commandParam)
         {
             if (commandParam == null) return;
 

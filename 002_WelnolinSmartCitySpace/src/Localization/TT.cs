@@ -1770,5 +1770,11 @@ namespace Welnolin.SmartCitySpace.Localization
 		/// </summary>
 		[DefaultText("Attachment's count limit exceeded", "Превышен лимит количества файлов")]
 		ATTACHMENT_COUNT_LIMIT_EXCEEDED,
+
+		/// <summary>
+		/// Organization name of this build
+		/// </summary>
+		[DefaultText("City portal", "Городской портал")]
+		MT_ORGNAME,
 	}
 }

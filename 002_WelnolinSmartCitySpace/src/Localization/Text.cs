@@ -199,7 +199,7 @@ namespace Welnolin.SmartCitySpace.Localization
         #region date and month
 
         /// <summary>
-        /// Numbers run from 1 to 12 with January as 1. isDate selects the YEAR_* keys used inside
+        /// Numbers run from 1 to 12 with January as 1. isDate selects the MONTH_*_DATE keys used inside
         /// dates instead of the standalone MONTH_* names.
         /// </summary>
         public static TT GetMonthTypeByNum(int monthNum, bool isDate = false)
@@ -212,40 +212,40 @@ namespace Welnolin.SmartCitySpace.Localization
             switch (monthNum)
             {
                 case 1:
-                    type = isDate ? TT.YEAR_JANUARY : TT.MONTH_JANUARY;
+                    type = isDate ? TT.MONTH_JANUARY_DATE : TT.MONTH_JANUARY;
                     break;
                 case 2:
-                    type = isDate ? TT.YEAR_FEBRUARY : TT.MONTH_FEBRUARY;
+                    type = isDate ? TT.MONTH_FEBRUARY_DATE : TT.MONTH_FEBRUARY;
                     break;
                 case 3:
-                    type = isDate ? TT.YEAR_MARCH : TT.MONTH_MARCH;
+                    type = isDate ? TT.MONTH_MARCH_DATE : TT.MONTH_MARCH;
                     break;
                 case 4:
-                    type = isDate ? TT.YEAR_APRIL : TT.MONTH_APRIL;
+                    type = isDate ? TT.MONTH_APRIL_DATE : TT.MONTH_APRIL;
                     break;
                 case 5:
-                    type = isDate ? TT.YEAR_MAY : TT.MONTH_MAY;
+                    type = isDate ? TT.MONTH_MAY_DATE : TT.MONTH_MAY;
                     break;
                 case 6:
-                    type = isDate ? TT.YEAR_JUNE : TT.MONTH_JUNE;
+                    type = isDate ? TT.MONTH_JUNE_DATE : TT.MONTH_JUNE;
                     break;
                 case 7:
-                    type = isDate ? TT.YEAR_JULY : TT.MONTH_JULY;
+                    type = isDate ? TT.MONTH_JULY_DATE : TT.MONTH_JULY;
                     break;
                 case 8:
-                    type = isDate ? TT.YEAR_AUGUST : TT.MONTH_AUGUST;
+                    type = isDate ? TT.MONTH_AUGUST_DATE : TT.MONTH_AUGUST;
                     break;
                 case 9:
-                    type = isDate ? TT.YEAR_SEPTEMBER : TT.MONTH_SEPTEMBER;
+                    type = isDate ? TT.MONTH_SEPTEMBER_DATE : TT.MONTH_SEPTEMBER;
                     break;
                 case 10:
-                    type = isDate ? TT.YEAR_OCTOBER : TT.MONTH_OCTOBER;
+                    type = isDate ? TT.MONTH_OCTOBER_DATE : TT.MONTH_OCTOBER;
                     break;
                 case 11:
-                    type = isDate ? TT.YEAR_NOVEMBER : TT.MONTH_NOVEMBER;
+                    type = isDate ? TT.MONTH_NOVEMBER_DATE : TT.MONTH_NOVEMBER;
                     break;
                 case 12:
-                    type = isDate ? TT.YEAR_DECEMBER : TT.MONTH_DECEMBER;
+                    type = isDate ? TT.MONTH_DECEMBER_DATE : TT.MONTH_DECEMBER;
                     break;
             }
             return type;

@@ -13,6 +13,7 @@ namespace Welnolin.SmartCitySpace.Services
     /// </summary>
     public class MediaCache : IMediaCache
     {
+        public const string MEDIA_UPDATES = "MEDIA_UPDATES";
         private static MediaCache _instance;
         
         private MediaCache()

@@ -50,7 +50,7 @@ namespace Welnolin.SmartCitySpace.ViewModels
         /// </summary>
         private int lastLimit = Limit;
 
-        protected async Task ExecuteLoadAsync(int offset, int limit, bool isClearBeforeAdd)
+        protected async Task ExecuteLoadAsync(int offset, int limit, bool isClearBeforeAdd = true)
         {
             // A load in progress drops new requests instead of queuing them.
             if (IsBusy)

@@ -254,7 +254,7 @@ namespace Welnolin.SmartCitySpace.Views
             var callIcon = new FontImageSource { Color = Color.White, Glyph = "\uF095", Size = 24d };
             callIcon.SetDynamicResource(FontImageSource.FontFamilyProperty, "FontAwesomeSolid");
             var callItem = new ToolbarItem { Text = "Call", IconImageSource = callIcon };
-            callItem.SetBinding(MenuItem.CommandProperty, new Binding("OpenContactsCommand"));
+            callItem.SetBinding(Xamarin.Forms.MenuItem.CommandProperty, new Binding("OpenContactsCommand"));
             ToolbarItems.Add(callItem);
 
             var rootGrid = new Grid();

@@ -136,7 +136,7 @@ namespace Welnolin.SmartCitySpace.Views
         /// </summary>
         private void InitializeComponent()
         {
-            SetBinding(TitleProperty, "Title");
+            this.SetBinding(TitleProperty, "Title");
             SetDynamicResource(StyleProperty, "ContentPageStyle");
 
             Resources.Add("HeaderHeight", 120d);

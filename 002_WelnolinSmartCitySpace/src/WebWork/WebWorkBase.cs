@@ -94,7 +94,7 @@ namespace Welnolin.SmartCitySpace.WebWork
         /// Конструирует HttpRequestMessage с данным относительным путем, параметрами и данными(тело запроса).
         /// Относительный путь начинается с '/'.
         /// </summary>
-        public HttpRequestMessage CreatePostRequest(string path, HttpContent content, Dictionary<string, string> parameters = null)
+        public HttpRequestMessage CreatePostRequest(string path, HttpContent content = null, Dictionary<string, string> parameters = null)
         {
             var requestUri = BuildUri(path, parameters);
             return new HttpRequestMessage
@@ -108,7 +108,7 @@ namespace Welnolin.SmartCitySpace.WebWork
         /// <summary>
         /// Targets the file host instead of the REST host. Content is not set here.
         /// </summary>
-        public HttpRequestMessage CreateFilePostRequest(string path, IDictionary<string, string> parameters)
+        public HttpRequestMessage CreateFilePostRequest(string path, IDictionary<string, string> parameters = null)
         {
             Uri url = BuildUri(path, ApplicationHostSettings.FILEREST_webaddress, parameters);
             var request = new HttpRequestMessage
@@ -142,10 +142,10 @@ namespace Welnolin.SmartCitySpace.WebWork
         /// success (unless ignoreSuccessStatusCode is set), yields a fallback value built after the
         /// try block.
         /// </summary>
-        public async Task<T> ExecuteRequestAsync<T>(Func<HttpRequestMessage> buildRequest, Func<string, T> adaptData, bool useAuth = true, bool ignoreSuccessStatusCode = false)
+        public async Task<T> ExecuteRequestAsync<T>(Func<HttpRequestMessage> requestCreator, Func<string, T> resultCreator, bool withAuthentication = true, bool ignoreSuccessStatusCode = false, bool isCached = false)
         {
             // When the policy does not throw, the request is still sent, just without a token.
-            if (useAuth && !AccountManager.IsAuthorized)
+            if (withAuthentication && !AccountManager.IsAuthorized)
             {
                 if (Policy.ThrowNoAuthException)
                 {
@@ -153,10 +153,13 @@ namespace Welnolin.SmartCitySpace.WebWork
                 }
             }
 
-            var request = buildRequest.Invoke();
+            var request = requestCreator.Invoke();
+            // A cached request keeps its last good answer (per address and body) for a day; it is
+            // given back when a later request fails.
+            var cacheKey = isCached ? request.RequestUri + (request.Content == null ? "" : " " + await request.Content.ReadAsStringAsync()) : null;
             try
             {
-                if (useAuth)
+                if (withAuthentication)
                 {
                     if (AccountManager.Authenticator != null)
                     {
@@ -172,7 +175,9 @@ namespace Welnolin.SmartCitySpace.WebWork
                     if (response.IsSuccessStatusCode || ignoreSuccessStatusCode)
                     {
                         MessagingCenter.Send<WebWorkBase>(this, "WEBWORK_OK");
-                        return adaptData(content);  
+                        if (isCached)
+                            await Cache.SaveCache(cacheKey, content, TimeSpan.FromDays(1));
+                        return resultCreator(content);  
                     }
                     else
                     {
@@ -201,6 +206,11 @@ namespace Welnolin.SmartCitySpace.WebWork
                 App.RegisterException(ex);
             }
 
+            if (isCached && Cache.GetCachedString(cacheKey) is string cachedContent)
+            {
+                return resultCreator(cachedContent);
+            }
+
             // Fallback: a value type gives default, for example 0 or false. A reference type gives
             // a new instance, for example an empty List. A type with no public parameterless
             // constructor makes Activator throw, so the result is null.
@@ -227,7 +237,7 @@ namespace Welnolin.SmartCitySpace.WebWork
         /// The result's Status is the HTTP code, or -1 when no response was obtained. Errors do not
         /// propagate, except the not-authorized exception thrown before sending.
         /// </summary>
-        public async Task<WebWorkResult> ExecutePostRequestAsync(Func<HttpRequestMessage> buildRequest)
+        public async Task<WebWorkResult> ExecutePostRequestAsync(Func<HttpRequestMessage> requestCreator)
         {
             if (!AccountManager.IsAuthorized)
             {
@@ -237,7 +247,7 @@ namespace Welnolin.SmartCitySpace.WebWork
                 }
             }
 
-            var request = buildRequest.Invoke();
+            var request = requestCreator.Invoke();
             var content = "";
             try
             {
@@ -283,7 +293,7 @@ namespace Welnolin.SmartCitySpace.WebWork
         /// The parser alone decides Status, Success and MessageToken for any response that is
         /// received.
         /// </summary>
-        public async Task<WebWorkResult> ExecutePostRequestAsync(Func<HttpRequestMessage> buildRequest, Func<string, WebWorkResult> parser)
+        public async Task<WebWorkResult> ExecutePostRequestAsync(Func<HttpRequestMessage> requestCreator, Func<string, WebWorkResult> parser)
         {
             if (!AccountManager.IsAuthorized)
             {
@@ -293,7 +303,7 @@ namespace Welnolin.SmartCitySpace.WebWork
                 }
             }
 
-            var request = buildRequest.Invoke();
+            var request = requestCreator.Invoke();
             try
             {
                 AccountManager.Authenticator.Authenticate(request.Headers);

@@ -141,6 +141,7 @@ namespace Welnolin.SmartCitySpace {
             ProcessNetworkStatus(Connectivity.NetworkAccess);
 
             var notificationStatus = SettingsManager.UserSettings.PushNotificationsActive;
+            OneSignal.Current.SetSubscription(notificationStatus);
         }
 
         public void RefreshUITheme()

@@ -48,7 +48,7 @@ namespace Welnolin.SmartCitySpace
         /// A stored value of the wrong type falls back to defaultVal instead of throwing. A stored
         /// null cast to a value type also throws and so returns defaultVal.
         /// </summary>
-        public static T GetValueOrDefault<T>(string name, T defaultVal)
+        public static T GetValueOrDefault<T>(string name, T defaultVal = default)
         {
             if (Application.Current.Properties.ContainsKey(name))
             {

@@ -238,6 +238,10 @@ namespace Welnolin.SmartCitySpace.Auth
             // Authenticator.SignOut runs after the server logout, so the request can still carry
             // the current token.
             Authenticator?.SignOut();
+            // Without a session in memory (sign-out from the PIN screen, before any restore) the
+            // stored token is removed here, so the next start does not restore it.
+            if (Authenticator == null)
+                CredentialsService.DeleteCredentials();
             Authenticator = null;
 
             //  отчищаем пин-код при любом выходе из системы, чтобы при повторном входе его требовало
@@ -255,6 +259,8 @@ namespace Welnolin.SmartCitySpace.Auth
             UserInfo                    = null;
             CurrentUserId               = null;
             Authenticator?.SignOut();
+            if (Authenticator == null)
+                CredentialsService.DeleteCredentials();
             Authenticator = null;
 
             //  отчищаем пин-код при любом выходе из системы, чтобы при повторном входе его требовало

@@ -26,7 +26,7 @@ namespace Welnolin.SmartCitySpace.Auth
             var ww = new WebWorkBase();
             var response = await ww.ExecutePostRequestAsync(() =>
             {
-                return ww.CreatePostRequest("/rest/logout");
+                return ww.CreatePostRequest("/rest/logout", null);
             });
             return await Task.FromResult(response.Success);
         }
@@ -290,7 +290,19 @@ namespace Welnolin.SmartCitySpace.Auth
             {
                 // The token response carries no user id. It is filled in from the user-info
                 // request, and login counts as failed if that request returns null.
-                var userInfo = await DependencyService.Get<IUserWebWorks>().GetUserInfoByAuth(auth);
+                UserInfo userInfo;
+                try
+                {
+                    userInfo = await DependencyService.Get<IUserWebWorks>().GetUserInfoByAuth(auth);
+                }
+                catch (HttpRequestException)
+                {
+                    // No answer to the user-info request is a network failure, as for the login
+                    // request itself.
+                    result.Status = LoginStatus.NetworkError;
+                    result.ErrorMessage = Text.Get(TT.NETWORK_ERROR);
+                    return result;
+                }
                 if (userInfo == null)
                 {
                     result.Status = LoginStatus.GeneralError;

@@ -11,26 +11,7 @@ namespace Welnolin.SmartCitySpace.Auth
     {
         Task<LoginResult> DemoLogin();
         Task<LoginResult> Login(string username, string password, string organizationName);
-    }
 
-    public enum LoginStatus
-    {
-        InternalServerError,
-        Unauthorized,
-        LoginSuccessfully,
-        NetworkError,
-        GeneralError,
-        LoginOrPasswordWrong,
-        ValidationFailed
-    }
-
-    /// <summary>
-    /// Authenticator is non-null only when Status is LoginSuccessfully.
-    /// </summary>
-    public class LoginResult
-    {
-        public LoginStatus Status { get; set; }
-        public IAuthenticator Authenticator { get; set; }
-        public string ErrorMessage { get; set; }
+        Task<bool> LogOut();
     }
 }

@@ -117,8 +117,16 @@ namespace Welnolin.SmartCitySpace.ViewModels
             }
         }
 
-        protected void ExecuteAction(Action action)
+        /// <summary>
+        /// Without the loader the action runs as is, neither checking nor setting IsBusy.
+        /// </summary>
+        protected void ExecuteAction(Action action, bool showLoader = true)
         {
+            if (!showLoader)
+            {
+                action();
+                return;
+            }
             ExecuteAction(action, null);
         }
 

@@ -27,8 +27,8 @@ namespace Welnolin.SmartCitySpace.ViewModels
                 try
                 {
                     var result = await DataStore.GetPhoneNumbers();
-                    // Appends without clearing, so each run of LoadCommand adds the numbers again.
-                    PhoneNumbers.AddAll(result);
+                    // Clears before adding, so each run of LoadCommand shows the list once.
+                    PhoneNumbers.AddAll(result, true);
                     OnPropertyChanged(nameof(PhoneNumbers));
                 }
                 finally {IsBusy = false;}

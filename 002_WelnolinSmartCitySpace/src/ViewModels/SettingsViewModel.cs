@@ -170,6 +170,7 @@ namespace Welnolin.SmartCitySpace.ViewModels
             set
             {
                 SettingsManager.UserSettings.PushNotificationsActive = value;
+                SettingsManager.SaveSettings(true);
                 OnPropertyChanged(nameof(PushNotificationsActive));
             }
         }

@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
-using Welnolin.SmartCitySpace.Constants;
-using Welnolin.SmartCitySpace.Core.Models;
 using Welnolin.SmartCitySpace.Localization;
 using Welnolin.SmartCitySpace.Settings;
 using Welnolin.SmartCitySpace.ViewModels;
-using Welnolin.SmartCitySpace.Views.Onboarding;
 using Welnolin.SmartCitySpace.Views.UserView;
 using Xamarin.Forms.Xaml;
 using Extensions = Welnolin.SmartCitySpace.Localization.Extensions;

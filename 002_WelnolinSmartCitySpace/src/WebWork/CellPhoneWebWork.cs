@@ -32,10 +32,11 @@ namespace Welnolin.SmartCitySpace.WebWork
         public async Task<bool?> IsPhoneUnique(string cellPhoneNumber, string organizationCode)
         {
             var res = await IsRegistered(cellPhoneNumber, organizationCode);
-            // Free only when the call succeeded and the server replied with this exact token; any
-            // other reply reads as taken. This means false also covers errors, so the null state
-            // of bool? never occurs.
-            return res.Success && res.MessageToken == "NOT_REGISTERED";
+            // A failed call gives null; otherwise free only when the server replied with this
+            // exact token, and any other reply reads as taken.
+            if (!res.Success)
+                return null;
+            return res.MessageToken == "NOT_REGISTERED";
         }
 
         public async Task<WebWorkResult> IsRegistered(string cellPhoneNumber, string organizationCode = null)
@@ -46,7 +47,7 @@ namespace Welnolin.SmartCitySpace.WebWork
 
             return await ExecuteRequestAsync(
                 requestCreator: () =>
-                    CreateGetRequest($"/rest/{organizationCode}/isUserRegistered", new Dictionary<string, string> { { "phoneNumber", System.Web.HttpUtility.UrlEncode(cellPhoneNumber) } }),
+                    CreateGetRequest($"/rest/{organizationCode}/isUserRegistered", new Dictionary<string, string> { { "phoneNumber", cellPhoneNumber } }),
                 resultCreator: responseBody => Deserialize<WebWorkResult>(responseBody),
                 false, true);
         }
@@ -55,9 +56,9 @@ namespace Welnolin.SmartCitySpace.WebWork
         {
             try
             {
-                return await ExecuteRequestAsync(
+                var result = await ExecuteRequestAsync(
                     requestCreator: () => CreatePostRequest($"/rest/{ApplicationHostSettings.OrganizationNameAlias}/sendConfirmationCode", null,
-                        new Dictionary<string, string> { { "phoneNumber", System.Web.HttpUtility.UrlEncode(phoneNumber) }, { "isPhoneExist", isPhoneExist.ToString() } }),
+                        new Dictionary<string, string> { { "phoneNumber", phoneNumber }, { "isPhoneExist", isPhoneExist.ToString() } }),
                     resultCreator: responseBody =>
                     {
                         // A success answer is plain text, not JSON, so it is matched by substring
@@ -90,6 +91,8 @@ namespace Welnolin.SmartCitySpace.WebWork
                         return (SendSMSResultStatus.ErrorSending, responseBody);
                     },
                     false, true);
+                // No answer gives the fallback (Sent, null); that is a failed send.
+                return result.Item2 == null ? (SendSMSResultStatus.ErrorSending, "") : result;
             }
             catch 
             { 
@@ -99,9 +102,9 @@ namespace Welnolin.SmartCitySpace.WebWork
 
         public async Task<(ResendSMSResultStatus status, string message)> ResendConfirmationCode(string phoneNumber)
         {
-            return await ExecuteRequestAsync(
+            var result = await ExecuteRequestAsync(
                requestCreator: () => CreatePostRequest(Localization.Extensions.Format("/rest/{0}/resendConfirmationCode", ApplicationHostSettings.OrganizationNameAlias), null,
-                   new Dictionary<string, string> { { "phoneNumber", System.Web.HttpUtility.UrlEncode(phoneNumber) } }),
+                   new Dictionary<string, string> { { "phoneNumber", phoneNumber } }),
                resultCreator: responseBody =>
                {
                    // An empty or whitespace-only body means success. A null body makes the
@@ -124,13 +127,15 @@ namespace Welnolin.SmartCitySpace.WebWork
                    return (ResendSMSResultStatus.ErrorResending, responseBody);
                },
                false, true);
+            // No answer gives the fallback (Resent, null); that is a failed resend.
+            return result.Item2 == null ? (ResendSMSResultStatus.ErrorResending, "") : result;
         }
 
         public async Task<(bool success, string message)> CheckConfirmationCode(string phoneNumber, string code)
         {
             // This path carries no organization alias, unlike the other phone endpoints.
             return await ExecuteRequestAsync(
-                requestCreator: () => CreatePostRequest("/rest/checkConfirmationCode", null, new Dictionary<string, string> { { "code", code }, { "phoneNumber", System.Web.HttpUtility.UrlEncode(phoneNumber) } }),
+                requestCreator: () => CreatePostRequest("/rest/checkConfirmationCode", null, new Dictionary<string, string> { { "code", code }, { "phoneNumber", phoneNumber } }),
                 resultCreator: responseBody => (responseBody.Contains("Код подтверждения введен верно"), responseBody),
                 false, true);
         }

@@ -41,18 +41,18 @@ namespace Welnolin.SmartCitySpace.WebWork
         /// <summary>
         /// isPhoneExist is passed in with the phone number when the code is sent.
         /// </summary>
-        Task<(SendSMSResultStatus, string)> SendConfirmationCode(string phoneNumber, bool isPhoneExist);
+        Task<(SendSMSResultStatus status, string message)> SendConfirmationCode(string phoneNumber, bool isPhoneExist);
 
-        Task<(ResendSMSResultStatus, string)> ResendConfirmationCode(string phoneNumber);
+        Task<(ResendSMSResultStatus status, string message)> ResendConfirmationCode(string phoneNumber);
 
         /// <summary>
         /// Each tuple pairs a success flag with a string.
         /// </summary>
-        Task<(bool, string)> CheckConfirmationCode(string phoneNumber, string code);
+        Task<(bool success, string message)> CheckConfirmationCode(string phoneNumber, string code);
 
-        Task<(bool, string)> RegisterNewUser(string phone, string password);
+        Task<(bool success, string message)> RegisterNewUser(string phone, string password);
 
-        Task<(bool, string)> ChangePassword(string phone, string password);
+        Task<(bool success, string message)> ChangePassword(string phone, string password);
     }
 
 }

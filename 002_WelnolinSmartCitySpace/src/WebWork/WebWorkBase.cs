@@ -142,10 +142,10 @@ namespace Welnolin.SmartCitySpace.WebWork
         /// success (unless ignoreSuccessStatusCode is set), yields a fallback value built after the
         /// try block.
         /// </summary>
-        public async Task<T> ExecuteRequestAsync<T>(Func<HttpRequestMessage> buildRequest, Func<string, T> adaptData, bool useAuth = true, bool ignoreSuccessStatusCode = false)
+        public async Task<T> ExecuteRequestAsync<T>(Func<HttpRequestMessage> requestCreator, Func<string, T> resultCreator, bool withAuthentication = true, bool ignoreSuccessStatusCode = false)
         {
             // When the policy does not throw, the request is still sent, just without a token.
-            if (useAuth && !AccountManager.IsAuthorized)
+            if (withAuthentication && !AccountManager.IsAuthorized)
             {
                 if (Policy.ThrowNoAuthException)
                 {
@@ -153,10 +153,10 @@ namespace Welnolin.SmartCitySpace.WebWork
                 }
             }
 
-            var request = buildRequest.Invoke();
+            var request = requestCreator.Invoke();
             try
             {
-                if (useAuth)
+                if (withAuthentication)
                 {
                     if (AccountManager.Authenticator != null)
                     {
@@ -172,7 +172,7 @@ namespace Welnolin.SmartCitySpace.WebWork
                     if (response.IsSuccessStatusCode || ignoreSuccessStatusCode)
                     {
                         MessagingCenter.Send<WebWorkBase>(this, "WEBWORK_OK");
-                        return adaptData(content);  
+                        return resultCreator(content);  
                     }
                     else
                     {
@@ -227,7 +227,7 @@ namespace Welnolin.SmartCitySpace.WebWork
         /// The result's Status is the HTTP code, or -1 when no response was obtained. Errors do not
         /// propagate, except the not-authorized exception thrown before sending.
         /// </summary>
-        public async Task<WebWorkResult> ExecutePostRequestAsync(Func<HttpRequestMessage> buildRequest)
+        public async Task<WebWorkResult> ExecutePostRequestAsync(Func<HttpRequestMessage> requestCreator)
         {
             if (!AccountManager.IsAuthorized)
             {
@@ -237,7 +237,7 @@ namespace Welnolin.SmartCitySpace.WebWork
                 }
             }
 
-            var request = buildRequest.Invoke();
+            var request = requestCreator.Invoke();
             var content = "";
             try
             {
@@ -283,7 +283,7 @@ namespace Welnolin.SmartCitySpace.WebWork
         /// The parser alone decides Status, Success and MessageToken for any response that is
         /// received.
         /// </summary>
-        public async Task<WebWorkResult> ExecutePostRequestAsync(Func<HttpRequestMessage> buildRequest, Func<string, WebWorkResult> parser)
+        public async Task<WebWorkResult> ExecutePostRequestAsync(Func<HttpRequestMessage> requestCreator, Func<string, WebWorkResult> parser)
         {
             if (!AccountManager.IsAuthorized)
             {
@@ -293,7 +293,7 @@ namespace Welnolin.SmartCitySpace.WebWork
                 }
             }
 
-            var request = buildRequest.Invoke();
+            var request = requestCreator.Invoke();
             try
             {
                 AccountManager.Authenticator.Authenticate(request.Headers);

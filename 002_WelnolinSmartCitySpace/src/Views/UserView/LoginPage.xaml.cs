@@ -50,7 +50,7 @@ namespace Welnolin.SmartCitySpace.Views.UserView
 
             await Task.Delay(300);
 
-            await DisplayAlert(string.Empty, "Password recovery", T(TT.OK));
+            await DisplayAlert(string.Empty, "Password recovery", TT.OK.T());
 
             IsPasswordRcovering = false;
         }
@@ -88,7 +88,7 @@ namespace Welnolin.SmartCitySpace.Views.UserView
 
             if (!isValid)
             {
-                NotificatinMessage(T(TT.REGISTRATION_PHONE_INVALID), false);
+                NotificatinMessage(TT.REGISTRATION_PHONE_INVALID.T(), false);
             }
 
             return isValid;
@@ -128,7 +128,7 @@ namespace Welnolin.SmartCitySpace.Views.UserView
 
             if (!isValid)
             {
-                NotificatinMessage(T(TT.LOGIN_PASSWORD_TOO_SHORT), false);
+                NotificatinMessage(TT.LOGIN_PASSWORD_TOO_SHORT.T(), false);
             }
 
             return isValid;
@@ -173,7 +173,7 @@ namespace Welnolin.SmartCitySpace.Views.UserView
                     }
                     else
                     {
-                        NotificatinMessage(T(TT.ERROR), false);
+                        NotificatinMessage(TT.ERROR.T(), false);
                         await ChangeState(LoginState.Error);
                     }
 
@@ -209,11 +209,11 @@ namespace Welnolin.SmartCitySpace.Views.UserView
                     if (isSent)
                     {
                         await ChangeState(LoginState.RegistrationConfirmPhoneNumberEnteringCode);
-                        NotificatinMessage(string.Format(T(TT.CONFIRMPHONE_SMS_SENT_FORMAT), PhoneNumber), true);
+                        NotificatinMessage(string.Format(TT.CONFIRMPHONE_SMS_SENT_FORMAT.T(), PhoneNumber), true);
                     }
                     else
                     {
-                        ErrorMessage = string.Format(T(TT.CONFIRMPHONE_ERROR_SEND_SMS_FORMAT), PhoneNumber);
+                        ErrorMessage = string.Format(TT.CONFIRMPHONE_ERROR_SEND_SMS_FORMAT.T(), PhoneNumber);
                         NotificatinMessage(ErrorMessage, false);
                         await ChangeState(LoginState.Error);
                     }
@@ -310,14 +310,14 @@ namespace Welnolin.SmartCitySpace.Views.UserView
                     if(result.Item1)await ChangeState(LoginState.RegistrationComplete);
                     else
                     {
-                        ErrorMessage = T(TT.ERROR_HAS_OCCURRED);
+                        ErrorMessage = TT.ERROR_HAS_OCCURRED.T();
                         await ChangeState(LoginState.Error);
                     }
                 }
                 else
                 {
                     ConfirmCodeLoginEntry.SetValid(false);
-                    NotificatinMessage(T(TT.CONFIRMPHONE_WRONG_CODE), false);
+                    NotificatinMessage(TT.CONFIRMPHONE_WRONG_CODE.T(), false);
                     // Going back to the code-entry state re-enables the code entry and the button
                     // that RegistrationConfirmingCode disabled.
                     await ChangeState(LoginState.RegistrationConfirmPhoneNumberEnteringCode);
@@ -325,12 +325,12 @@ namespace Welnolin.SmartCitySpace.Views.UserView
             }
             else if (IsPhoneUnique == false)
             {
-                ErrorMessage = T(TT.PHONENUMBER_ALREADY_EXISTS);
+                ErrorMessage = TT.PHONENUMBER_ALREADY_EXISTS.T();
                 await ChangeState(LoginState.Error);
             }
             else
             {
-                ErrorMessage = T(TT.ERROR_HAS_OCCURRED);
+                ErrorMessage = TT.ERROR_HAS_OCCURRED.T();
                 await ChangeState(LoginState.Error);
             }
         }
@@ -363,7 +363,7 @@ namespace Welnolin.SmartCitySpace.Views.UserView
             {
                 case LoginState.EnteringPhoneNumber:
                     HideActivity();
-                    SetTitle(T(TT.LOGIN_LABEL));
+                    SetTitle(TT.LOGIN_LABEL.T());
                     SetHint("", true);
                     PhoneLoginEntry.IsEnabled = true;
 
@@ -381,13 +381,13 @@ namespace Welnolin.SmartCitySpace.Views.UserView
                     RecoverPasswordLabel.IsEnabled = false;
 
                     SubmitButton.IsEnabled = true;
-                    SubmitButton.Text = T(TT.NEXT);
+                    SubmitButton.Text = TT.NEXT.T();
                     break;
 
                 case LoginState.AuthEnteringPassword:
                     HideActivity();
-                    SetTitle(T(TT.LOGIN_LABEL));
-                    SetHint(T(TT.LOGIN_ENTER_PASSWORD), true);
+                    SetTitle(TT.LOGIN_LABEL.T());
+                    SetHint(TT.LOGIN_ENTER_PASSWORD.T(), true);
                     PhoneLoginEntry.IsEnabled = true;
                     ConfirmCodeLoginEntry.Opacity = 0;
                     ConfirmCodeLoginEntry.IsEnabled = false;
@@ -399,7 +399,7 @@ namespace Welnolin.SmartCitySpace.Views.UserView
                     RecoverPasswordLabel.IsVisible = true;
                     RecoverPasswordLabel.IsEnabled = true;
                     SubmitButton.IsEnabled = true;
-                    SubmitButton.Text = T(TT.LOGIN_BUTTON_LABEL_ENTER);
+                    SubmitButton.Text = TT.LOGIN_BUTTON_LABEL_ENTER.T();
                     break;
 
                 case LoginState.AuthInProgress:
@@ -407,7 +407,7 @@ namespace Welnolin.SmartCitySpace.Views.UserView
                     // if the caller already did. Repeating it only re-runs fades to the same
                     // opacity.
                     await ShowActivity();
-                    SetTitle(T(TT.LOGIN_LABEL));
+                    SetTitle(TT.LOGIN_LABEL.T());
                     SetHint("", true);
                     PhoneLoginEntry.IsEnabled = false;
                     PasswordLoginEntry.IsEnabled = false;
@@ -417,7 +417,7 @@ namespace Welnolin.SmartCitySpace.Views.UserView
 
                 case LoginState.Error:
                     HideActivity();
-                    SetTitle(T(TT.ERROR));
+                    SetTitle(TT.ERROR.T());
                     PhoneLoginEntry.IsEnabled = true;
                     ConfirmCodeLoginEntry.Opacity = 0;
                     ConfirmCodeLoginEntry.IsEnabled = false;
@@ -445,8 +445,8 @@ namespace Welnolin.SmartCitySpace.Views.UserView
 
                 case LoginState.RegistrationEnteringPassword:
                     HideActivity();
-                    SetTitle(T(TT.REGISTRATION_LABEL));
-                    SetHint(T(TT.REGISTRATION_HINT), true);
+                    SetTitle(TT.REGISTRATION_LABEL.T());
+                    SetHint(TT.REGISTRATION_HINT.T(), true);
                     PhoneLoginEntry.IsEnabled = true;
                     ConfirmCodeLoginEntry.Opacity = 0;
                     ConfirmCodeLoginEntry.IsEnabled = false;
@@ -458,13 +458,13 @@ namespace Welnolin.SmartCitySpace.Views.UserView
                     RecoverPasswordLabel.IsEnabled = RecoverPasswordLabel.IsVisible = true;
 
                     SubmitButton.IsEnabled = true;
-                    SubmitButton.Text = T(TT.REGISTRATION_BUTTON_LABEL);
+                    SubmitButton.Text = TT.REGISTRATION_BUTTON_LABEL.T();
                     break;
 
                 case LoginState.RegistrationConfirmPhoneNumberEnteringCode:
                     HideActivity();
-                    SetTitle(T(TT.CONFIRMPHONE_LABEL));
-                    SetHint(string.Format(T(TT.CONFIRMPHONE_SMS_SENT_FORMAT), PhoneNumber), true);
+                    SetTitle(TT.CONFIRMPHONE_LABEL.T());
+                    SetHint(string.Format(TT.CONFIRMPHONE_SMS_SENT_FORMAT.T(), PhoneNumber), true);
                     PhoneLoginEntry.IsEnabled = true;
                     PasswordLoginEntry.Opacity = 0;
                     PasswordLoginEntry.IsEnabled = false;
@@ -476,7 +476,7 @@ namespace Welnolin.SmartCitySpace.Views.UserView
                     RecoverPasswordLabel.IsEnabled = RecoverPasswordLabel.IsVisible = false;
 
                     SubmitButton.IsEnabled = true;
-                    SubmitButton.Text = T(TT.CONFIRMPHONE_BUTTON_LABEL);
+                    SubmitButton.Text = TT.CONFIRMPHONE_BUTTON_LABEL.T();
                     break;
 
                 case LoginState.RegistrationSendingCode:
@@ -490,7 +490,7 @@ namespace Welnolin.SmartCitySpace.Views.UserView
 
                 case LoginState.RegistrationComplete:
                     HideActivity();
-                    SetTitle(T(TT.REGISTRATION_COMPLETE));
+                    SetTitle(TT.REGISTRATION_COMPLETE.T());
                     break;
 
                 // States with no case here, such as the recovery and resend states, leave the

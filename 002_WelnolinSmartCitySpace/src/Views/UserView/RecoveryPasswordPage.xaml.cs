@@ -443,7 +443,7 @@ namespace Welnolin.SmartCitySpace.Views.UserView {
 							// Every send outcome ends in either code entry or phone entry. An
 							// outcome not listed leaves the page in the sending state.
 							var sendResult = await ww.SendConfirmationCode(PhoneNumber, true);
-							switch (sendResult.resultStatus) {
+							switch (sendResult.status) {
 								case SendSMSResultStatus.Sent:
 									await SetState(PageState.EnteringConfirmationCode);
 									break;
@@ -484,7 +484,7 @@ namespace Welnolin.SmartCitySpace.Views.UserView {
 						await SetState(PageState.ValidatingConfirmationCodeProcessing);
 						// Any check result that is not true is shown as a wrong code.
 						var checkResult = await DependencyService.Get<ICellPhoneWebWork>().CheckConfirmationCode(PhoneNumber, Code);
-						if (checkResult.result) {
+						if (checkResult.success) {
 							await SetState(PageState.EnteringNewPassword);
 						}
 						else {
@@ -498,7 +498,7 @@ namespace Welnolin.SmartCitySpace.Views.UserView {
 					if (ValidateNewPassword()) {
 						await SetState(PageState.ValidatingNewPasswordProcessing);
 						var result = await DependencyService.Get<ICellPhoneWebWork>().ChangePassword(PhoneNumber, NewPassword);
-						if (result.succesful) {
+						if (result.success) {
 							await SetState(PageState.PasswordChandegSuccessfully);
 						}
 						else {

@@ -1,4 +1,3 @@
-using Welnolin.SmartCitySpace.Data;
 using System;
 using System.Collections.Generic;
 using Xamarin.Forms;

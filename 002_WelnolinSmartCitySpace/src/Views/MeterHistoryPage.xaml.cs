@@ -4,9 +4,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 using Welnolin.SmartCitySpace.Models;
-using Welnolin.SmartCitySpace.Utils;
 using Welnolin.SmartCitySpace.Services;
-using Welnolin.Central.SmartCitySpace.Data;
 using SkiaSharp;
 
 namespace Welnolin.SmartCitySpace.Views
@@ -22,6 +20,9 @@ namespace Welnolin.SmartCitySpace.Views
 
 
             chartView.BackgroundColor = Color.Red;
+
+            meterCard.Content = (View)CreateMeterItemTemplate().CreateContent();
+            BindableLayout.SetItemTemplate(scalesLayout, new DataTemplate(LoadDataTemplate));
 
 
 
@@ -77,6 +78,93 @@ namespace Welnolin.SmartCitySpace.Views
             billsTabHeader.IsToggled = false;
             paymentsTabHeader.IsToggled = false;
             infoTabHeader.IsToggled = true;
+        }
+
+        private DataTemplate CreateMeterItemTemplate()
+        {
+            // The factory runs once per item, so every card gets its own views, and the bindings
+            // resolve against that item's BindingContext.
+            return new DataTemplate(() =>
+            {
+                // The left margin pushes the icon 20 units in from the card edge, while the text
+                // stays centred across the full width.
+                var icon = new Image
+                {
+                    VerticalOptions = LayoutOptions.Center,
+                    HorizontalOptions = LayoutOptions.Start,
+                    Margin = new Thickness(20, 0, 0, 0),
+                    Aspect = Aspect.AspectFit,
+                    HeightRequest = 25
+                };
+                // The grid defines no rows or columns, so both children share the single default
+                // cell, and the text stack (row and column left at 0) overlays the icon.
+                Grid.SetColumn(icon, 0);
+                Grid.SetRow(icon, 0);
+                // Binding paths are matched by name on the item; a missing property leaves the
+                // view empty rather than throwing.
+                icon.SetBinding(Image.SourceProperty, "IconSource");
+
+                var modelLabel = new Label
+                {
+                    MaxLines = 2,
+                    FontSize = Device.GetNamedSize(NamedSize.Medium, typeof(Label)),
+                    HorizontalTextAlignment = TextAlignment.Center,
+                    HorizontalOptions = LayoutOptions.Center,
+                    TextColor = Color.FromHex("#333333")
+                };
+                modelLabel.SetBinding(Label.TextProperty, "Model");
+
+                var serialLabel = new Label
+                {
+                    MaxLines = 1,
+                    FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label)),
+                    HorizontalTextAlignment = TextAlignment.Center,
+                    HorizontalOptions = LayoutOptions.Center,
+                    TextColor = Color.FromHex("#999999")
+                };
+                serialLabel.SetBinding(Label.TextProperty, "SerialCode");
+
+                var textStack = new StackLayout
+                {
+                    Spacing = 0,
+                    Margin = new Thickness(0),
+                    VerticalOptions = LayoutOptions.Center,
+                    HorizontalOptions = LayoutOptions.Center
+                };
+                textStack.Children.Add(modelLabel);
+                textStack.Children.Add(serialLabel);
+
+                var grid = new Grid
+                {
+                    VerticalOptions = LayoutOptions.Start,
+                    HorizontalOptions = LayoutOptions.FillAndExpand,
+                    Padding = new Thickness(10, 10, 10, 10),
+                    Margin = new Thickness(0, 0, 0, 30)
+                };
+                grid.Children.Add(icon);
+                grid.Children.Add(textStack);
+
+                return new ContentView { Content = grid };
+            });
+        }
+
+        private static View LoadDataTemplate()
+        {
+            Grid root = new global::Xamarin.Forms.Grid
+            {
+                HorizontalOptions = LayoutOptions.Fill
+            };
+
+            Label amountLabel = new Label();
+            // Path-only binding resolves against each row's BindingContext, so every item needs an
+            // Amount property.
+            amountLabel.SetBinding(Label.TextProperty, "Amount");
+            // Dynamic resource lookup re-applies the style whenever PrimaryLabel is replaced in
+            // resources.
+            amountLabel.SetDynamicResource(VisualElement.StyleProperty, "PrimaryLabel");
+
+            root.Children.Add(amountLabel);
+            return root;
         }
     }
 }

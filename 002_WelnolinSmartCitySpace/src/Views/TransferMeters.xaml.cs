@@ -192,8 +192,8 @@ namespace Welnolin.SmartCitySpace.Views
         }
 
         /// <summary>
-        /// Only the last meter whose value changed decides the result and the scroll target. An
-        /// earlier Error is overwritten if a later changed meter returns OK or Warning.
+        /// The worst result among the meters whose value changed decides the result; the first
+        /// meter with that result is the scroll target.
         /// </summary>
         private async Task<MeterValueStatus> CheckValues()
         {
@@ -205,8 +205,12 @@ namespace Welnolin.SmartCitySpace.Views
             {
                 if (item.HasValueChanged())
                 {
-                    meterStatus = item.CheckValues();
-                    meterFace = item.Model;
+                    var status = item.CheckValues();
+                    if (meterFace == null || status < meterStatus)
+                    {
+                        meterStatus = status;
+                        meterFace = item.Model;
+                    }
                 }
             }
 

@@ -59,7 +59,7 @@ namespace Welnolin.SmartCitySpace.Views
                 }
 
                 // Stays the result when no scale changed, so no request is made.
-                var strongResult = T(TT.NOTHING_TO_TRANSFER);
+                var strongResult = TT.NOTHING_TO_TRANSFER.T();
 
                 if (launchingMeters.Count > 0)
                 {
@@ -105,8 +105,7 @@ namespace Welnolin.SmartCitySpace.Views
                     IsBillingPeriodDateSet = true;
                     // The month is passed twice, in two forms chosen by the last argument, around
                     // the day number.
-                    BillingPeriodString = F(
-                            TT.TRANSFER_METERS_BILLING_PERIOD,
+                    BillingPeriodString = TT.TRANSFER_VALUES_UNTIL_BILLING_PERIOD_DAY_FORMAT.F(
                             Text.GetMonthByNum(this.TransferMeterValues.DayPeriodEndForCurrBillingPeriod.Month, Lan.CURRENT, false),
                             this.TransferMeterValues.DayPeriodEndForCurrBillingPeriod.Day,
                             Text.GetMonthByNum(this.TransferMeterValues.DayPeriodEndForCurrBillingPeriod.Month, Lan.CURRENT, true)

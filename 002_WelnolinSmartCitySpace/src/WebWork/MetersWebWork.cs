@@ -142,7 +142,7 @@ namespace Welnolin.SmartCitySpace.WebWork
                     if (meter.Scales.Count > 3)
                     {
                         for (int a = 3; a < meter.Scales.Count; a++)
-                            meter.Scales[a].PlanName = Text.Get(TT.METER_PLAN_GENERAL_SHORT, Lan.CURRENT) + "j";
+                            meter.Scales[a].PlanName = Text.Get(TT.METER_PLAN_GENERAL_SHORT, Lan.CURRENT) + (a + 1);
                     }
                 }
                 return meter;

@@ -272,10 +272,10 @@ namespace Welnolin.SmartCitySpace.WebWork
 
                 realty.RealtyTypeIcon = raw.RealtyTypeIcon;
                 // A null, empty or whitespace icon from the server falls back to the fixed
-                // "\xF084" glyph.
+                // "F084" glyph code.
                 if (string.IsNullOrWhiteSpace(realty.RealtyTypeIcon))
                 {
-                    realty.RealtyTypeIcon = "\xF084";
+                    realty.RealtyTypeIcon = "F084";
                 }
 
                 return realty;

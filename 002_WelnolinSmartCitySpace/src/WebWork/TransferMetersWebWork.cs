@@ -232,9 +232,9 @@ namespace Welnolin.SmartCitySpace.WebWork
                         ConsumptionValue = item.ConsumptionValue1 ?? 0,
                         ConsumptionValueMeteringUnit = Parsers.ParseMeteringUnit(item.ConsumptionValueMeteringUnit1),
                         ExistingValue = item.Value1 ?? 0,
-                        PreLastPeriodValue = item.PrevUk?.Value1 ?? 0,
+                        PreLastPeriodValue = item.PrevUk?.Value1,
                         MonthOfPreLastPeriod = item.PrevUk?.BillingPeriod?.Month ?? 0,
-                        LastPeriodValue = item.Uk?.Value1 ?? 0,
+                        LastPeriodValue = item.Uk?.Value1,
                         MonthOfLastPeriod = item.Uk?.BillingPeriod?.Month ?? 0,
                         IntegerDigitNum = item.InputLength?.IntegerPartLen ?? 0,
                         FractionalDigitNum = item.InputLength?.FractionalPartLen ?? 0,
@@ -256,7 +256,7 @@ namespace Welnolin.SmartCitySpace.WebWork
                         MeterScale scale2 = new MeterScale
                         {
                             ConsumptionValue = item.ConsumptionValue2 ?? 0,
-                            ConsumptionValueMeteringUnit = item.ConsumptionValueMeteringUnit2,
+                            ConsumptionValueMeteringUnit = Parsers.ParseMeteringUnit(item.ConsumptionValueMeteringUnit2),
                             ExistingValue = item.Value2 ?? 0,
                             PreLastPeriodValue = item.PrevUk.Value2,
                             MonthOfPreLastPeriod = item.PrevUk?.BillingPeriod?.Month ?? 0,
@@ -277,7 +277,7 @@ namespace Welnolin.SmartCitySpace.WebWork
                         MeterScale scale3 = new MeterScale
                         {
                             ConsumptionValue = item.ConsumptionValue3 ?? 0,
-                            ConsumptionValueMeteringUnit = item.ConsumptionValueMeteringUnit3,
+                            ConsumptionValueMeteringUnit = Parsers.ParseMeteringUnit(item.ConsumptionValueMeteringUnit3),
                             ExistingValue = item.Value3 ?? 0,
                             PreLastPeriodValue = item.PrevUk.Value3,
                             MonthOfPreLastPeriod = item.PrevUk?.BillingPeriod?.Month ?? 0,
@@ -311,17 +311,17 @@ namespace Welnolin.SmartCitySpace.WebWork
                         if (meter.Scale1 != null)
                         {
                             meter.Scale1.MeterPlan = Text.Get(TT.METER_PLAN_T1);
-                            meter.Scale1.Settings = transferMeterValues.MetersSettings[MeterTypeByResourceType(meter.ResourceType)];
+                            meter.Scale1.Settings = transferMeterValues.MetersSettings[GetMeterTypeByStringAndScaleNum(meter.ResourceTypeString, 0)];
                         }
                         if (meter.Scale2 != null)
                         {
                             meter.Scale2.MeterPlan = Text.Get(TT.METER_PLAN_T2);
-                            meter.Scale2.Settings = transferMeterValues.MetersSettings[MeterTypeByResourceType(meter.ResourceType)];
+                            meter.Scale2.Settings = transferMeterValues.MetersSettings[GetMeterTypeByStringAndScaleNum(meter.ResourceTypeString, 1)];
                         }
                         if (meter.Scale3 != null)
                         {
                             meter.Scale3.MeterPlan = Text.Get(TT.METER_PLAN_T3);
-                            meter.Scale3.Settings = transferMeterValues.MetersSettings[MeterTypeByResourceType(meter.ResourceType)];
+                            meter.Scale3.Settings = transferMeterValues.MetersSettings[GetMeterTypeByStringAndScaleNum(meter.ResourceTypeString, 2)];
                         }
                     }
 

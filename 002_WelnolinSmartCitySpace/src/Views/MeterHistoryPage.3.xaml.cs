@@ -1,8 +1,0 @@
-using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
-
-namespace Welnolin.SmartCitySpace.Views {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
-	public partial class MeterHistoryPage : ContentPage {
-	}
-}

@@ -97,6 +97,7 @@ namespace Welnolin.SmartCitySpace.Models
                 return "";
             }
         }
+        public bool RatingIsNotSet => StatusToken == "DONE" && !Rating.HasValue;
         /// <summary>
         /// The status token itself is the lookup key for the localized status name.
         /// </summary>

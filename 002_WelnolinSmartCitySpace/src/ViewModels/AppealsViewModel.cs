@@ -114,11 +114,12 @@ namespace Welnolin.SmartCitySpace.ViewModels
             IsBusy = true;
             try
             {
-                // Nothing is sent when both the photo path and the text are empty; a file-only
+                // Nothing is sent when there are no attachments and the text is empty; a file-only
                 // message sends an empty text.
-                if (string.IsNullOrEmpty(PhotoImageFilePath) && string.IsNullOrEmpty(MessageText)) return;
+                if (!HasAttachments && string.IsNullOrEmpty(MessageText)) return;
                 if (string.IsNullOrEmpty(MessageText)) MessageText = "";
-                await DataStore.PostAppealMessage(Appeal, MessageText, AttachmentModels.ToList());
+                var result = await DataStore.PostAppealMessage(Appeal, MessageText, AttachmentModels.ToList());
+                if (!result.Success) return;
                 // Sent items are added locally instead of reloading: one text message, then one
                 // message per attachment named by its display name.
                 if (!string.IsNullOrEmpty(MessageText))

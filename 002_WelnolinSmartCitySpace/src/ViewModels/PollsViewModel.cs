@@ -18,7 +18,7 @@ namespace Welnolin.SmartCitySpace.ViewModels
 
         public PollsViewModel()
         {
-            LoadCommand = new Command(async () => await ExecuteLoadAsync(0, 10));
+            LoadCommand = new Command(async () => await ExecuteLoadAsync(0, 10, true));
 
             IsBusy = false;
         }

@@ -83,6 +83,22 @@ namespace Welnolin.SmartCitySpace.ViewModels
             }
         }
 
+        /// <summary>
+        /// Choosing a date loads the hours offered for it; the chosen hour is SelectedDateTime.
+        /// </summary>
+        public DateTime SelectedDate
+        {
+            get => selectedDate;
+            set
+            {
+                selectedDate = value;
+                OnPropertyChanged(nameof(SelectedDate));
+                ExecuteLoadDesiredHoursCommand();
+            }
+        }
+
+        public ObservableCollection<DateTime> DesiredHours { get; set; }
+
         public DateTime SelectedDateTime { get; set; }
 
         public Command LoadCommand { get; set; }
@@ -161,6 +177,7 @@ namespace Welnolin.SmartCitySpace.ViewModels
             PropertyObjects = new ObservableCollection<Realty>();
             ProblemTypes = new ObservableCollection<ProblemType>();
             ClosestDates = new ObservableCollection<DateTime>();
+            DesiredHours = new ObservableCollection<DateTime>();
             Porches = new ObservableCollection<Porch>();
             Floors = new ObservableCollection<Floor>();
 
@@ -394,6 +411,19 @@ namespace Welnolin.SmartCitySpace.ViewModels
                 });
 
                 OnPropertyChanged(nameof(ClosestDates));
+            });
+        }
+
+        void ExecuteLoadDesiredHoursCommand()
+        {
+            ExecuteAction(async () =>
+            {
+                var hours = await DataStore.GetDesiredHoursAsync(SelectedDate);
+                DesiredHours.Clear();
+
+                hours.ForEach(x => {
+                    DesiredHours.Add(x);
+                });
             });
         }
 

@@ -18,6 +18,7 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using PermissionStatus = Plugin.Permissions.Abstractions.PermissionStatus;
 
 namespace Welnolin.SmartCitySpace.ViewModels
 {
@@ -38,7 +39,7 @@ namespace Welnolin.SmartCitySpace.ViewModels
             {
                 return realty;
             }
-            internal set
+            set
             {
                 realty = value;
 
@@ -273,8 +274,9 @@ namespace Welnolin.SmartCitySpace.ViewModels
                 {
                     PropertyObjects.Add(item);
                     // This replaces the selected Realty with the freshly loaded instance that has
-                    // the same Id, which also rewrites the UserAppeal ids.
-                    if (Realty != null && item.Id == Realty.Id)
+                    // the same Id, which also rewrites the UserAppeal ids. The id is read from
+                    // UserAppeal, as the picker clears Realty while its list is refilled.
+                    if (item.Id == UserAppeal.RealtyId)
                     {
                         Realty = item;
                     }

@@ -112,7 +112,7 @@ namespace Welnolin.SmartCitySpace.Views
         private void ScrollToEnd()
         {
             var last = viewModel?.Items?.LastOrDefault();
-            list.ScrollTo(last, position: ScrollToPosition.MakeVisible, animate: false);
+            list.ScrollTo(last, position: ScrollToPosition.MakeVisible, animated: false);
         }
     }
 }

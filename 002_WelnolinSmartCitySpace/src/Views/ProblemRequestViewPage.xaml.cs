@@ -1,3 +1,5 @@
+using FFImageLoading.Forms;
+using FFImageLoading.Transformations;
 using Welnolin.SmartCitySpace.ViewModels;
 using Welnolin.SmartCitySpace.WebWork;
 using System;
@@ -19,6 +21,7 @@ namespace Welnolin.SmartCitySpace.Views
         public ProblemRequestViewPage()
         {
             InitializeComponent();
+            images.ItemTemplate = ImageItemTemplate;
         }
 
         protected override async void OnAppearing()
@@ -93,6 +96,54 @@ namespace Welnolin.SmartCitySpace.Views
 
             ((ListView)sender).SelectedItem = null; // de-select the row
 
+        }
+
+        private DataTemplate imageItemTemplate;
+
+        /// <summary>
+        /// The template is built once on first use and reused for every photo after that.
+        /// </summary>
+        private DataTemplate ImageItemTemplate => imageItemTemplate ?? (imageItemTemplate = new DataTemplate(CreateImageItem));
+
+        private View CreateImageItem()
+        {
+            var image = new CachedImage
+            {
+                Aspect = Aspect.AspectFit,
+                HorizontalOptions = LayoutOptions.Fill,
+                VerticalOptions = LayoutOptions.Fill,
+                DownsampleToViewSize = true,
+                HeightRequest = 100,
+                WidthRequest = 100
+            };
+            image.SetBinding(CachedImage.SourceProperty, ".");
+
+            var tap = new TapGestureRecognizer { NumberOfTapsRequired = 1 };
+            // The tapped item itself becomes the command parameter, so the handler receives the
+            // same source the thumbnail shows.
+            tap.SetBinding(TapGestureRecognizer.CommandParameterProperty, ".");
+            // Each thumbnail's BindingContext is its own image source, so the command is read from
+            // the page's root element instead; without the explicit source the binding would look
+            // for ViewImage on the image item.
+            tap.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("BindingContext.ViewImage", source: root));
+            image.GestureRecognizers.Add(tap);
+
+            // The 1:1 crop ratios square the picture before rounding, so every thumbnail has the
+            // same shape whatever the photo's proportions.
+            image.Transformations.Add(new RoundedTransformation
+            {
+                Radius = 10,
+                BorderSize = 1,
+                BorderHexColor = "#CCCCCC",
+                CropWidthRatio = 1,
+                CropHeightRatio = 1
+            });
+
+            // The right margin spaces neighbouring thumbnails 10 units apart.
+            var grid = new Grid { Margin = new Thickness(0, 0, 10, 0) };
+            grid.Children.Add(image);
+
+            return new ContentView { Content = grid };
         }
     }
 }

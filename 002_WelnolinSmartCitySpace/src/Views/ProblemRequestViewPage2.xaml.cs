@@ -1,3 +1,5 @@
+using FFImageLoading.Forms;
+using FFImageLoading.Transformations;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -6,7 +8,6 @@ using System.Net.NetworkInformation;
 using Welnolin.SmartCitySpace.ViewModels;
 using Welnolin.SmartCitySpace.Models;
 using Welnolin.SmartCitySpace.WebWork;
-using Xamarin.CommunityToolkit.Extensions;
 
 namespace Welnolin.SmartCitySpace.Views
 {
@@ -20,6 +21,7 @@ namespace Welnolin.SmartCitySpace.Views
         public ProblemRequestViewPage2()
         {
             InitializeComponent();
+            images.ItemTemplate = CreateImageItemTemplate();
         }
         protected override async void OnAppearing()
         {
@@ -96,6 +98,50 @@ namespace Welnolin.SmartCitySpace.Views
                 return;
 
             ((ListView)sender).SelectedItem = null;
+        }
+
+        private DataTemplate CreateImageItemTemplate()
+        {
+            return new DataTemplate(() =>
+            {
+                // DownsampleToViewSize decodes each image at about 100 by 100 instead of full
+                // size.
+                var image = new CachedImage
+                {
+                    Aspect = Aspect.AspectFit,
+                    HorizontalOptions = LayoutOptions.Fill,
+                    VerticalOptions = LayoutOptions.Fill,
+                    DownsampleToViewSize = true,
+                    HeightRequest = 100,
+                    WidthRequest = 100
+                };
+                image.SetBinding(CachedImage.SourceProperty, ".");
+
+                var tap = new TapGestureRecognizer { NumberOfTapsRequired = 1 };
+                // Binding to "." passes the tapped item's own source value to ViewImage.
+                tap.SetBinding(TapGestureRecognizer.CommandParameterProperty, ".");
+                // The item's BindingContext is the image itself, so the command is looked up on
+                // the page-level context via root rather than on the item.
+                tap.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("BindingContext.ViewImage", source: root));
+                image.GestureRecognizers.Add(tap);
+
+                // Crop ratios of 1 by 1 make the rounded thumbnail square before the 10-unit
+                // corner radius and 1-pixel border are drawn.
+                image.Transformations.Add(new RoundedTransformation
+                {
+                    Radius = 10,
+                    BorderSize = 1,
+                    BorderHexColor = "#CCCCCC",
+                    CropWidthRatio = 1,
+                    CropHeightRatio = 1
+                });
+
+                // The right margin of 10 spaces neighbouring thumbnails apart.
+                var grid = new Grid { Margin = new Thickness(0, 0, 10, 0) };
+                grid.Children.Add(image);
+
+                return new ContentView { Content = grid };
+            });
         }
     }
 }

@@ -19,31 +19,13 @@ namespace Welnolin.SmartCitySpace.WebWork
   {
     /// <summary>
     /// Returns one page of notifications. If the store has a newer build, a synthetic update
-    /// reminder is put at index 0 of that page.
+    /// reminder is put at index 0 of the first page.
     /// </summary>
     public async Task<List<Models.Notification>> GetNotificationsAsync( int offset, int limit )
     {
-      var data = await ExecuteRequestAsync( 
-        () => CreateGetRequest( "/rest/getNotifications", new Dictionary<string, string>
-        {
-          { "offset", offset.ToString() },
-          { "limit", limit.ToString() }
-        } ),
-        ( content ) =>
-        {
-          PagedListWrapper<NotificationDto> raw = JsonConvert.DeserializeObject<PagedListWrapper<NotificationDto>>( content, Default );
-          var result = new List<Models.Notification>();
-
-          raw.List.ForEach( raw => result.Add( ConvertFromRaw( raw ) ) );
-
-          return result;
-        }, 
-        withAuthentication: true );
-
       //проверка наличия новой версии приложения
       var isLatest = true;
-      // The version check runs only after the notification page is fetched. Any failure here is
-      // logged and leaves isLatest true, so no reminder is shown.
+      // Any failure here is logged and leaves isLatest true, so no reminder is shown.
       try
       {
         var version = await DependencyService.Get<IStatusWebWork>().GetAppVersionDataAsync();
@@ -78,7 +60,26 @@ namespace Welnolin.SmartCitySpace.WebWork
         //контроль версий не сработает - лишь бы всплывающее уведомление не показалось
         App.RegisterException(e);
       }
-      if (!isLatest)
+      // The reminder stands first on the first page only; the list counts it in the offset of the
+      // next pages, so those are asked one place earlier.
+      var data = await ExecuteRequestAsync( 
+        () => CreateGetRequest( "/rest/getNotifications", new Dictionary<string, string>
+        {
+          { "offset", (isLatest || offset == 0 ? offset : offset - 1).ToString() },
+          { "limit", limit.ToString() }
+        } ),
+        ( content ) =>
+        {
+          PagedListWrapper<NotificationDto> raw = JsonConvert.DeserializeObject<PagedListWrapper<NotificationDto>>( content, Default );
+          var result = new List<Models.Notification>();
+
+          raw.List.ForEach( raw => result.Add( ConvertFromRaw( raw ) ) );
+
+          return result;
+        }, 
+        useAuth: true );
+
+      if (!isLatest && offset == 0)
       {
         // IsUrgent is true, so GetUrgentNotifications also returns this reminder. It has no Id,
         // and its action is carried in Metadata.
@@ -128,7 +129,7 @@ namespace Welnolin.SmartCitySpace.WebWork
 
           return number;
         },
-        withAuthentication: true);
+        useAuth: true);
 
     }
 

@@ -38,7 +38,7 @@ namespace Welnolin.SmartCitySpace.WebWork
 
           return result;
         },
-        withAuthentication: true );
+        useAuth: true );
     }
 
     public async Task<Poll> GetPollAsync( long pollId )
@@ -55,7 +55,7 @@ namespace Welnolin.SmartCitySpace.WebWork
 
           return p;
         },
-        withAuthentication: true );
+        useAuth: true );
     }
 
     public async Task<PollStatisticsDto> GetPollStatisticsAsync( Poll selectedPoll )
@@ -69,7 +69,7 @@ namespace Welnolin.SmartCitySpace.WebWork
         {
           return JsonConvert.DeserializeObject<PollStatisticsDto>( content, Default );
         },
-        withAuthentication: true );
+        useAuth: true );
     }
 
     public async Task<WebWorkResult> PostPollAsync( Poll selectedPoll )
@@ -221,7 +221,7 @@ namespace Welnolin.SmartCitySpace.WebWork
         // For a Radio question whose choice index is in range, the text of that option also goes
         // into UserTextAnswer. For example, UserChoice 2 sends the third option's Text. An index
         // of -1 or an index out of range keeps the typed input.
-        if ( question.Type == "Radio" && question.UserChoice >= 0 && question.UserChoice < question.AnswerChoices.Count() )
+        if ( question.Type == Poll.RADIO && question.UserChoice >= 0 && question.UserChoice < question.AnswerChoices.Count() )
         {
           q.UserTextAnswer = question.AnswerChoices.ElementAt( question.UserChoice ).Text;
         }

@@ -121,7 +121,7 @@ namespace Welnolin.SmartCitySpace.WebWork
             // time the base class invokes it.
             return await ExecutePostRequestAsync(() =>
             {
-                var request = CreateFilePostRequest("/file-rest/postProblemRequest");
+                var request = CreateFilePostRequest("/file-rest/postProblemRequest", null);
 
                 var formContent = new MultipartFormDataContent();
 
@@ -174,7 +174,7 @@ namespace Welnolin.SmartCitySpace.WebWork
         {
             return await ExecutePostRequestAsync(() =>
             {
-                return CreatePostRequest("/rest/rateProblemRequest", parameters: new Dictionary<string, string>()
+                return CreatePostRequest("/rest/rateProblemRequest", content: null, parameters: new Dictionary<string, string>()
                 {
                     ["verCommonId"] = problemRequestId,
                     ["rating"] = rating.ToString(),
@@ -191,7 +191,7 @@ namespace Welnolin.SmartCitySpace.WebWork
         {
             return await ExecutePostRequestAsync(() =>
             {
-                return CreatePostRequest("/rest/rateProblemRequest", parameters: new Dictionary<string, string>()
+                return CreatePostRequest("/rest/rateProblemRequest", content: null, parameters: new Dictionary<string, string>()
                 {
                     ["verCommonId"] = problemRequestId,
                     ["rating"] = rating.ToString(),

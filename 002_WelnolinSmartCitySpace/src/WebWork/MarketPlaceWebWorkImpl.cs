@@ -11,7 +11,8 @@ using Newtonsoft.Json;
 namespace Welnolin.SmartCitySpace.WebWork
 {
     /// <summary>
-    /// Marketplace client. Every list call unwraps the Data field of a WebWorkResult envelope.
+    /// Marketplace client. Every list call unwraps the Data field of a WebWorkResult envelope and
+    /// asks for caching.
     /// </summary>
     public class MarketPlaceWebWorkImpl : WebWorkBase, IMarketPlaceWebWork
     {
@@ -32,7 +33,8 @@ namespace Welnolin.SmartCitySpace.WebWork
                         // and a missing Data gives the caller null.
                         var res = JsonConvert.DeserializeObject<WebWorkResult<List<MarketplaceServiceCategory>>>(content, Default);
                         return res.Data;
-                    });
+                    },
+                    isCached: true);
         }
 
         public async Task<List<MarketplaceService>> GetMarketplaceServices(string categoryID, string account)
@@ -51,7 +53,8 @@ namespace Welnolin.SmartCitySpace.WebWork
                     {
                         var res = JsonConvert.DeserializeObject<WebWorkResult<List<MarketplaceService>>>(content, Default);
                         return res.Data;
-                    });
+                    },
+                    isCached: true);
         }
 
         public async Task<List<MarketplaceUserOrder>> GetMarketplaceUserOrders(string account)
@@ -68,7 +71,8 @@ namespace Welnolin.SmartCitySpace.WebWork
                     {
                         var res = JsonConvert.DeserializeObject<WebWorkResult<List<MarketplaceUserOrder>>>(content, Default);
                         return res.Data;
-                    });
+                    },
+                    isCached: true);
         }
 
 
@@ -89,6 +93,8 @@ namespace Welnolin.SmartCitySpace.WebWork
             return await ExecuteRequestAsync(
                     requestCreator: () =>
                     {
+                        // Search results are cached like the other lists; whether the cache key
+                        // includes the search string depends on WebWorkBase.
                         return CreateGetRequest("/rest/marketplace/searchServices",
                             new Dictionary<string, string>
                             {
@@ -100,7 +106,8 @@ namespace Welnolin.SmartCitySpace.WebWork
                     {
                         var res = JsonConvert.DeserializeObject<WebWorkResult<List<MarketplaceService>>>(content, Default);
                         return res.Data;
-                    });
+                    },
+                    isCached: true);
         }
     }
 }

@@ -131,17 +131,6 @@ namespace Welnolin.SmartCitySpace.ViewModels
         }
 
         /// <summary>
-        /// Without the loader the action runs at once, leaving IsBusy as it is.
-        /// </summary>
-        protected void ExecuteAction(Action action, bool showLoader)
-        {
-            if (showLoader)
-                ExecuteAction(action);
-            else
-                action();
-        }
-
-        /// <summary>
         /// Failure shows a warning through the Shell, success a message through the main page; a
         /// null result shows nothing.
         /// </summary>

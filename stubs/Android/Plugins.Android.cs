@@ -1,8 +1,7 @@
 // Stand-in for the Android-only parts of plug-ins that 004 MainBaseActivity calls: Plugin.CurrentActivity,
-// and the Android init calls of FFImageLoading (CachedImageRenderer), Octane.Xamarin.Forms.VideoPlayer
-// (FormsVideoPlayer), Plugin.Permissions (PermissionsImplementation) and Xamarin.Essentials (Platform).
-// Their cross-platform parts are separate stand-in assemblies; nothing here needs to draw, so the init
-// calls only log.
+// and the Android calls of Plugin.Permissions (PermissionsImplementation) and Xamarin.Essentials
+// (Platform). Their cross-platform parts are separate stand-in assemblies (stubs/Plugin.Permissions,
+// stubs/Xamarin.Essentials); the phone grants permissions at once, so the results are not needed.
 using Android.App;
 using Android.Content;
 using Android.Content.PM;
@@ -36,22 +35,6 @@ namespace Plugin.CurrentActivity
         public Context AppContext => ActivityThread.ApplicationContext;
 
         public void Init(Activity activity, Bundle bundle) => Activity = activity;
-    }
-}
-
-namespace FFImageLoading.Forms.Platform
-{
-    public static class CachedImageRenderer
-    {
-        public static void Init(bool? enableFastRenderer) => global::Android.Util.Log.Info("FFImageLoading", "CachedImageRenderer.Init");
-    }
-}
-
-namespace Octane.Xamarin.Forms.VideoPlayer.Android
-{
-    public static class FormsVideoPlayer
-    {
-        public static void Init() => global::Android.Util.Log.Info("Octane", "FormsVideoPlayer.Init");
     }
 }
 

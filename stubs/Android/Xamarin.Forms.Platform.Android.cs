@@ -63,7 +63,7 @@ namespace Xamarin.Forms.Platform.Android
             get
             {
                 var dir = Environment.GetEnvironmentVariable("DEVICE_DATA");
-                if (string.IsNullOrEmpty(dir)) dir = Path.Combine(Path.GetTempPath(), "welnolin-phone");
+                if (string.IsNullOrEmpty(dir)) dir = Path.Combine(Path.GetTempPath(), "device-data");
                 Directory.CreateDirectory(dir);
                 return dir;
             }

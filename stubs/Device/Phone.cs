@@ -42,7 +42,7 @@ namespace PhoneStandIn
         public static Phone Start(string appPath = null)
         {
             if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("DEVICE_DATA")))
-                Environment.SetEnvironmentVariable("DEVICE_DATA", Path.Combine(Path.GetTempPath(), "welnolin-phone"));
+                Environment.SetEnvironmentVariable("DEVICE_DATA", Path.Combine(Path.GetTempPath(), "device-data"));
             Directory.CreateDirectory(Environment.GetEnvironmentVariable("DEVICE_DATA"));
             HttpWatch.Install();
             var phone = new Phone();

@@ -4,6 +4,8 @@ using Google.Android.Material.BottomNavigation;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(Welnolin.SmartCitySpace.AppShell), typeof(Welnolin.SmartCitySpace.Evdadex.Android.Renderers.MyShellRenderer))]
+
 namespace Welnolin.SmartCitySpace.Evdadex.Android.Renderers;
 
 /// <summary>

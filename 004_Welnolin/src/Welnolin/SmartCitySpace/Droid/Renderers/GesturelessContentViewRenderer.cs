@@ -2,6 +2,8 @@ using Android.Content;
 using Android.Views;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Welnolin.SmartCitySpace.Controls.GesturelessContentView), typeof(Welnolin.SmartCitySpace.Droid.Renderers.GesturelessContentViewRenderer))]
+
 namespace Welnolin.SmartCitySpace.Droid.Renderers
 {
     public class GesturelessContentViewRenderer : ViewRenderer

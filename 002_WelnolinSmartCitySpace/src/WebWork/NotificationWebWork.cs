@@ -77,7 +77,7 @@ namespace Welnolin.SmartCitySpace.WebWork
 
           return result;
         }, 
-        useAuth: true );
+        withAuthentication: true );
 
       if (!isLatest && offset == 0)
       {
@@ -129,7 +129,7 @@ namespace Welnolin.SmartCitySpace.WebWork
 
           return number;
         },
-        useAuth: true);
+        withAuthentication: true);
 
     }
 

@@ -38,7 +38,7 @@ namespace Welnolin.SmartCitySpace.WebWork
 
           return result;
         },
-        useAuth: true );
+        withAuthentication: true );
     }
 
     public async Task<Poll> GetPollAsync( long pollId )
@@ -55,7 +55,7 @@ namespace Welnolin.SmartCitySpace.WebWork
 
           return p;
         },
-        useAuth: true );
+        withAuthentication: true );
     }
 
     public async Task<PollStatisticsDto> GetPollStatisticsAsync( Poll selectedPoll )
@@ -69,7 +69,7 @@ namespace Welnolin.SmartCitySpace.WebWork
         {
           return JsonConvert.DeserializeObject<PollStatisticsDto>( content, Default );
         },
-        useAuth: true );
+        withAuthentication: true );
     }
 
     public async Task<WebWorkResult> PostPollAsync( Poll selectedPoll )

@@ -20,6 +20,8 @@ public sealed class PortalServer : IAsyncDisposable
         var state = PortalState.Load(dataFile ?? Path.Combine(AppContext.BaseDirectory, "seed.json"));
         var builder = WebApplication.CreateSlimBuilder(new WebApplicationOptions { ContentRootPath = AppContext.BaseDirectory });
         builder.Logging.ClearProviders();
+        // Leaves Ctrl+C and SIGTERM to the host process (a test runner, or Program), not to this server.
+        builder.Services.AddSingleton<IHostLifetime, NoLifetime>();
         builder.WebHost.UseUrls(url);
         var app = builder.Build();
         AuthEndpoints.Map(app, state);
@@ -44,6 +46,12 @@ public sealed class PortalServer : IAsyncDisposable
         await app.StopAsync();
         await app.DisposeAsync();
     }
+}
+
+sealed class NoLifetime : IHostLifetime
+{
+    public Task WaitForStartAsync(CancellationToken cancellationToken) => Task.CompletedTask;
+    public Task StopAsync(CancellationToken cancellationToken) => Task.CompletedTask;
 }
 
 /// <summary>Reply and request helpers shared by the endpoint files.</summary>

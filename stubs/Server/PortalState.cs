@@ -132,10 +132,15 @@ public sealed class PortalState
         }
     }
 
-    /// <summary>Switches maintenance on (isWorking false) or off, with its message.</summary>
-    public void SetMaintenance(bool isWorking, string messageRu = "", string messageEn = "")
+    /// <summary>Switches maintenance on (isWorking false) or off; a message left null keeps the seeded one.</summary>
+    public void SetMaintenance(bool isWorking, string messageRu = null, string messageEn = null)
     {
-        lock (Sync) { Organization.IsWorking = isWorking; Organization.MessageRu = messageRu; Organization.MessageEn = messageEn; }
+        lock (Sync)
+        {
+            Organization.IsWorking = isWorking;
+            Organization.MessageRu = messageRu ?? Organization.MessageRu;
+            Organization.MessageEn = messageEn ?? Organization.MessageEn;
+        }
     }
 
     /// <summary>An operator answers an appeal.</summary>

@@ -10,9 +10,9 @@ namespace Welnolin.SmartCitySpace.Evdadex
             {
                 appSettings = new Settings.AppSettings();
                 appSettings.AppName = "Welnolin.lk.app.xf1";
-                appSettings.LK_webaddress = "https://lk.housingportal.example";
-                appSettings.REST_webaddress = "https://rest.lk.housingportal.example";
-                appSettings.FILEREST_webaddress = "https://filerest.lk.housingportal.example";
+                appSettings.LK_webaddress = System.Environment.GetEnvironmentVariable("WELNOLIN_LK_WEBADDRESS") ?? "https://lk.housingportal.example";
+                appSettings.REST_webaddress = System.Environment.GetEnvironmentVariable("WELNOLIN_REST_WEBADDRESS") ?? "https://rest.lk.housingportal.example";
+                appSettings.FILEREST_webaddress = System.Environment.GetEnvironmentVariable("WELNOLIN_FILEREST_WEBADDRESS") ?? "https://filerest.lk.housingportal.example";
                 appSettings.HCS_tag = "evdadex";
                 appSettings.OrganizationNameAlias = ("evdadex");
                 appSettings.DemoAvailable = (false);

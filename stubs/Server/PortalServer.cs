@@ -109,7 +109,9 @@ public static class Api
     public static void PostForm(this WebApplication app, PortalState s, string path, string part, Func<HttpContext, User, string, List<long>, IResult> h) =>
         app.MapPost(path, async (HttpContext c) =>
         {
-            if (s.UserOf(c) == null) return Forbidden();
+            bool signedIn;
+            lock (s.Sync) signedIn = s.UserOf(c) != null;
+            if (!signedIn) return Forbidden();
             if (!c.Request.HasFormContentType) return Result(false, "NULL_OR_EMPTY_DATA");
             var form = await c.Request.ReadFormAsync();
             var files = new List<StoredFile>();

@@ -13,6 +13,7 @@ using Android.App;
 using Android.Content;
 using Android.OS;
 using Xamarin.Forms;
+using FormsCarouselView = Xamarin.Forms.CarouselView;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Platform.Android;
 using AndroidPlatform = Xamarin.Forms.Platform.Android.Platform;
@@ -255,9 +256,9 @@ namespace PhoneStandIn
                 case TableView tv:
                     ((ITableViewController)tv).Model.RowSelected(t.Element);
                     return null;
-                case CarouselView cv:
-                    cv.SetValueFromRenderer(CarouselView.PositionProperty, t.Index);
-                    cv.SetValueFromRenderer(CarouselView.CurrentItemProperty, t.Item);
+                case FormsCarouselView cv:
+                    cv.SetValueFromRenderer(FormsCarouselView.PositionProperty, t.Index);
+                    cv.SetValueFromRenderer(FormsCarouselView.CurrentItemProperty, t.Item);
                     return null;
                 case SelectableItemsView sv:
                     if (sv.SelectionMode == SelectionMode.Multiple)

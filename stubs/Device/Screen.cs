@@ -10,6 +10,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using Google.Android.Material.BottomNavigation;
 using Xamarin.Forms;
+using FormsCarouselView = Xamarin.Forms.CarouselView;
 using Xamarin.Forms.Internals;
 using AndroidPlatform = Xamarin.Forms.Platform.Android.Platform;
 
@@ -181,24 +182,29 @@ namespace PhoneStandIn
                     return;
             }
             var type = e.GetType();
-            if (!(e is Layout) && type.GetProperty("ItemsSource")?.GetValue(e) is IEnumerable source)
+            var children = Children(e).ToList();
+            if (children.Count == 0 && !(e is Layout))
             {
-                RenderItems(e, source, type.GetProperty("ItemTemplate")?.GetValue(e) as DataTemplate, depth, null);
-                return;
-            }
-            if (type.GetProperty("Source")?.GetValue(e) is ImageSource src)
-            {
-                Line(depth, Num(n) + "image: " + Source(src));
-                return;
-            }
-            if (!(e is Layout) && type.GetProperty("Text") is PropertyInfo tp2 && tp2.PropertyType == typeof(string) && tp2.CanWrite)
-            {
-                var ph = (type.GetProperty("PlaceholderText") ?? type.GetProperty("Placeholder"))?.GetValue(e);
-                Line(depth, $"[{Add(new Target { Kind = "entry", Element = e })}] {type.Name} \"{ph}\": {tp2.GetValue(e)}{off}");
-                return;
+                // views of other libraries that draw themselves: their items, image or text
+                if (type.GetProperty("ItemsSource")?.GetValue(e) is IEnumerable source)
+                {
+                    RenderItems(e, source, type.GetProperty("ItemTemplate")?.GetValue(e) as DataTemplate, depth, null);
+                    return;
+                }
+                if (type.GetProperty("Source")?.GetValue(e) is ImageSource src)
+                {
+                    Line(depth, Num(n) + "image: " + Source(src));
+                    return;
+                }
+                if (type.GetProperty("Text") is PropertyInfo tp2 && tp2.PropertyType == typeof(string) && tp2.CanWrite)
+                {
+                    var ph = (type.GetProperty("PlaceholderText") ?? type.GetProperty("Placeholder"))?.GetValue(e);
+                    Line(depth, $"[{Add(new Target { Kind = "entry", Element = e })}] {type.Name} \"{ph}\": {tp2.GetValue(e)}{off}");
+                    return;
+                }
             }
             if (n > 0) Line(depth, $"[{n}] tap:{off}");
-            foreach (var child in Children(e)) Walk(child, depth + (n > 0 ? 1 : 0));
+            foreach (var child in children) Walk(child, depth + (n > 0 ? 1 : 0));
         }
 
         void RenderListView(ListView lv, int depth)
@@ -272,10 +278,10 @@ namespace PhoneStandIn
                 if (iv.EmptyView is View ev) Walk(ev, depth);
                 else if (iv.EmptyView != null) Line(depth, iv.EmptyView.ToString());
             }
-            var carousel = iv as CarouselView;
+            var carousel = iv as FormsCarouselView;
             if (carousel != null && carousel.CurrentItem == null && items.Count > 0)
             {
-                carousel.SetValueFromRenderer(CarouselView.CurrentItemProperty, items[Math.Max(0, Math.Min(carousel.Position, items.Count - 1))]);
+                carousel.SetValueFromRenderer(FormsCarouselView.CurrentItemProperty, items[Math.Max(0, Math.Min(carousel.Position, items.Count - 1))]);
                 Changed = true;
             }
             bool grouped = iv is GroupableItemsView gv && gv.IsGrouped;
@@ -297,8 +303,8 @@ namespace PhoneStandIn
 
         void RenderItem(ItemsView iv, Element owner, object item, DataTemplate template, int depth, int index)
         {
-            bool selectable = iv is CarouselView || (iv is SelectableItemsView s && s.SelectionMode != SelectionMode.None) || iv == null;
-            string mark = iv is CarouselView c ? (Equals(c.CurrentItem, item) ? " (current)" : "")
+            bool selectable = iv is FormsCarouselView || (iv is SelectableItemsView s && s.SelectionMode != SelectionMode.None) || iv == null;
+            string mark = iv is FormsCarouselView c ? (Equals(c.CurrentItem, item) ? " (current)" : "")
                 : iv is SelectableItemsView s2 && (Equals(s2.SelectedItem, item) || (s2.SelectedItems?.Contains(item) ?? false)) ? " (selected)" : "";
             Line(depth, (selectable ? $"[{Add(new Target { Kind = "item", Element = owner, Owner = owner, Item = item, Index = index })}] item:" : "-") + mark);
             if (template == null) Line(depth + 1, item?.ToString() ?? "");

@@ -310,6 +310,9 @@ namespace Xamarin.Forms.Platform.Android
                 do
                 {
                     again = false;
+                    // the shell shows its current content: the page is made when first shown
+                    if (Page is Shell shell && shell.CurrentItem?.CurrentItem?.CurrentItem is IShellContentController content)
+                        content.GetOrCreateContent();
                     var chain = new List<Page>();
                     for (var p = modals.LastOrDefault() ?? Page; p != null && !chain.Contains(p);
                          p = p is FlyoutPage f ? f.Detail : (p as IPageContainer<Page>)?.CurrentPage)

@@ -50,7 +50,10 @@ namespace PhoneStandIn
             var page = platform?.Shown.LastOrDefault();
             if (page == null) { Line(0, "(nothing on screen)"); return; }
             var root = platform.Shown[0];
-            Line(0, $"== {page.Title} ({page.GetType().Name}) ==" + (page.IsBusy ? " (busy)" : ""));
+            // the colour behind the page: its own, its content's, the root's, else the window's (DayNight theme)
+            var bg = new[] { page.BackgroundColor, (page as ContentPage)?.Content?.BackgroundColor ?? Color.Default, root.BackgroundColor }.FirstOrDefault(c => !c.IsDefault);
+            bool dark = bg.IsDefault ? Application.Current?.RequestedTheme == OSAppTheme.Dark : bg.Luminosity < 0.5;
+            Line(0, $"== {(string.IsNullOrEmpty(page.Title) ? "" : page.Title + " ")}({page.GetType().Name}) == [{(dark ? "dark" : "light")}]" + (page.IsBusy ? " (busy)" : ""));
             if (root is Shell shell && platform.BottomNavigationView() is BottomNavigationView bar && Shell.GetTabBarIsVisible(page))
                 RenderTabs(shell, bar);
             var toolbar = platform.Shown.SelectMany(p => p.ToolbarItems).ToList();
@@ -122,7 +125,7 @@ namespace PhoneStandIn
                         Line(depth + 1, $"[{Add(new Target { Kind = "link", Element = span, Owner = l })}] link: {span.Text}");
                     return;
                 case Button b:
-                    Line(depth, $"[{Add(new Target { Kind = "button", Element = b })}] button: {Transform(b.Text, b.TextTransform) ?? Source(b.ImageSource)}{off}");
+                    Line(depth, $"[{Add(new Target { Kind = "button", Element = b })}] button: {Icons(Transform(b.Text, b.TextTransform)) ?? Source(b.ImageSource)}{off}");
                     return;
                 case ImageButton ib:
                     Line(depth, $"[{Add(new Target { Kind = "button", Element = ib })}] image button: {Source(ib.Source)}{off}");
@@ -330,8 +333,15 @@ namespace PhoneStandIn
         {
             var t = l.FormattedText != null ? string.Concat(l.FormattedText.Spans.Select(s => s.Text)) : l.Text ?? "";
             if (l.TextType == TextType.Html) t = StripHtml(t);
-            return Transform(t, l.TextTransform).Trim();
+            return Icons(Transform(t, l.TextTransform)).Trim();
         }
+
+        // Icon-font glyphs (private use area) the app shows, by their Font Awesome names.
+        static readonly Dictionary<string, string> iconNames = "f004 heart f005 star f017 clock f019 download f023 lock f029 qrcode f030 camera f039 menu f042 contrast f044 edit f04b play f054 next f055 add f057 close f058 ok f05a info f060 back f06a warning f06e eye f071 warning f084 key f095 phone f09d card f0c6 attach f0c8 square f0e0 mail f111 circle f118 smile f12a alert f14a checked f15c file f192 radio f1b9 car f1d8 send f1e0 share f2f1 refresh f560 done"
+            .Split(' ').Select((w, i) => (w, i)).GroupBy(x => x.i / 2).ToDictionary(g => g.First().w, g => g.Last().w);
+
+        static string Icons(string s) => s == null ? null : Regex.Replace(s, "[\uE000-\uF8FF]",
+            m => "(icon:" + (iconNames.TryGetValue(((int)m.Value[0]).ToString("x4"), out var name) ? name : ((int)m.Value[0]).ToString("x4")) + ")");
 
         static string Transform(string s, TextTransform t) =>
             s == null ? null : t == TextTransform.Uppercase ? s.ToUpperInvariant() : t == TextTransform.Lowercase ? s.ToLowerInvariant() : s;
@@ -348,7 +358,7 @@ namespace PhoneStandIn
                 case null: return "";
                 case FileImageSource f: return f.File;
                 case UriImageSource u: return u.Uri?.ToString();
-                case FontImageSource g: return "glyph " + string.Join(" ", (g.Glyph ?? "").Select(ch => $"U+{(int)ch:X4}"));
+                case FontImageSource g: return Icons(g.Glyph);
                 case StreamImageSource _: return "(stream)";
                 default:
                     var p = s.GetType().GetProperties().FirstOrDefault(pi => pi.PropertyType == typeof(string) || pi.PropertyType == typeof(Uri));

@@ -1,5 +1,4 @@
 using Welnolin.SmartCitySpace.Models;
-using Welnolin.SmartCitySpace.Tools;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

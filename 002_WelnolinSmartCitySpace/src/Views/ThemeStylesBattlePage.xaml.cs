@@ -64,6 +64,8 @@ namespace Welnolin.SmartCitySpace.Views
 			// Both labels get the same text with one web link and one tel: link, so the two label
 			// setups can be compared on identical input.
 			htmlLabelPlain.BindingContext = "This is a link <a href=\"https://smartcity.example\">smartcity</a>. Please call <a href=\"tel:8800-555-00-000\">8800-555-00-000</a>";
+
+			carouselView.ItemTemplate = CreateTextItemTemplate();
 			void CreateIcon(string name, string theme, StackLayout stackLayout)
 			{
 				var themeLabel = new Label();
@@ -85,6 +87,28 @@ namespace Welnolin.SmartCitySpace.Views
 
 				stackLayout.Children.Add(img);
 			}
+		}
+
+		private DataTemplate CreateTextItemTemplate()
+		{
+			// The factory runs once per carousel item, so each item gets its own new label.
+			return new DataTemplate(() =>
+			{
+				var label = new Label();
+				label.MaxLines = 2;
+				label.FontSize = Device.GetNamedSize(NamedSize.Medium, typeof(Label));
+				// The "." path binds Text to the whole item, so items are expected to be the
+				// strings to show.
+				label.SetBinding(Label.TextProperty, ".");
+				label.HorizontalTextAlignment = TextAlignment.Center;
+				label.HorizontalOptions = LayoutOptions.Center;
+				label.VerticalOptions = LayoutOptions.Start;
+				// Dynamic resources follow later changes to these keys, so a theme swap restyles
+				// items already shown.
+				label.SetDynamicResource(VisualElement.StyleProperty, "PrimaryLabel");
+				label.SetDynamicResource(Label.TextColorProperty, "BarShellTextColor");
+				return label;
+			});
 		}
 
 		void Button_Clicked_1(System.Object sender, System.EventArgs e)

@@ -175,7 +175,7 @@ namespace Welnolin.SmartCitySpace.Views.Meters
             ErrorColoredBox.IsWarningMessageEnabled = true;
 
             var fs = new FormattedString();
-            double size = Device.GetNamedSize(NamedSize.Small, typeof(Label));
+            double size = Device.GetNamedSize(NamedSize.Small, typeof(Xamarin.Forms.Label));
             fs.Spans.Add(new Span
             {
                 Text = heading,

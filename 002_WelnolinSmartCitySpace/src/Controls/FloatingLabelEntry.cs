@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace Welnolin.SmartCitySpace.Controls
+{
+    /// <summary>
+    /// Entry type that PaymentAmountValidationBehaviour attaches to.
+    /// </summary>
+    public class FloatingLabelEntry : Entry
+    {
+    }
+}

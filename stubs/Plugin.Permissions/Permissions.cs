@@ -9,10 +9,10 @@ namespace Plugin.Permissions
 {
     public static class CrossPermissions
     {
-        public static IPermissions Current { get; } = new PermissionsImplementation();
+        public static IPermissions Current { get; } = new GrantingPermissions();
     }
 
-    class PermissionsImplementation : IPermissions
+    class GrantingPermissions : IPermissions
     {
         public Task<PermissionStatus> CheckPermissionStatusAsync(Permission permission)
             => Task.FromResult(PermissionStatus.Granted);

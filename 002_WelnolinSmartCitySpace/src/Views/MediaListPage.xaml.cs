@@ -6,6 +6,7 @@ namespace Welnolin.SmartCitySpace.Views
     using System;
 
     using Xamarin.Forms;
+    using Xamarin.Forms.Xaml;
 
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MediaListPage : ContentPage, IRefreshableView
@@ -16,6 +17,8 @@ namespace Welnolin.SmartCitySpace.Views
         public MediaListPage()
         {
             InitializeComponent();
+            // The selection is cleared after it opened the item, so the same item can be opened again.
+            MyListView.SelectionChanged += (sender, e) => MyListView.SelectedItem = null;
         }
 
         protected override void OnAppearing()

@@ -20,6 +20,8 @@ namespace Com.OneSignal
         public void RegisterForPushNotifications() => Debug.WriteLine("onesignal: registered for push");
 
         public void SetExternalUserId(string externalId) => Debug.WriteLine("onesignal: external user id " + externalId);
+
+        public void SetSubscription(bool enable) => Debug.WriteLine("onesignal: subscription " + enable);
     }
 }
 
@@ -35,6 +37,7 @@ namespace Com.OneSignal.Abstractions
         XamarinBuilder StartInit(string appID);
         void RegisterForPushNotifications();
         void SetExternalUserId(string externalId);
+        void SetSubscription(bool enable);
     }
 
     public class XamarinBuilder

@@ -12,7 +12,6 @@ using Welnolin.SmartCitySpace.Auth;
 using Welnolin.SmartCitySpace.Views.RealtyView;
 using Xamarin.Essentials;
 using Plugin.Fingerprint;
-using Xamarin.CommunityToolkit.Extensions;
 using Com.OneSignal.Abstractions;
 using Xamarin.Auth;
 using Welnolin.SmartCitySpace.Localization;

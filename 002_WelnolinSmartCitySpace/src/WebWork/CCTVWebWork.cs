@@ -33,8 +33,7 @@ namespace Welnolin.SmartCitySpace.WebWork
                 resultCreator: content =>
                 {
                     return content;
-                },
-                isCached: true);
+                });
         }
 
         public List<CCTVItem> ParseCCTVListJson(string jsonContent)
@@ -63,8 +62,7 @@ namespace Welnolin.SmartCitySpace.WebWork
                 {
                     // Same request as GetCCTVItemsJsonContentAsync, but the result is parsed here.
                     return ParseCCTVListJson(content);
-                },
-                isCached: true);
+                });
         }
 
         public async Task<string> GetCCTVURLAsync(string accountId, string cameraId)
@@ -88,8 +86,7 @@ namespace Welnolin.SmartCitySpace.WebWork
                     // leaves the bare URL. A quote inside the URL would be removed as well.
                     content = content.Replace("\"", "");
                     return content;
-                },
-                isCached: true);
+                });
         }
 
         private static CCTVItem ConvertFromRaw(CCTVData data)

@@ -11,8 +11,7 @@ using Newtonsoft.Json;
 namespace Welnolin.SmartCitySpace.WebWork
 {
     /// <summary>
-    /// Marketplace client. Every list call unwraps the Data field of a WebWorkResult envelope and
-    /// asks for caching.
+    /// Marketplace client. Every list call unwraps the Data field of a WebWorkResult envelope.
     /// </summary>
     public class MarketPlaceWebWorkImpl : WebWorkBase, IMarketPlaceWebWork
     {
@@ -33,8 +32,7 @@ namespace Welnolin.SmartCitySpace.WebWork
                         // and a missing Data gives the caller null.
                         var res = JsonConvert.DeserializeObject<WebWorkResult<List<MarketplaceServiceCategory>>>(content, Default);
                         return res.Data;
-                    },
-                    isCached: true);
+                    });
         }
 
         public async Task<List<MarketplaceService>> GetMarketplaceServices(string categoryID, string account)
@@ -53,8 +51,7 @@ namespace Welnolin.SmartCitySpace.WebWork
                     {
                         var res = JsonConvert.DeserializeObject<WebWorkResult<List<MarketplaceService>>>(content, Default);
                         return res.Data;
-                    },
-                    isCached: true);
+                    });
         }
 
         public async Task<List<MarketplaceUserOrder>> GetMarketplaceUserOrders(string account)
@@ -71,8 +68,7 @@ namespace Welnolin.SmartCitySpace.WebWork
                     {
                         var res = JsonConvert.DeserializeObject<WebWorkResult<List<MarketplaceUserOrder>>>(content, Default);
                         return res.Data;
-                    },
-                    isCached: true);
+                    });
         }
 
 
@@ -93,8 +89,6 @@ namespace Welnolin.SmartCitySpace.WebWork
             return await ExecuteRequestAsync(
                     requestCreator: () =>
                     {
-                        // Search results are cached like the other lists; whether the cache key
-                        // includes the search string depends on WebWorkBase.
                         return CreateGetRequest("/rest/marketplace/searchServices",
                             new Dictionary<string, string>
                             {
@@ -106,8 +100,7 @@ namespace Welnolin.SmartCitySpace.WebWork
                     {
                         var res = JsonConvert.DeserializeObject<WebWorkResult<List<MarketplaceService>>>(content, Default);
                         return res.Data;
-                    },
-                    isCached: true);
+                    });
         }
     }
 }

@@ -117,20 +117,17 @@ namespace Welnolin.SmartCitySpace.ViewModels
             }
         }
 
-        protected void ExecuteAction(Action action)
-        {
-            ExecuteAction(action, null);
-        }
-
         /// <summary>
-        /// Without the loader the action runs at once, leaving IsBusy as it is.
+        /// Without the loader the action runs as is, neither checking nor setting IsBusy.
         /// </summary>
-        protected void ExecuteAction(Action action, bool showLoader)
+        protected void ExecuteAction(Action action, bool showLoader = true)
         {
-            if (showLoader)
-                ExecuteAction(action);
-            else
+            if (!showLoader)
+            {
                 action();
+                return;
+            }
+            ExecuteAction(action, null);
         }
 
         /// <summary>

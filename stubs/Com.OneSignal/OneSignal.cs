@@ -21,7 +21,7 @@ namespace Com.OneSignal
 
         public void SetExternalUserId(string externalId) => Debug.WriteLine("onesignal: external user id " + externalId);
 
-        public void SetSubscription(bool enable) => Debug.WriteLine("onesignal: subscription " + enable);
+        public void SetSubscription(bool enable) => Debug.WriteLine("onesignal: subscription " + (enable ? "on" : "off"));
     }
 }
 

@@ -123,7 +123,7 @@ namespace Xamarin.Forms.Platform.Android
             return await response.Content.ReadAsStreamAsync().ConfigureAwait(false);
         }
 
-        public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException("no isolated storage on the phone stand-in");
+        public IIsolatedStorageFile GetUserStoreForApplication() => new IsolatedStorageFile();
 
         /// <summary>Another app (browser, dialer, mail) opens the address.</summary>
         public void OpenUriAction(Uri uri) => Console.WriteLine("opened: " + uri);
@@ -144,6 +144,20 @@ namespace Xamarin.Forms.Platform.Android
 
         public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) =>
             new SizeRequest(new Size(Math.Min(widthConstraint, 100), Math.Min(heightConstraint, 40)));
+    }
+
+    /// <summary>The app's private files (e.g. the image cache), in the "files" folder of the device data.</summary>
+    sealed class IsolatedStorageFile : IIsolatedStorageFile
+    {
+        static string Full(string path) => Path.Combine(DeviceData.Folder, "files", path);
+
+        public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(Full(path)));
+        public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Full(path)));
+        public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Full(path)));
+        public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(Full(path))));
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => OpenFileAsync(path, mode, access, FileShare.Read);
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) =>
+            Task.FromResult<Stream>(new FileStream(Full(path), mode, access, share));
     }
 
     /// <summary>No display refresh: Xamarin.Forms then ends every animation at once.</summary>

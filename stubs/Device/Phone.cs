@@ -25,7 +25,7 @@ namespace PhoneStandIn
         public const string AppAssembly = "Welnolin.SmartCitySpace.Evdadex.Android.dll";
         static readonly TimeSpan Quiet = TimeSpan.FromMilliseconds(300), Settle = TimeSpan.FromSeconds(4), Limit = TimeSpan.FromSeconds(60);
 
-        readonly StringBuilder captured = new StringBuilder();
+        readonly StringBuilder captured = new StringBuilder(), events = new StringBuilder();
         readonly TextWriter originalOut = Console.Out;
         Looper looper;
         Screen last;
@@ -76,7 +76,7 @@ namespace PhoneStandIn
             if (p != null) Log($"-- shows {p.GetType().Name}" + (string.IsNullOrEmpty(p.Title) ? "" : $" \"{p.Title}\""));
         }
 
-        void Log(string line) { lock (captured) captured.Append(line).Append('\n'); }
+        void Log(string line) { lock (events) events.Append(line).Append('\n'); }
 
         /// <summary>Runs one command (tap N, type N text, pick N index, toggle N, date N yyyy-mm-dd, tab N, back,
         /// answer text, screen, wait [seconds], quit), waits until the app is idle and returns the screen.</summary>
@@ -125,8 +125,13 @@ namespace PhoneStandIn
                 }
                 last = s;
             }
-            string head;
-            lock (captured) { head = captured.ToString(); captured.Clear(); }
+            string head, output;
+            lock (events) { head = events.ToString(); events.Clear(); }
+            lock (captured) { output = captured.ToString(); captured.Clear(); }
+            // console output goes to the log (logcat), except other apps opening (the stand-ins print "opened: <uri>")
+            foreach (var l in output.Split('\n').Where(l => l.Length > 0))
+                if (l.StartsWith("opened: ")) head += l + "\n";
+                else Console.Error.WriteLine(l);
             return head + (Ended ? $"(app closed: {looper.QuitReason})\n" : s.ToString());
         }
 

@@ -337,7 +337,7 @@ namespace PhoneStandIn
         }
 
         // Icon-font glyphs (private use area) the app shows, by their Font Awesome names.
-        static readonly Dictionary<string, string> iconNames = "f004 heart f005 star f017 clock f019 download f023 lock f029 qrcode f030 camera f039 menu f042 contrast f044 edit f04b play f054 next f055 add f057 close f058 ok f05a info f060 back f06a warning f06e eye f071 warning f084 key f095 phone f09d card f0c6 attach f0c8 square f0e0 mail f111 circle f118 smile f12a alert f14a checked f15c file f192 radio f1b9 car f1d8 send f1e0 share f2f1 refresh f560 done"
+        static readonly Dictionary<string, string> iconNames = "f004 heart f005 star f017 clock f019 download f023 lock f029 qrcode f030 camera f039 menu f042 contrast f044 edit f04b play f054 next f055 add f057 close f058 ok f05a info f060 back f06a warning f06e eye f071 warning f084 key f095 phone f09d card f0c6 attach f0c8 square f0e0 mail f111 circle f118 smile f12a alert f14a checked f15c file f192 radio f1b9 car f1d8 send f1e0 share f2f1 refresh f560 done f015 home f681 poll f0e4 meter f086 comments f571 invoice f0ad wrench f1ea news f1da history f0c0 users"
             .Split(' ').Select((w, i) => (w, i)).GroupBy(x => x.i / 2).ToDictionary(g => g.First().w, g => g.Last().w);
 
         static string Icons(string s) => s == null ? null : Regex.Replace(s, "[\uE000-\uF8FF]",
@@ -359,10 +359,10 @@ namespace PhoneStandIn
                 case FileImageSource f: return f.File;
                 case UriImageSource u: return u.Uri?.ToString();
                 case FontImageSource g: return Icons(g.Glyph);
-                case StreamImageSource _: return "(stream)";
                 default:
+                    if (s.GetType().GetMethod("ToString", Type.EmptyTypes).DeclaringType != typeof(object)) return s.ToString();
                     var p = s.GetType().GetProperties().FirstOrDefault(pi => pi.PropertyType == typeof(string) || pi.PropertyType == typeof(Uri));
-                    return p?.GetValue(s)?.ToString() ?? s.GetType().Name;
+                    return p?.GetValue(s)?.ToString() ?? "(" + s.GetType().Name + ")";
             }
         }
     }

@@ -442,7 +442,7 @@ namespace Android.App
             stack.Remove(activity);
             activity.OnDestroy();
             if (stack.Count == 0 && pendingStarts == 0)
-                Looper.MainLooper.Quit("closed: no activity left");
+                Looper.MainLooper.Quit("no activity left");
         }
     }
 }

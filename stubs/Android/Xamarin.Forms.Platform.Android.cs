@@ -88,7 +88,21 @@ namespace Xamarin.Forms.Platform.Android
 
         public Ticker CreateTicker() => new NoTicker();
 
-        public Assembly[] GetAssemblies() => AppDomain.CurrentDomain.GetAssemblies();
+        /// <summary>The assemblies of this app process: its own load context's, plus the shared framework's
+        /// (the phone may run several app processes one after another in one .NET process).</summary>
+        public Assembly[] GetAssemblies()
+        {
+            var all = AppDomain.CurrentDomain.GetAssemblies();
+            var loadContext = Type.GetType("System.Runtime.Loader.AssemblyLoadContext");
+            var getContext = loadContext?.GetMethod("GetLoadContext");
+            if (getContext == null) return all;
+            object Context(Assembly a) => getContext.Invoke(null, new object[] { a });
+            var mine = Context(GetType().Assembly);
+            var shared = loadContext.GetProperty("Default").GetValue(null);
+            var own = all.Where(a => Context(a) == mine).ToList();
+            var names = new HashSet<string>(own.Select(a => a.GetName().Name));
+            return own.Concat(all.Where(a => !names.Contains(a.GetName().Name) && Context(a) == shared)).ToArray();
+        }
 
         public string GetHash(string input) => GetMD5Hash(input);
 

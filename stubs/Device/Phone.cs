@@ -7,6 +7,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Loader;
 using System.Text;
 using System.Threading;
 using Android.App;
@@ -20,17 +21,68 @@ using AndroidPlatform = Xamarin.Forms.Platform.Android.Platform;
 
 namespace PhoneStandIn
 {
+    /// <summary>
+    /// The phone as tests and the console use it. Each Start is a fresh app process: the app and all it loads
+    /// (Xamarin.Forms included) live in a load context of their own, so no static state is left over from an
+    /// earlier phone in the same process. Run one phone at a time.
+    /// </summary>
     public sealed class Phone : IDisposable
+    {
+        readonly object core;
+
+        Phone(object core) { this.core = core; }
+
+        /// <summary>Installs the app (default: the 003 head next to this program), launches it and waits until it is idle.</summary>
+        public static Phone Start(string appPath = null)
+        {
+            var process = new AppProcess(AppContext.BaseDirectory, appPath == null ? null : Path.GetDirectoryName(Path.GetFullPath(appPath)));
+            var type = process.LoadFromAssemblyName(typeof(PhoneCore).Assembly.GetName()).GetType(typeof(PhoneCore).FullName);
+            return new Phone(Call(type, null, nameof(PhoneCore.Start), appPath));
+        }
+
+        /// <summary>What the start printed: the launch and the first screen.</summary>
+        public string StartOutput => (string)Call(core.GetType(), core, "get_" + nameof(PhoneCore.StartOutput));
+        /// <summary>The app's process has ended (killed, closed with back, quit).</summary>
+        public bool Ended => (bool)Call(core.GetType(), core, "get_" + nameof(PhoneCore.Ended));
+        /// <summary>Errors the app did not catch (on Android each would have crashed it).</summary>
+        public List<string> Errors => (List<string>)Call(core.GetType(), core, "get_" + nameof(PhoneCore.Errors));
+        /// <summary>Runs one command, waits until the app is idle and returns the screen (see PhoneCore.Run).</summary>
+        public string Run(string command) => (string)Call(core.GetType(), core, nameof(PhoneCore.Run), command);
+        /// <summary>The current screen.</summary>
+        public string Screen() => (string)Call(core.GetType(), core, nameof(PhoneCore.Screen));
+        /// <summary>Keeps the app running for a while without printing.</summary>
+        public void Pump(TimeSpan time) => Call(core.GetType(), core, nameof(PhoneCore.Pump), time);
+        public void Dispose() => Call(core.GetType(), core, nameof(PhoneCore.Dispose));
+
+        static object Call(Type type, object target, string name, params object[] args)
+        {
+            try { return type.GetMethod(name).Invoke(target, args); }
+            catch (TargetInvocationException e) when (e.InnerException != null) { throw e.InnerException; }
+        }
+
+        /// <summary>The app process: loads the program's and the app's assemblies afresh; the framework is shared.</summary>
+        sealed class AppProcess : AssemblyLoadContext
+        {
+            readonly string[] folders;
+
+            public AppProcess(params string[] folders) : base("app process") { this.folders = folders.Where(f => f != null).ToArray(); }
+
+            protected override Assembly Load(AssemblyName name) =>
+                folders.Select(f => Path.Combine(f, name.Name + ".dll")).Where(File.Exists).Select(LoadFromAssemblyPath).FirstOrDefault();
+        }
+    }
+
+    /// <summary>The phone inside the app process: main loop, screen and commands.</summary>
+    public sealed class PhoneCore : IDisposable
     {
         public const string AppAssembly = "Welnolin.SmartCitySpace.Evdadex.Android.dll";
         static readonly TimeSpan Quiet = TimeSpan.FromMilliseconds(300), Settle = TimeSpan.FromSeconds(4), Limit = TimeSpan.FromSeconds(60);
 
         readonly StringBuilder captured = new StringBuilder(), events = new StringBuilder();
-        readonly TextWriter originalOut = Console.Out;
         Looper looper;
         Screen last;
 
-        Phone() { }
+        PhoneCore() { }
 
         /// <summary>Errors the app did not catch (on Android each would have crashed it).</summary>
         public List<string> Errors { get; } = new List<string>();
@@ -39,15 +91,14 @@ namespace PhoneStandIn
         /// <summary>What the start printed: the launch and the first screen.</summary>
         public string StartOutput { get; private set; }
 
-        /// <summary>Installs the app (default: the 003 head next to this program) and launches it; waits until it is idle.</summary>
-        public static Phone Start(string appPath = null)
+        public static PhoneCore Start(string appPath = null)
         {
             if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("DEVICE_DATA")))
                 Environment.SetEnvironmentVariable("DEVICE_DATA", Path.Combine(Path.GetTempPath(), "device-data"));
             Directory.CreateDirectory(Environment.GetEnvironmentVariable("DEVICE_DATA"));
             HttpWatch.Install();
-            var phone = new Phone();
-            Console.SetOut(TextWriter.Synchronized(new CaptureWriter(phone.captured)));
+            var phone = new PhoneCore();
+            using var capture = phone.Capture();
             phone.looper = Looper.Prepare();
             ActivityThread.Reset();
             phone.looper.UnhandledException += e =>
@@ -62,7 +113,7 @@ namespace PhoneStandIn
                 phone.Log($"-- activity {a.GetType().Name}" + (attr?.Theme != null ? $" ({attr.Theme})" : ""));
             };
             AndroidPlatform.PageShown += phone.PageShown;
-            var app = Assembly.LoadFrom(appPath ?? Path.Combine(AppContext.BaseDirectory, AppAssembly));
+            var app = AssemblyLoadContext.GetLoadContext(typeof(PhoneCore).Assembly).LoadFromAssemblyPath(Path.GetFullPath(appPath ?? Path.Combine(AppContext.BaseDirectory, AppAssembly)));
             var launcher = ActivityThread.FindLauncher(app) ?? throw new InvalidOperationException("no MainLauncher activity in " + app.GetName().Name);
             phone.Log($"launching {launcher.GetCustomAttribute<ActivityAttribute>().Label} ({app.GetName().Name})");
             ActivityThread.Start(new Intent(ActivityThread.ApplicationContext, launcher));
@@ -83,6 +134,7 @@ namespace PhoneStandIn
         public string Run(string command)
         {
             if (Ended) return $"(app closed: {looper.QuitReason})\n";
+            using var capture = Capture();
             string error = null;
             double wait = 0;
             var parts = (command ?? "").Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
@@ -100,6 +152,7 @@ namespace PhoneStandIn
         /// <summary>Keeps the main loop running for a while without printing (between commands).</summary>
         public void Pump(TimeSpan time)
         {
+            using var capture = Capture();
             var until = DateTime.UtcNow + time;
             while (!Ended && DateTime.UtcNow < until) looper.PumpOnce(Math.Max(1, (int)(until - DateTime.UtcNow).TotalMilliseconds));
         }
@@ -107,6 +160,7 @@ namespace PhoneStandIn
         /// <summary>The current screen (and whatever the app printed since the last one).</summary>
         public string Screen()
         {
+            using var capture = Capture();
             var s = new Screen();
             if (!Ended)
             {
@@ -139,7 +193,6 @@ namespace PhoneStandIn
         {
             looper.Quit("phone switched off");
             AndroidPlatform.PageShown -= PageShown;
-            Console.SetOut(originalOut);
         }
 
         /// <summary>Idle: nothing queued for a while, no HTTP request in flight, and the async handlers the
@@ -342,6 +395,21 @@ namespace PhoneStandIn
                 case ActionSheetArguments s: s.SetResult(s.Cancel); break;
                 case PromptArguments p: p.SetResult(null); break;
             }
+        }
+
+        /// <summary>While the app runs, what it prints on the console is kept for the screen and the log.</summary>
+        IDisposable Capture()
+        {
+            var previous = Console.Out;
+            Console.SetOut(TextWriter.Synchronized(new CaptureWriter(captured)));
+            return new Restore(() => Console.SetOut(previous));
+        }
+
+        sealed class Restore : IDisposable
+        {
+            readonly Action action;
+            public Restore(Action action) { this.action = action; }
+            public void Dispose() => action();
         }
 
         sealed class CaptureWriter : TextWriter

@@ -82,10 +82,7 @@ namespace Android.OS
         internal readonly Dictionary<string, object> Values = new Dictionary<string, object>();
         public Bundle() { }
         public Bundle(Bundle source) { if (source != null) PutAll(source); }
-        public ICollection<string> KeySet() => Values.Keys;
         public bool IsEmpty => Values.Count == 0;
-        public void PutString(string key, string value) => Values[key] = value;
-        public string GetString(string key) => Values.TryGetValue(key, out var v) ? v as string : null;
         public void PutAll(Bundle other) { foreach (var kv in other.Values) Values[kv.Key] = kv.Value; }
     }
 
@@ -111,7 +108,6 @@ namespace Android.OS
         public bool IsCurrentThread => Thread.CurrentThread.ManagedThreadId == ThreadId;
         /// <summary>async void methods started on the main thread and not yet finished.</summary>
         public int PendingOperations => Volatile.Read(ref operations);
-        public int QueuedCount => queue.Count;
         public DateTime LastActivity { get; private set; } = DateTime.UtcNow;
         /// <summary>Set once the app's process has ended (killed, quit, last activity finished).</summary>
         public string QuitReason { get; private set; }
@@ -258,10 +254,6 @@ namespace Android.Graphics
         readonly int argb;
         public Color(int argb) { this.argb = argb; }
         public Color(byte r, byte g, byte b, byte a) { argb = (a << 24) | (r << 16) | (g << 8) | b; }
-        public byte A => (byte)(argb >> 24);
-        public byte R => (byte)(argb >> 16);
-        public byte G => (byte)(argb >> 8);
-        public byte B => (byte)argb;
         public int ToArgb() => argb;
         public static implicit operator int(Color c) => c.argb;
         public static Color Black => new Color(unchecked((int)0xFF000000));

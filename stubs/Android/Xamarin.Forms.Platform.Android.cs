@@ -1,6 +1,6 @@
 // Stand-in for Xamarin.Forms.Platform.Android (the Android platform of Xamarin.Forms 5): Forms.Init,
 // FormsAppCompatActivity, ExportRendererAttribute, ShellRenderer and its bottom-bar appearance tracker,
-// ViewRenderer, ColorExtensions. Without renderers it keeps what the real platform does for the app:
+// ViewRenderer, ColorExtensions; and Google.Android.Material's BottomNavigationView. Without renderers it keeps what the real platform does for the app:
 // platform services on the main loop, Application.Properties in the device data folder, modal
 // navigation, page appearing/disappearing, alerts/action sheets/prompts, and the Shell bottom bar.
 using System;

@@ -19,7 +19,11 @@ while (!phone.Ended)
 {
     string line = null;
     while (!phone.Ended && !lines.TryTake(out line) && !lines.IsCompleted) phone.Pump(TimeSpan.FromMilliseconds(50));
-    if (line == null) break;
+    if (line == null)
+    {
+        if (phone.Ended) stdout.Write(phone.Screen());
+        break;
+    }
     if (Console.IsInputRedirected) stdout.WriteLine("> " + line);
     stdout.Write(phone.Run(line));
 }

@@ -125,7 +125,7 @@ namespace PhoneStandIn
                         Line(depth + 1, $"[{Add(new Target { Kind = "link", Element = span, Owner = l })}] link: {span.Text}");
                     return;
                 case Button b:
-                    Line(depth, $"[{Add(new Target { Kind = "button", Element = b })}] button: {Icons(Transform(b.Text, b.TextTransform)) ?? Source(b.ImageSource)}{off}");
+                    Line(depth, $"[{Add(new Target { Kind = "button", Element = b })}] button: {(string.IsNullOrWhiteSpace(b.Text) ? "image " + Source(b.ImageSource) : Icons(Transform(b.Text, b.TextTransform)))}{off}");
                     return;
                 case ImageButton ib:
                     Line(depth, $"[{Add(new Target { Kind = "button", Element = ib })}] image button: {Source(ib.Source)}{off}");

@@ -142,7 +142,7 @@ namespace Welnolin.SmartCitySpace.WebWork
         /// success (unless ignoreSuccessStatusCode is set), yields a fallback value built after the
         /// try block.
         /// </summary>
-        public async Task<T> ExecuteRequestAsync<T>(Func<HttpRequestMessage> requestCreator, Func<string, T> resultCreator, bool withAuthentication = true, bool ignoreSuccessStatusCode = false, bool isCached = false)
+        public async Task<T> ExecuteRequestAsync<T>(Func<HttpRequestMessage> requestCreator, Func<string, T> resultCreator, bool withAuthentication = true, bool ignoreSuccessStatusCode = false)
         {
             // When the policy does not throw, the request is still sent, just without a token.
             if (withAuthentication && !AccountManager.IsAuthorized)
@@ -154,9 +154,6 @@ namespace Welnolin.SmartCitySpace.WebWork
             }
 
             var request = requestCreator.Invoke();
-            // A cached request keeps its last good answer (per address and body) for a day; it is
-            // given back when a later request fails.
-            var cacheKey = isCached ? request.RequestUri + (request.Content == null ? "" : " " + await request.Content.ReadAsStringAsync()) : null;
             try
             {
                 if (withAuthentication)
@@ -175,8 +172,6 @@ namespace Welnolin.SmartCitySpace.WebWork
                     if (response.IsSuccessStatusCode || ignoreSuccessStatusCode)
                     {
                         MessagingCenter.Send<WebWorkBase>(this, "WEBWORK_OK");
-                        if (isCached)
-                            await Cache.SaveCache(cacheKey, content, TimeSpan.FromDays(1));
                         return resultCreator(content);  
                     }
                     else
@@ -204,11 +199,6 @@ namespace Welnolin.SmartCitySpace.WebWork
             catch (Exception ex)
             {
                 App.RegisterException(ex);
-            }
-
-            if (isCached && Cache.GetCachedString(cacheKey) is string cachedContent)
-            {
-                return resultCreator(cachedContent);
             }
 
             // Fallback: a value type gives default, for example 0 or false. A reference type gives

@@ -91,6 +91,15 @@ namespace Welnolin.Tests.Harness
             return Tap(phone, "Подтвердить номер");
         }
 
+        /// <summary>Signs in from the phone-entry page with a registered number; ends on the home tab.</summary>
+        protected string SignIn(Phone phone, string number, string password)
+        {
+            Type(phone, "Телефон", number);
+            Tap(phone, "Далее");
+            Type(phone, "entry \"Пароль\"", password);
+            return Tap(phone, "Войти");
+        }
+
         /// <summary>Registers a new user on a new phone and signs in; ends on the home tab.</summary>
         protected Phone SignedIn(out string number, string password = "secret1")
         {

@@ -31,6 +31,7 @@ public sealed class PortalState
     [JsonIgnore] public Dictionary<long, StoredFile> Files { get; } = new();
     [JsonIgnore] public Dictionary<string, PaymentRequest> Payments { get; } = new();
     [JsonIgnore] public Dictionary<string, string> EmailLinks { get; } = new();
+    [JsonIgnore] public HashSet<string> LockedRealties { get; } = new();
     /// <summary>How long a sent code blocks a new send and a resend (the app counts down 3 minutes too).</summary>
     [JsonIgnore] public TimeSpan ResendInterval { get; set; } = TimeSpan.FromMinutes(3);
     [JsonIgnore] public TimeSpan CodeLifetime { get; set; } = TimeSpan.FromMinutes(10);
@@ -142,6 +143,9 @@ public sealed class PortalState
             Organization.MessageEn = messageEn ?? Organization.MessageEn;
         }
     }
+
+    /// <summary>An operator locks a realty: the portal refuses to detach it from its users.</summary>
+    public void LockRealty(string realtyId) { lock (Sync) LockedRealties.Add(realtyId); }
 
     /// <summary>An operator answers an appeal.</summary>
     public void AddAppealReply(string appealId, string text, string status = "В работе", string statusToken = "AT_WORK")

@@ -140,6 +140,13 @@ namespace Welnolin.SmartCitySpace.ViewModels
             ResetMenuItems();
         }
 
+        public override void OnRealtyChanged(Realty newRealty)
+        {
+            // The menu follows the selected realty's features: rebuilt as on a theme change.
+            MenuItems = null;
+            ResetMenuItems();
+        }
+
         private void OnMediaUpdate(MediaCache arg1, MediaCacheArgs arg2)
         {
             // MediaCache messages can arrive from the Task.Run in ResetMenuItems, off the UI
@@ -164,8 +171,7 @@ namespace Welnolin.SmartCitySpace.ViewModels
                 MenuItems = new ObservableCollection<MenuItem>();
             }
             // The menu is built only once per collection. It is skipped while the collection
-            // already has items, so a changed SelectedRealty keeps the old menu until MenuItems is
-            // set to null, as OnModeChanged does.
+            // already has items; OnModeChanged and OnRealtyChanged set MenuItems to null first.
             if (SelectedRealty != null && MenuItems.Count <= 0)
             {
                 // Always null here, so every icon is requested with a null color.

@@ -45,6 +45,7 @@ public static class RealtyEndpoints
         app.Post(s, "/rest/site/deleteRealty", (c, u, body) =>
         {
             var id = c.Q("realtyVerCommId");
+            if (s.LockedRealties.Contains(id) && u.Realties.Contains(id)) return Api.Json(new { message = "Объект нельзя удалить: обратитесь в управляющую компанию" }, 400);
             if (!u.Realties.Remove(id)) return Api.Json(new { message = "Объект не найден" }, 400);
             return Api.Json(new { message = "Объект удалён" });
         });

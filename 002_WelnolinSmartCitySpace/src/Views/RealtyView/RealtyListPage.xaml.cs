@@ -74,12 +74,12 @@ namespace Welnolin.SmartCitySpace.Views.RealtyView
             {
                 if (await DisplayAlert(string.Empty, string.Format(TT.SURE_TO_REMOVE_REALTY_FORMAT.Text(), realty.Address), TT.YES.Text(), TT.CANCEL.Text()))
                 {
-                    // The server's message is shown as is; the local list is only updated after
-                    // this call succeeds, and any exception lands in the generic error alert.
+                    // The server's message is shown as is; the list is then read again, so a realty
+                    // the server refused to remove stays; any exception lands in the generic error alert.
                     var mes = await DependencyService.Get<IRealtyWebWork>().RemoveRealtyFromAccount(realty.Id);
                     await DisplayAlert(string.Empty, mes, TT.OK.Text());
 
-                    viewModel.RemoveRealty(realty);
+                    await viewModel.LoadRealties(true);
 
                     ((AppShell)Shell.Current).RealtyRefreshRequired = true;
                 }

@@ -48,11 +48,13 @@ public static class ProblemRequestEndpoints
             if (realty == null) return Api.Result(false, "NO_ACCESS");
             var type = s.ProblemTypes.FirstOrDefault(t => t.ExternalId == (string)dto["problemTypeId"] && t.Active);
             if (type == null) return Api.Result(false, "NULL_OR_EMPTY_PROBLEM_TYPE");
+            if (type.ProblemPlaceType == "COMMON" && string.IsNullOrEmpty((string)dto["porch"])) return Api.Result(false, "NULL_OR_EMPTY_PORCH");
+            if (type.ProblemPlaceType == "COMMON" && string.IsNullOrEmpty((string)dto["floor"])) return Api.Result(false, "NULL_OR_EMPTY_FLOOR");
             var phone = ((string)dto["phone"])?.Trim();
             if (string.IsNullOrEmpty(phone)) return Api.Result(false, "NULL_OR_EMPTY_PHONE");
             DateTime? desired = null;
             try { desired = (DateTime?)dto["desiredDatetime"]; } catch (FormatException) { }
-            if (desired == null) return Api.Result(false, "NULL_OR_EMPTY_DESIRED_DATETIME");
+            if (desired == null || desired < DateTime.Today) return Api.Result(false, "NULL_OR_EMPTY_DESIRED_DATETIME"); // no hour chosen: the app sends 0001-01-01
             var pr = new ProblemRequest
             {
                 Id = s.NextNumber().ToString(), RealtyId = realty.Id, Account = (realty.Accounts.FirstOrDefault(a => a.Number == (string)dto["accountId"]) ?? realty.Primary)?.Number,

@@ -65,7 +65,10 @@ namespace Welnolin.SmartCitySpace.Auth
                     // Authorization is flagged only after the profile call returns; if that call
                     // throws, the session stays unauthorized.
                     IsAuthorized = true;
-                    ((AppShell)Shell.Current).RealtyRefreshRequired = true;
+                    // After a language change the app restarts on StarterPage (PIN screen), so
+                    // there may be no shell yet; a new shell loads its realties on first show.
+                    if (Shell.Current is AppShell shell)
+                        shell.RealtyRefreshRequired = true;
 
                     //  привязываемся к пушам
                     if (!string.IsNullOrEmpty(auth?.TokenId))

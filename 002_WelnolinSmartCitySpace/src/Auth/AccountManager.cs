@@ -109,6 +109,12 @@ namespace Welnolin.SmartCitySpace.Auth
             // queued work does.
             Device.BeginInvokeOnMainThread(async () =>
             {
+                // Checked again when the swap runs: popping the modals shows the home page, whose
+                // restore attempt calls this again, so a login page may have been pushed meanwhile.
+                if (Shell.Current.Navigation.ModalStack.Where(x => x.GetType().Equals(typeof(EnteringPhonePage))).Count() > 0
+                    && Shell.Current.Navigation.ModalStack.Count == 1)
+                    return;
+
                 await Shell.Current.Navigation.PopToRootAsync(false);
                 // Every modal is popped, not only the top one, so the login page ends up as the
                 // only modal.

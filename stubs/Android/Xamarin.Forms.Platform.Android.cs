@@ -1,6 +1,6 @@
 // Stand-in for Xamarin.Forms.Platform.Android (the Android platform of Xamarin.Forms 5): Forms.Init,
 // FormsAppCompatActivity, ExportRendererAttribute, ShellRenderer and its bottom-bar appearance tracker,
-// ViewRenderer, ColorExtensions. Without renderers it keeps what the real platform does for the app:
+// ViewRenderer, ColorExtensions; and Google.Android.Material's BottomNavigationView. Without renderers it keeps what the real platform does for the app:
 // platform services on the main loop, Application.Properties in the device data folder, modal
 // navigation, page appearing/disappearing, alerts/action sheets/prompts, and the Shell bottom bar.
 using System;
@@ -88,7 +88,21 @@ namespace Xamarin.Forms.Platform.Android
 
         public Ticker CreateTicker() => new NoTicker();
 
-        public Assembly[] GetAssemblies() => AppDomain.CurrentDomain.GetAssemblies();
+        /// <summary>The assemblies of this app process: its own load context's, plus the shared framework's
+        /// (the phone may run several app processes one after another in one .NET process).</summary>
+        public Assembly[] GetAssemblies()
+        {
+            var all = AppDomain.CurrentDomain.GetAssemblies();
+            var loadContext = Type.GetType("System.Runtime.Loader.AssemblyLoadContext");
+            var getContext = loadContext?.GetMethod("GetLoadContext");
+            if (getContext == null) return all;
+            object Context(Assembly a) => getContext.Invoke(null, new object[] { a });
+            var mine = Context(GetType().Assembly);
+            var shared = loadContext.GetProperty("Default").GetValue(null);
+            var own = all.Where(a => Context(a) == mine).ToList();
+            var names = new HashSet<string>(own.Select(a => a.GetName().Name));
+            return own.Concat(all.Where(a => !names.Contains(a.GetName().Name) && Context(a) == shared)).ToArray();
+        }
 
         public string GetHash(string input) => GetMD5Hash(input);
 
@@ -123,7 +137,7 @@ namespace Xamarin.Forms.Platform.Android
             return await response.Content.ReadAsStreamAsync().ConfigureAwait(false);
         }
 
-        public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException("no isolated storage on the phone stand-in");
+        public IIsolatedStorageFile GetUserStoreForApplication() => new IsolatedStorageFile();
 
         /// <summary>Another app (browser, dialer, mail) opens the address.</summary>
         public void OpenUriAction(Uri uri) => Console.WriteLine("opened: " + uri);
@@ -144,6 +158,20 @@ namespace Xamarin.Forms.Platform.Android
 
         public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) =>
             new SizeRequest(new Size(Math.Min(widthConstraint, 100), Math.Min(heightConstraint, 40)));
+    }
+
+    /// <summary>The app's private files (e.g. the image cache), in the "files" folder of the device data.</summary>
+    sealed class IsolatedStorageFile : IIsolatedStorageFile
+    {
+        static string Full(string path) => Path.Combine(DeviceData.Folder, "files", path);
+
+        public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(Full(path)));
+        public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Full(path)));
+        public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Full(path)));
+        public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(Full(path))));
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => OpenFileAsync(path, mode, access, FileShare.Read);
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) =>
+            Task.FromResult<Stream>(new FileStream(Full(path), mode, access, share));
     }
 
     /// <summary>No display refresh: Xamarin.Forms then ends every animation at once.</summary>

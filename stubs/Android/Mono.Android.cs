@@ -367,6 +367,7 @@ namespace Android.App
         protected internal virtual void OnCreate(Bundle savedInstanceState) { }
         protected internal virtual void OnStart() { }
         protected internal virtual void OnResume() { }
+        protected internal virtual void OnStop() { }
         protected internal virtual void OnDestroy() { }
 
         public virtual void OnBackPressed() => Finish();
@@ -429,9 +430,13 @@ namespace Android.App
         /// <summary>The back key goes to the activity on top.</summary>
         public static void BackPressed() => Current?.OnBackPressed();
 
+        /// <summary>The user leaves the app (home key, or the phone switched off): the activity on top stops.</summary>
+        public static void HomePressed() => Current?.OnStop();
+
         internal static void Finished(Activity activity)
         {
             stack.Remove(activity);
+            activity.OnStop();
             activity.OnDestroy();
             if (stack.Count == 0 && pendingStarts == 0)
                 Looper.MainLooper.Quit("no activity left");

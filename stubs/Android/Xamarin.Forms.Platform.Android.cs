@@ -265,6 +265,13 @@ namespace Xamarin.Forms.Platform.Android
             }
         }
 
+        // Leaving the app puts it to sleep, which saves Application.Properties.
+        protected internal override void OnStop()
+        {
+            base.OnStop();
+            application?.SendSleep();
+        }
+
         protected internal override void OnDestroy()
         {
             Platform?.Dispose();

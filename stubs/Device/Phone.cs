@@ -142,11 +142,19 @@ namespace PhoneStandIn
             var rest = parts.Length > 1 ? parts[1] : "";
             int baseline = looper.PendingOperations;
             if (verb == "wait") wait = rest.Length > 0 && double.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out var w) ? w : 1;
-            else if (verb == "quit") looper.Quit("quit");
+            else if (verb == "quit") Leave("quit");
             else if (verb != "screen") error = OnMain(() => Execute(verb, rest));
             if (error != null) Log("?? " + error);
             if (!Ended) WaitIdle(wait, baseline);
             return Screen();
+        }
+
+        /// <summary>The user leaves the app: it goes to sleep (and saves its properties), then the process ends.</summary>
+        void Leave(string reason)
+        {
+            OnMain(() => { ActivityThread.HomePressed(); return 0; });
+            WaitIdle(0, looper.PendingOperations);
+            looper.Quit(reason);
         }
 
         /// <summary>Keeps the main loop running for a while without printing (between commands).</summary>
@@ -191,7 +199,7 @@ namespace PhoneStandIn
 
         public void Dispose()
         {
-            looper.Quit("phone switched off");
+            if (!Ended) Leave("phone switched off");
             AndroidPlatform.PageShown -= PageShown;
         }
 

@@ -291,6 +291,7 @@ namespace Xamarin.Forms.Platform.Android
         readonly Context context;
         readonly List<Page> modals = new List<Page>();
         List<Page> shown = new List<Page>();
+        readonly HashSet<Page> scrollers = new HashSet<Page>();
         bool refreshing, again, disposed;
 
         public static Platform Current { get; private set; }
@@ -345,7 +346,7 @@ namespace Xamarin.Forms.Platform.Android
                     for (var p = modals.LastOrDefault() ?? Page; p != null && !chain.Contains(p);
                          p = p is FlyoutPage f ? f.Detail : (p as IPageContainer<Page>)?.CurrentPage)
                         chain.Add(p);
-                    foreach (var p in chain.Concat(modals)) p.IsPlatformEnabled = true;
+                    foreach (var p in chain.Concat(modals)) { p.IsPlatformEnabled = true; if (scrollers.Add(p)) Scrolls(p); }
                     var gone = Enumerable.Reverse(shown).Where(p => !chain.Contains(p)).ToList();
                     bool changed = gone.Count > 0 || chain.Except(shown).Any();
                     shown = chain;
@@ -359,6 +360,28 @@ namespace Xamarin.Forms.Platform.Android
                 } while (again);
             }
             finally { refreshing = false; }
+        }
+
+        /// <summary>As the scroll view renderer does: a scroll request moves the view at once and ends.</summary>
+        static void Scrolls(Page page)
+        {
+            page.DescendantAdded += (s, e) => Scrolls(e.Element as ScrollView);
+            var all = new List<Element> { page };
+            for (int i = 0; i < all.Count; i++) all.AddRange(((IElementController)all[i]).LogicalChildren);
+            foreach (var view in all.OfType<ScrollView>()) Scrolls(view);
+        }
+
+        static void Scrolls(ScrollView view)
+        {
+            if (view == null) return;
+            view.ScrollToRequested += (s, e) =>
+            {
+                var point = e.Mode == ScrollToMode.Element
+                    ? view.GetScrollPositionForElement((VisualElement)e.Element, e.Position)
+                    : new Point(e.ScrollX, e.ScrollY);
+                view.SetScrolledPosition(point.X, point.Y);
+                view.SendScrollFinished();
+            };
         }
 
         public bool SendBackButtonPressed() => (modals.LastOrDefault() ?? Page)?.SendBackButtonPressed() ?? false;

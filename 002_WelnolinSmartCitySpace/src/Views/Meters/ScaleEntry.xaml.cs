@@ -68,7 +68,7 @@ namespace Welnolin.SmartCitySpace.Views.Meters
                 UpdateConsumpationValue();
                 // The label stays empty unless both a month number other than 0 and a last period
                 // value exist.
-                LastPeriodValueLabel.Text = "Показания за " + (model != null && model.MonthOfLastPeriod != 0 && model.LastPeriodValue != null ? (Welnolin.SmartCitySpace.Localization.Text.GetMonthByNum(model?.MonthOfLastPeriod ?? 0, Welnolin.SmartCitySpace.Localization.Lan.CURRENT, false) +
+                LastPeriodValueLabel.Text = (model != null && model.MonthOfLastPeriod != 0 && model.LastPeriodValue != null ? ("Показания за " + Welnolin.SmartCitySpace.Localization.Text.GetMonthByNum(model?.MonthOfLastPeriod ?? 0, Welnolin.SmartCitySpace.Localization.Lan.CURRENT, false) +
                         ": " + model?.LastPeriodValue.ToString() + " " + model?.ConsumptionValueMeteringUnit) : "");
                 // An existing value of zero or less leaves the entry empty rather than showing
                 // "0".

@@ -56,6 +56,8 @@ namespace Welnolin.SmartCitySpace
                 var unread = await DependencyService.Get<INotificationWebWork>().getUnreadNotificationsNumber();
                 IsNotificationsAccent = unread > 0;
                 NotificationsTitle = unread > 0 ? $"{TT.MENU_NOTIFICATION.Text()} ({unread})" : TT.MENU_NOTIFICATION.Text();
+                // the bottom bar's renderer reads them when the shell's appearance is applied again
+                ((IShellController)this).AppearanceChanged(this, true);
             });
         }
 

@@ -281,6 +281,7 @@ namespace Android.Graphics.Drawables
         public void SetTint(int tintColor) { Tint = tintColor; }
         public void SetTintMode(PorterDuff.Mode tintMode) { TintMode = tintMode; }
         public void SetColorFilter(Color color, PorterDuff.Mode mode) { ColorFilter = color; }
+        public void ClearColorFilter() { ColorFilter = null; }
     }
 }
 

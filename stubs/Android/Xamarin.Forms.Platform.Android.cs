@@ -474,12 +474,19 @@ namespace Xamarin.Forms.Platform.Android
                 else tracker.SetAppearance(bottomView, appearance);
             }
 
+            /// <summary>The bar is made once, its appearance applied then and on each appearance change
+            /// the shell reports (as on Android); later calls only move the check to the current tab.</summary>
             public BottomNavigationView SetupBottomView()
             {
-                bottomView = new BottomNavigationView(shellContext.AndroidContext);
-                foreach (var section in ((IShellItemController)shellItem).GetItems())
-                    bottomView.Menu.Add(section.Title).SetChecked(section == shellItem.CurrentItem);
-                Apply();
+                var sections = ((IShellItemController)shellItem).GetItems().ToList();
+                if (bottomView == null)
+                {
+                    bottomView = new BottomNavigationView(shellContext.AndroidContext);
+                    foreach (var section in sections) bottomView.Menu.Add(section.Title);
+                    Apply();
+                }
+                for (int i = 0; i < sections.Count && i < bottomView.Menu.Size(); i++)
+                    bottomView.Menu.GetItem(i).SetChecked(sections[i] == shellItem.CurrentItem);
                 return bottomView;
             }
         }

@@ -92,9 +92,10 @@ public class MyShellBottomNavViewAppearanceTracker : Xamarin.Forms.Platform.Andr
                 item.Icon.SetTintMode(global::Android.Graphics.PorterDuff.Mode.SrcIn);
 
             } else {
-                // Restores the captured list so a previously accented icon returns to normal
-                // tinting.
+                // Restores the captured list and drops the accent's colour filter, which would
+                // otherwise win over it, so a previously accented icon returns to normal tinting.
                 item.Icon.SetTintList(_defaultList);
+                item.Icon.ClearColorFilter();
             }
             item.SetTitle(MyShellRenderer.notificationTitle);
         }
@@ -141,9 +142,6 @@ public class MyShellBottomNavViewAppearanceTracker : Xamarin.Forms.Platform.Andr
     {
         setColorFilter(drawable, color, global::Android.Graphics.PorterDuff.Mode.SrcIn);
     }
-    /// <summary>
-    /// The colour filter works alongside the tint list rather than replacing it.
-    /// </summary>
     public static void setColorFilter(global::Android.Graphics.Drawables.Drawable drawable, global::Android.Graphics.Color color , global::Android.Graphics.PorterDuff.Mode mode)
     {
         drawable.SetColorFilter(color,mode);

@@ -53,7 +53,8 @@ namespace PhoneStandIn
             // the colour behind the page: its own, its content's, the root's, else the window's (DayNight theme)
             var bg = new[] { page.BackgroundColor, (page as ContentPage)?.Content?.BackgroundColor ?? Color.Default, root.BackgroundColor }.FirstOrDefault(c => !c.IsDefault);
             bool dark = bg.IsDefault ? Application.Current?.RequestedTheme == OSAppTheme.Dark : bg.Luminosity < 0.5;
-            Line(0, $"== {(string.IsNullOrEmpty(page.Title) ? "" : page.Title + " ")}({page.GetType().Name}) == [{(dark ? "dark" : "light")}]" + (page.IsBusy ? " (busy)" : ""));
+            Line(0, $"== {(string.IsNullOrEmpty(page.Title) ? "" : page.Title + " ")}({page.GetType().Name}) == [{(dark ? "dark" : "light")}]" + (page.IsBusy ? " (busy)" : "")
+                + (Android.App.ActivityThread.Current?.RequestedOrientation == Android.Content.PM.ScreenOrientation.Landscape ? " [landscape]" : ""));
             if (root is Shell shell && platform.BottomNavigationView() is BottomNavigationView bar && Shell.GetTabBarIsVisible(page))
                 RenderTabs(shell, bar);
             var toolbar = platform.Shown.SelectMany(p => p.ToolbarItems).ToList();

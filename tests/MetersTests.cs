@@ -115,5 +115,81 @@ namespace Welnolin.Tests
             TapItem(phone, "10028720");
             Assert.Matches(@"Моб\. приложение\s+6\.294\s+м³\s+Показания:\s+270\.1", Screen);
         }
+
+        /// <summary>Opens the readings page on realty 17833.</summary>
+        string ReadingsOfTestovaya(Phone phone)
+        {
+            TapItem(phone, "Показания");
+            return TapItem(phone, "Тестовая 2, 230");
+        }
+
+        [Fact]
+        public void AFailingReadingStopsTheSendEvenWhenALaterMeterIsFine()
+        {
+            var phone = SignedInWithRealties();
+            ReadingsOfTestovaya(phone);
+            Reading(phone, "10023590", "500");
+            Reading(phone, "3309871", "7,5");
+            Send(phone);
+            Assert.Contains(Refused, Screen);
+            Assert.Empty(MeterOf("3309871").Readings);
+            Assert.Equal(2, MeterOf("10023590").Readings.Count);
+        }
+
+        [Fact]
+        public void ThreeTariffMetersAndMetersWithoutAReadingLoadAndSend()
+        {
+            var phone = SignedInWithRealties();
+            ReadingsOfTestovaya(phone);
+            Assert.Contains("Показания за Ноябрь: 1840,2 кВт*ч", Screen);
+            var gas = Screen.Substring(Screen.IndexOf("3309871"));
+            Assert.DoesNotContain("Показания за", gas);
+
+            // no previous reading: no limits around 0; the server still refuses more digits than the meter has
+            Reading(phone, "3309871", "1234567");
+            Send(phone);
+            Assert.Contains("Ошибка передачи данных", Screen);
+            Do(phone, "answer Ок");
+            Reading(phone, "3309871", "120");
+            Reading(phone, "41829307", "5300", 0);
+            Reading(phone, "41829307", "3200", 1);
+            Reading(phone, "41829307", "1850", 2);
+            Send(phone);
+            Assert.Contains("Показания приняты", Screen);
+            Assert.Equal(new[] { 120m }, MeterOf("3309871").Readings.Single().Values);
+            Assert.Equal(new[] { 5300m, 3200m, 1850m }, MeterOf("41829307").Readings.OrderBy(r => r.MonthsAgo).First().Values);
+        }
+
+        [Fact]
+        public void AReadingBeyondTheUsualConsumptionIsSentOnlyWhenConfirmed()
+        {
+            var phone = SignedInWithRealties();
+            ReadingsOfTestovaya(phone);
+            Reading(phone, "0451277", "19,6");
+            Send(phone);
+            Assert.Contains("Расход превышает допустимые нормы", Screen);
+            Do(phone, "answer Отмена");
+            Assert.Equal(2, MeterOf("0451277").Readings.Count);
+
+            Send(phone);
+            Do(phone, "answer Передать");
+            Assert.Contains("Показания приняты", Screen);
+            Assert.Equal(19.6m, MeterOf("0451277").Readings.Max(r => r.Values[0]));
+        }
+
+        [Fact]
+        public void SentReadingsComeBackFilledInAndAreNotSentAgain()
+        {
+            var phone = SignedInWithRealties();
+            TapItem(phone, "Показания");
+            Reading(phone, "19923015", "333,5");
+            Send(phone);
+            Do(phone, "answer Ок", "back");
+            TapItem(phone, "Показания");
+            Assert.Matches(@"entry """": 333[.,]5", Screen);
+            Send(phone);
+            Assert.Contains("Нечего передавать", Screen);
+            Assert.Single(MeterOf("19923015").Readings, r => r.ByUser);
+        }
     }
 }

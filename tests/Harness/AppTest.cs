@@ -106,6 +106,7 @@ namespace Welnolin.Tests.Harness
             var phone = Launch();
             number = NewPhoneNumber();
             Register(phone, number, password);
+            SignIn(phone, number, password);
             return phone;
         }
     }

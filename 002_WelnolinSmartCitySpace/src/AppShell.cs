@@ -62,16 +62,13 @@ namespace Welnolin.SmartCitySpace
         }
 
         /// <summary>
-        /// Restores the stored session; when still not signed in, opens the login page. The login
-        /// page is asked for once the main thread is done with the navigation under way: while
-        /// ForceLoginPage swaps the modals the home page shows for a moment, and asking then
-        /// would start the swap over and over.
+        /// Restores the stored session; when still not signed in, opens the login page.
         /// </summary>
         public static async Task RestoreAuth()
         {
             await AccountManager.RestoreAuth();
             if (!AccountManager.IsAuthorized)
-                Device.BeginInvokeOnMainThread(async () => await AccountManager.ForceLoginPage());
+                await AccountManager.ForceLoginPage();
         }
 
         public async Task AuthCheck()

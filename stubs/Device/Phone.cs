@@ -97,6 +97,9 @@ namespace PhoneStandIn
                 Environment.SetEnvironmentVariable("DEVICE_DATA", Path.Combine(Path.GetTempPath(), "device-data"));
             Directory.CreateDirectory(Environment.GetEnvironmentVariable("DEVICE_DATA"));
             HttpWatch.Install();
+            // Android's locale data gives amounts two decimals ("N"); this machine's ICU data gives three.
+            foreach (var name in new[] { "ru-RU", "en-US" })
+                typeof(NumberFormatInfo).GetField("_numberDecimalDigits", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(CultureInfo.GetCultureInfo(name).NumberFormat, 2);
             var phone = new PhoneCore();
             using var capture = phone.Capture();
             phone.looper = Looper.Prepare();

@@ -7,12 +7,12 @@ using Phone = PhoneStandIn.Phone;
 
 namespace Welnolin.Tests
 {
-    /// <summary>Newspapers (with the "new" marker on the menu) and the yard cameras.</summary>
-    public class MediaTests : AppTest
+    /// <summary>Helpers for the home menu's pages, used by the media and marketplace tests.</summary>
+    public abstract class HomeMenuTest : AppTest
     {
         /// <summary>The number of the element the line with the text lies in (the text on its own line or
         /// under it, e.g. a menu tile), or with kind: the first such element after that line.</summary>
-        internal static int Item(string screen, string text, string kind = null)
+        protected static int Item(string screen, string text, string kind = null)
         {
             var lines = screen.Split('\n');
             var i = Array.FindIndex(lines, l => l.Contains(text));
@@ -26,8 +26,29 @@ namespace Welnolin.Tests
             throw new Xunit.Sdk.XunitException($"no element for \"{text}\" on the screen:\n{screen}");
         }
 
-        string TapItem(Phone phone, string text, string kind = null) => Do(phone, "tap " + Item(Screen, text, kind));
+        protected string TapItem(Phone phone, string text, string kind = null) => Do(phone, "tap " + Item(Screen, text, kind));
 
+        /// <summary>A new user who added flat 115 of Примерная 1 (account 10000004: sees camera Подъезд 1,
+        /// no favourites, no orders); ends on the home tab.</summary>
+        protected Phone NewUserHome()
+        {
+            var phone = SignedIn(out var number);
+            if (Screen.Contains("(EnteringPhonePage)")) SignIn(phone, number, "secret1");
+            Do(phone, "tab 3");
+            Tap(phone, "Добавить");
+            Type(phone, "Улица и номер дома", "Примерная 1");
+            Tap(phone, "ул. Примерная, д. 1");
+            Type(phone, "\"0000\"", "115");
+            Type(phone, "\"00000000\"", "10000004");
+            Tap(phone, "Добавить объект");
+            Do(phone, "answer Ок", "tab 1");
+            return phone;
+        }
+    }
+
+    /// <summary>Newspapers (with the "new" marker on the menu) and the yard cameras.</summary>
+    public class MediaTests : HomeMenuTest
+    {
         /// <summary>The menu tile's lines on the home page.</summary>
         static string Tile(string screen, string title)
         {
@@ -36,17 +57,10 @@ namespace Welnolin.Tests
             return m.Value;
         }
 
-        Phone Home()
-        {
-            var phone = Launch();
-            SignIn(phone, "0000000000", "123");
-            return phone;
-        }
-
         [Fact]
         public void NewspapersListAndOpenAnIssue()
         {
-            var phone = Home();
+            var phone = NewUserHome();
             TapItem(phone, "Газета");
             Assert.Contains("== Газета (MediaListPage)", Screen);
             Assert.True(Screen.IndexOf("Вестник дома №3") < Screen.IndexOf("Вестник дома №1"), Screen);
@@ -55,62 +69,61 @@ namespace Welnolin.Tests
         }
 
         [Fact]
-        public void NewMarkerShowsForAnUnseenIssueAndGoesOnceTheListWasOpened()
+        public void NewMarkerShowsWhileAnIssueIsUnseenAndGoesOnceTheListWasOpened()
         {
-            var phone = Home();
-            Assert.Contains("(icon:circle)", Tile(Screen, "Газета"));
-            TapItem(phone, "Газета");
-            Do(phone, "back");
-            Assert.DoesNotContain("(icon:circle)", Tile(Screen, "Газета"));
-            Launch(DataFolder);
-            Assert.DoesNotContain("(icon:circle)", Tile(Screen, "Газета"));
-            lock (Server.State.Sync)
-                Server.State.Newspapers.Add(new MediaItem { Id = "6c1e4f0a-0000-4000-8000-000000000104", Title = "Вестник дома №4", Teaser = "Весна.", IncrementId = 104, Date = DateTime.Now });
-            phone = Launch(DataFolder);
+            NewUserHome();
+            lock (Server.State.Sync) Server.State.Newspapers.Add(new MediaItem
+                { Id = Guid.NewGuid().ToString(), Title = "Вестник дома №4", Teaser = "Весна.", IncrementId = 104, Date = DateTime.Now });
+            var phone = Launch(DataFolder);
             Assert.Contains("(icon:circle)", Tile(Screen, "Газета"));
             TapItem(phone, "Газета");
             Assert.Contains("Вестник дома №4", Screen);
             Do(phone, "back");
+            Assert.DoesNotContain("(icon:circle)", Tile(Screen, "Газета"));
+            Launch(DataFolder);
             Assert.DoesNotContain("(icon:circle)", Tile(Screen, "Газета"));
         }
 
         [Fact]
         public void StarredCameraIsAmongTheFavouritesAfterAReload()
         {
-            var phone = Home();
+            var phone = NewUserHome();
+            TapItem(phone, "Видеонаблюдение");
+            Assert.Contains("Нет избранных камер", Screen);
+            Tap(phone, "button: Все");
+            TapItem(phone, "Подъезд 1", "image button");
+            Tap(phone, "button: Избранные");
+            Assert.Contains("Подъезд 1", Screen);
+            Do(phone, "back");
             TapItem(phone, "Видеонаблюдение");
             Assert.Contains("Подъезд 1", Screen);
-            Assert.DoesNotContain("Двор", Screen);
-            Tap(phone, "button: Все");
-            TapItem(phone, "Двор", "image button");
-            Tap(phone, "button: Избранные");
-            Assert.Contains("Двор", Screen);
             TapItem(phone, "Подъезд 1", "image button");
             Assert.DoesNotContain("Подъезд 1", Screen);
             Do(phone, "back");
             TapItem(phone, "Видеонаблюдение");
-            Assert.Contains("Двор", Screen);
-            Assert.DoesNotContain("Подъезд 1", Screen);
+            Assert.Contains("Нет избранных камер", Screen);
         }
 
         [Fact]
         public void RefreshingTheRightsShowsTheHouseCameras()
         {
-            var phone = Home();
+            var phone = NewUserHome();
             TapItem(phone, "Видеонаблюдение");
             Tap(phone, "button: Все");
-            Assert.DoesNotContain("Парковка", Screen);
+            Assert.Contains("Подъезд 1", Screen);
+            Assert.DoesNotContain("Двор", Screen);
             Do(phone, "tap " + Regex.Match(Screen, @"\[(\d+)\] Add").Groups[1].Value);
             Tap(phone, "button: Все");
-            Assert.Contains("Подъезд 1", Screen);
+            Assert.Contains("Двор", Screen);
             Assert.Contains("Парковка", Screen);
         }
 
         [Fact]
         public void WatchingACameraPlaysItsStreamInLandscape()
         {
-            var phone = Home();
+            var phone = NewUserHome();
             TapItem(phone, "Видеонаблюдение");
+            Tap(phone, "button: Все");
             TapItem(phone, "Подъезд 1");
             Assert.Contains("== Подъезд 1 (CCTVPage) == [light] [landscape]", Screen);
             var url = Regex.Match(Screen, @"video playing: (\S+)").Groups[1].Value;

@@ -26,8 +26,7 @@ public static class MarketplaceEndpoints
 
         app.Get(s, "/rest/marketplace/getServices", (c, u) =>
         {
-            // The app sends the category's title here; its id is taken too.
-            var category = s.Categories.FirstOrDefault(x => x.Id == c.Q("categoryId") || x.Title == c.Q("categoryId"));
+            var category = s.Categories.FirstOrDefault(x => x.Id == c.Q("categoryId"));
             return Services(c, s.AccountOf(u, c.Q("account")) == null ? null : s.Services.Where(x => x.CategoryId == category?.Id));
         });
 
@@ -47,10 +46,13 @@ public static class MarketplaceEndpoints
             if (account == null) return Api.Result(false, "NO_ACCESS");
             var phone = ((string)dto["phone"])?.Trim();
             if (string.IsNullOrEmpty(phone)) return Api.Result(false, "NULL_OR_EMPTY_PHONE");
+            // The provider takes the wished date and time as the appointed one.
+            var wished = string.Join(" ", new[] { (string)dto["preferredDate"], (string)dto["preferredTime"] }.Where(x => !string.IsNullOrWhiteSpace(x)));
             var order = new Order
             {
                 Id = (int)s.NextNumber(), ServiceId = service.Id, Account = account.Number, Phone = phone, Email = (string)dto["email"],
-                PreferredDate = (string)dto["preferredDate"], PreferredTime = (string)dto["preferredTime"], Comment = (string)dto["comment"], Created = DateTime.Now
+                PreferredDate = (string)dto["preferredDate"], PreferredTime = (string)dto["preferredTime"], Comment = (string)dto["comment"],
+                AppointedDateTime = wished.Length > 0 ? wished : null, Created = DateTime.Now
             };
             s.Orders.Add(order);
             return Api.Json(new { status = 200, success = true, data = new Dictionary<string, string> { ["orderId"] = order.Id.ToString() } });

@@ -265,6 +265,13 @@ namespace Xamarin.Forms.Platform.Android
             }
         }
 
+        // Leaving the app puts it to sleep, which saves Application.Properties.
+        protected internal override void OnStop()
+        {
+            base.OnStop();
+            application?.SendSleep();
+        }
+
         protected internal override void OnDestroy()
         {
             Platform?.Dispose();
@@ -291,6 +298,7 @@ namespace Xamarin.Forms.Platform.Android
         readonly Context context;
         readonly List<Page> modals = new List<Page>();
         List<Page> shown = new List<Page>();
+        readonly HashSet<Page> scrollers = new HashSet<Page>();
         bool refreshing, again, disposed;
 
         public static Platform Current { get; private set; }
@@ -345,7 +353,7 @@ namespace Xamarin.Forms.Platform.Android
                     for (var p = modals.LastOrDefault() ?? Page; p != null && !chain.Contains(p);
                          p = p is FlyoutPage f ? f.Detail : (p as IPageContainer<Page>)?.CurrentPage)
                         chain.Add(p);
-                    foreach (var p in chain.Concat(modals)) p.IsPlatformEnabled = true;
+                    foreach (var p in chain.Concat(modals)) { p.IsPlatformEnabled = true; if (scrollers.Add(p)) Scrolls(p); }
                     var gone = Enumerable.Reverse(shown).Where(p => !chain.Contains(p)).ToList();
                     bool changed = gone.Count > 0 || chain.Except(shown).Any();
                     shown = chain;
@@ -359,6 +367,28 @@ namespace Xamarin.Forms.Platform.Android
                 } while (again);
             }
             finally { refreshing = false; }
+        }
+
+        /// <summary>As the scroll view renderer does: a scroll request moves the view at once and ends.</summary>
+        static void Scrolls(Page page)
+        {
+            page.DescendantAdded += (s, e) => Scrolls(e.Element as ScrollView);
+            var all = new List<Element> { page };
+            for (int i = 0; i < all.Count; i++) all.AddRange(((IElementController)all[i]).LogicalChildren);
+            foreach (var view in all.OfType<ScrollView>()) Scrolls(view);
+        }
+
+        static void Scrolls(ScrollView view)
+        {
+            if (view == null) return;
+            view.ScrollToRequested += (s, e) =>
+            {
+                var point = e.Mode == ScrollToMode.Element
+                    ? view.GetScrollPositionForElement((VisualElement)e.Element, e.Position)
+                    : new Point(e.ScrollX, e.ScrollY);
+                view.SetScrolledPosition(point.X, point.Y);
+                view.SendScrollFinished();
+            };
         }
 
         public bool SendBackButtonPressed() => (modals.LastOrDefault() ?? Page)?.SendBackButtonPressed() ?? false;
@@ -474,12 +504,19 @@ namespace Xamarin.Forms.Platform.Android
                 else tracker.SetAppearance(bottomView, appearance);
             }
 
+            /// <summary>The bar is made once, its appearance applied then and on each appearance change
+            /// the shell reports (as on Android); later calls only move the check to the current tab.</summary>
             public BottomNavigationView SetupBottomView()
             {
-                bottomView = new BottomNavigationView(shellContext.AndroidContext);
-                foreach (var section in ((IShellItemController)shellItem).GetItems())
-                    bottomView.Menu.Add(section.Title).SetChecked(section == shellItem.CurrentItem);
-                Apply();
+                var sections = ((IShellItemController)shellItem).GetItems().ToList();
+                if (bottomView == null)
+                {
+                    bottomView = new BottomNavigationView(shellContext.AndroidContext);
+                    foreach (var section in sections) bottomView.Menu.Add(section.Title);
+                    Apply();
+                }
+                for (int i = 0; i < sections.Count && i < bottomView.Menu.Size(); i++)
+                    bottomView.Menu.GetItem(i).SetChecked(sections[i] == shellItem.CurrentItem);
                 return bottomView;
             }
         }

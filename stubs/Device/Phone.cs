@@ -97,6 +97,9 @@ namespace PhoneStandIn
                 Environment.SetEnvironmentVariable("DEVICE_DATA", Path.Combine(Path.GetTempPath(), "device-data"));
             Directory.CreateDirectory(Environment.GetEnvironmentVariable("DEVICE_DATA"));
             HttpWatch.Install();
+            // Android's locale data gives amounts two decimals ("N"); this machine's ICU data gives three.
+            foreach (var name in new[] { "ru-RU", "en-US" })
+                typeof(NumberFormatInfo).GetField("_numberDecimalDigits", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(CultureInfo.GetCultureInfo(name).NumberFormat, 2);
             var phone = new PhoneCore();
             using var capture = phone.Capture();
             phone.looper = Looper.Prepare();
@@ -142,11 +145,19 @@ namespace PhoneStandIn
             var rest = parts.Length > 1 ? parts[1] : "";
             int baseline = looper.PendingOperations;
             if (verb == "wait") wait = rest.Length > 0 && double.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out var w) ? w : 1;
-            else if (verb == "quit") looper.Quit("quit");
+            else if (verb == "quit") Leave("quit");
             else if (verb != "screen") error = OnMain(() => Execute(verb, rest));
             if (error != null) Log("?? " + error);
             if (!Ended) WaitIdle(wait, baseline);
             return Screen();
+        }
+
+        /// <summary>The user leaves the app: it goes to sleep (and saves its properties), then the process ends.</summary>
+        void Leave(string reason)
+        {
+            OnMain(() => { ActivityThread.HomePressed(); return 0; });
+            WaitIdle(0, looper.PendingOperations);
+            looper.Quit(reason);
         }
 
         /// <summary>Keeps the main loop running for a while without printing (between commands).</summary>
@@ -191,7 +202,7 @@ namespace PhoneStandIn
 
         public void Dispose()
         {
-            looper.Quit("phone switched off");
+            if (!Ended) Leave("phone switched off");
             AndroidPlatform.PageShown -= PageShown;
         }
 

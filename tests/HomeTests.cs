@@ -1,6 +1,5 @@
 using System.Net.Http;
 using System.Text.RegularExpressions;
-using PortalStandIn;
 using Welnolin.Tests.Harness;
 using Xunit;
 using Phone = PhoneStandIn.Phone;
@@ -13,14 +12,14 @@ namespace Welnolin.Tests
         [Fact]
         public void NewUserAddsTwoRealtiesAndTheMenuFollowsTheSelectedOne()
         {
-            var phone = NewUser();
+            var phone = SignedIn(out _);
             Assert.Contains("Добро пожаловать!", Screen);
             Tap(phone, "Добавить недвижимость");
             AddRealty(phone, "Тестовая", "ул. Тестовая, д. 2", "230", "10000002");
             Assert.Contains("Объект «Тестовая 2, 230» добавлен", Screen);
             Do(phone, "answer Ок");
             Assert.Contains("(LiMainPage)", Screen);
-            Assert.Contains("Переплата +100", Screen);
+            Assert.Contains("Переплата +100,00 ₽", Screen);
 
             Do(phone, "tab 3");
             Tap(phone, "Добавить");
@@ -109,7 +108,7 @@ namespace Welnolin.Tests
         [Fact]
         public void AddingNeedsAnAddressFromTheSuggestionsAndAMatchingAccount()
         {
-            var phone = NewUser();
+            var phone = SignedIn(out var number);
             Tap(phone, "Добавить недвижимость");
             Type(phone, "Улица и номер дома", "Тестовая 2");
             Type(phone, "\"0000\"", "230");
@@ -120,19 +119,7 @@ namespace Welnolin.Tests
             Assert.Contains("Лицевой счёт 10000001 не относится к помещению 230", Screen);
             Do(phone, "answer Ок");
             Assert.Contains("(RealtyAddPage)", Screen);
-            Assert.Empty(Server.State.FindUser("+7" + lastNumber).Realties);
-        }
-
-        string lastNumber;
-
-        /// <summary>A user with no realty, signed in on a new phone; ends on the home tab.</summary>
-        Phone NewUser()
-        {
-            lastNumber = NewPhoneNumber();
-            lock (Server.State.Sync) Server.State.Users.Add(Server.State.WithDefaults(new User { Id = lastNumber, Phone = "+7" + lastNumber, Password = "secret1" }));
-            var phone = Launch();
-            SignIn(phone, lastNumber, "secret1");
-            return phone;
+            Assert.Empty(Server.State.FindUser("+7" + number).Realties);
         }
 
         /// <summary>On the add page: searches the address, picks the suggestion, types the unit and account, submits.</summary>

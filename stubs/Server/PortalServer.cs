@@ -24,6 +24,12 @@ public sealed class PortalServer : IAsyncDisposable
         builder.Services.AddSingleton<IHostLifetime, NoLifetime>();
         builder.WebHost.UseUrls(url);
         var app = builder.Build();
+        app.Use(async (c, next) =>
+        {
+            bool drop;
+            lock (state.Sync) drop = state.Unreachable.Any(p => c.Request.Path.Value.Contains(p));
+            if (drop) c.Abort(); else await next();
+        });
         AuthEndpoints.Map(app, state);
         RealtyEndpoints.Map(app, state);
         MeterEndpoints.Map(app, state);

@@ -36,6 +36,8 @@ public sealed class PortalState
     [JsonIgnore] public TimeSpan CodeLifetime { get; set; } = TimeSpan.FromMinutes(10);
     [JsonIgnore] public int CodeSendLimit { get; set; } = 5;
     [JsonIgnore] public object Sync => this;
+    /// <summary>Test hook: requests whose path holds one of these get no answer (the connection drops, as when the network fails).</summary>
+    [JsonIgnore] public HashSet<string> Unreachable { get; } = new();
     long nextId = 10000;
     readonly Random rnd = new();
 

@@ -281,6 +281,7 @@ namespace Android.Graphics.Drawables
         public void SetTint(int tintColor) { Tint = tintColor; }
         public void SetTintMode(PorterDuff.Mode tintMode) { TintMode = tintMode; }
         public void SetColorFilter(Color color, PorterDuff.Mode mode) { ColorFilter = color; }
+        public void ClearColorFilter() { ColorFilter = null; }
     }
 }
 
@@ -367,6 +368,7 @@ namespace Android.App
         protected internal virtual void OnCreate(Bundle savedInstanceState) { }
         protected internal virtual void OnStart() { }
         protected internal virtual void OnResume() { }
+        protected internal virtual void OnStop() { }
         protected internal virtual void OnDestroy() { }
 
         public virtual void OnBackPressed() => Finish();
@@ -429,9 +431,13 @@ namespace Android.App
         /// <summary>The back key goes to the activity on top.</summary>
         public static void BackPressed() => Current?.OnBackPressed();
 
+        /// <summary>The user leaves the app (home key, or the phone switched off): the activity on top stops.</summary>
+        public static void HomePressed() => Current?.OnStop();
+
         internal static void Finished(Activity activity)
         {
             stack.Remove(activity);
+            activity.OnStop();
             activity.OnDestroy();
             if (stack.Count == 0 && pendingStarts == 0)
                 Looper.MainLooper.Quit("no activity left");

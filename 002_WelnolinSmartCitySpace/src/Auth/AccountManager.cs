@@ -65,7 +65,10 @@ namespace Welnolin.SmartCitySpace.Auth
                     // Authorization is flagged only after the profile call returns; if that call
                     // throws, the session stays unauthorized.
                     IsAuthorized = true;
-                    ((AppShell)Shell.Current).RealtyRefreshRequired = true;
+                    // After a language change the app restarts on StarterPage (PIN screen), so
+                    // there may be no shell yet; a new shell loads its realties on first show.
+                    if (Shell.Current is AppShell shell)
+                        shell.RealtyRefreshRequired = true;
 
                     //  привязываемся к пушам
                     if (!string.IsNullOrEmpty(auth?.TokenId))
@@ -106,6 +109,12 @@ namespace Welnolin.SmartCitySpace.Auth
             // queued work does.
             Device.BeginInvokeOnMainThread(async () =>
             {
+                // Checked again when the swap runs: popping the modals shows the home page, whose
+                // restore attempt calls this again, so a login page may have been pushed meanwhile.
+                if (Shell.Current.Navigation.ModalStack.Where(x => x.GetType().Equals(typeof(EnteringPhonePage))).Count() > 0
+                    && Shell.Current.Navigation.ModalStack.Count == 1)
+                    return;
+
                 await Shell.Current.Navigation.PopToRootAsync(false);
                 // Every modal is popped, not only the top one, so the login page ends up as the
                 // only modal.

@@ -8,20 +8,19 @@ using Phone = PhoneStandIn.Phone;
 
 namespace Welnolin.Tests
 {
-    /// <summary>Bills and payments, as the seeded user (+70000000000): realty 9392 "Примерная 1, 114" with
-    /// account 10000001 (debt 6 467,88 ₽, four bills, two payments); realty 9394 "Примерная 1, 7" has two accounts.</summary>
+    /// <summary>Bills and payments, as a new user who added a realty of Примерная 1: flat 114 has account 10000001
+    /// (debt 6 467,88 ₽, four bills, two payments), flat 115 account 10000004 (nothing due), garage 7 two accounts.</summary>
     public class BillsTests : AppTest
     {
         const string AmountMessage = "Проверьте правильность суммы оплаты";
 
-        /// <summary>Taps the element whose block on the screen holds the text: the nearest numbered line above it,
-        /// or with <paramref name="item"/> the nearest list item above it (a carousel card, not its status line).</summary>
-        string TapBlock(Phone phone, string text, bool item = false)
+        /// <summary>Taps the element whose block on the screen holds the text (the nearest numbered line above it).</summary>
+        string TapBlock(Phone phone, string text)
         {
             var n = -1;
             foreach (var line in Screen.Split('\n'))
             {
-                var m = Regex.Match(line, item ? @"^\s*\[(\d+)\] item:" : @"^\s*\[(\d+)\]");
+                var m = Regex.Match(line, @"^\s*\[(\d+)\]");
                 if (m.Success) n = int.Parse(m.Groups[1].Value);
                 if (line.Contains(text) && n >= 0) return Do(phone, "tap " + n);
             }
@@ -31,20 +30,37 @@ namespace Welnolin.Tests
         /// <summary>An amount as the app shows it in Russian: groups split by a no-break space, then the rouble sign.</summary>
         static string Rub(string amount) => amount.Replace(' ', '\u00A0') + " ₽";
 
-        /// <summary>Signs the seeded user in and opens the account screen from the home menu.</summary>
-        Phone OpenAccount()
+        /// <summary>A new user who added a realty of Примерная 1 by its number and an account of it; ends on the home tab.</summary>
+        Phone NewUserWith(string realty, string account)
         {
-            var phone = Launch();
-            SignIn(phone, "0000000000", "123");
+            var phone = SignedIn(out var number);
+            if (Screen.Contains("(EnteringPhonePage)")) SignIn(phone, number, "secret1");
+            Do(phone, "tab 3");
+            Tap(phone, "Добавить");
+            Type(phone, "Улица и номер дома", "Примерная 1");
+            Tap(phone, "ул. Примерная, д. 1");
+            Type(phone, "\"0000\"", realty);
+            Type(phone, "\"00000000\"", account);
+            Tap(phone, "Добавить объект");
+            Do(phone, "answer Ок", "tab 1");
+            return phone;
+        }
+
+        /// <summary>A new user with flat 114 (account 10000001, a debt) opens the account screen from the home menu.</summary>
+        Phone OpenAccount(string realty = "114", string account = "10000001")
+        {
+            var phone = NewUserWith(realty, account);
             TapBlock(phone, "Начисления и оплаты");
             Assert.Contains("(BillsPaymentsPage)", Screen);
             return phone;
         }
 
-        /// <summary>From the account screen to the amount page.</summary>
+        /// <summary>From the account screen to the amount page, with the receipt's e-mail typed: flat 115
+        /// (account 10000004, nothing due: paying in advance).</summary>
         Phone OpenPayment()
         {
-            var phone = OpenAccount();
+            var phone = OpenAccount("115", "10000004");
+            Type(phone, "email для получения чека", "new@evdadex.example");
             Tap(phone, "button: Оплатить онлайн");
             Assert.Contains("(EnterAdvancedPaymentAmountPage)", Screen);
             return phone;
@@ -77,17 +93,7 @@ namespace Welnolin.Tests
         [Fact]
         public void RealtyWithSeveralAccountsListsThemFirst()
         {
-            var phone = Launch();
-            SignIn(phone, "0000000000", "123");
-            Do(phone, "tab 3");
-            Tap(phone, "Добавить");
-            Type(phone, "Улица и номер дома", "Примерная");
-            Tap(phone, "ул. Примерная, д. 1");
-            Type(phone, "\"0000\"", "7");
-            Type(phone, "\"00000000\"", "10000005");
-            Tap(phone, "Добавить объект");
-            Do(phone, "answer Ок", "tab 1");
-            TapBlock(phone, "Примерная 1, 7", item: true);
+            var phone = NewUserWith("7", "10000005");
             TapBlock(phone, "Начисления и оплаты");
 
             Assert.Contains("(BillsListPage)", Screen);
@@ -115,10 +121,20 @@ namespace Welnolin.Tests
         }
 
         [Fact]
-        public void EmptyOrTooSmallAmountAndMissingEmailAreRefused()
+        public void MissingEmailEmptyOrTooSmallAmountAreRefused()
         {
-            var phone = OpenPayment();
-            Assert.Contains("entry \"Сумма к оплате\": 6467,88", Screen);
+            // The account screen asks for the receipt's e-mail before the amount page.
+            var phone = OpenAccount("115", "10000004");
+            Assert.Contains("entry \"Ваш email для получения чека\": \n", Screen + "\n");
+            Tap(phone, "button: Оплатить онлайн");
+            Assert.Contains("-- alert: Информация", Screen);
+            Assert.Contains("Поле email не заполнено", Screen);
+            Do(phone, "answer OK");
+            Assert.Contains("(BillsPaymentsPage)", Screen);
+
+            Type(phone, "email для получения чека", "new@evdadex.example");
+            Tap(phone, "button: Оплатить онлайн");
+            Assert.Contains("entry \"Сумма к оплате\": 0", Screen);
             foreach (var amount in new[] { "", "0,5" })
             {
                 Type(phone, "Сумма к оплате", amount);
@@ -130,15 +146,6 @@ namespace Welnolin.Tests
             }
             Type(phone, "Сумма к оплате", "1");
             Assert.DoesNotContain(AmountMessage, Screen);
-
-            // The account screen asks for the receipt's e-mail before the amount page.
-            Do(phone, "back");
-            Type(phone, "email для получения чека", "");
-            Tap(phone, "button: Оплатить онлайн");
-            Assert.Contains("-- alert: Информация", Screen);
-            Assert.Contains("Поле email не заполнено", Screen);
-            Do(phone, "answer OK");
-            Assert.Contains("(BillsPaymentsPage)", Screen);
             Assert.Empty(Server.State.PaymentRequests());
         }
 
@@ -152,7 +159,7 @@ namespace Welnolin.Tests
             Assert.Contains("(AdvancedPaymentWebViewPage)", Screen);
             var request = Assert.Single(Server.State.PaymentRequests());
             Assert.Equal(150.50m, request.Amount);
-            Assert.Equal("10000001", request.Account);
+            Assert.Equal("10000004", request.Account);
             Assert.False(request.Paid);
             Assert.Contains("web: " + Server.Url + "/pay/" + request.Id, Screen);
             using var http = new HttpClient();
@@ -174,9 +181,10 @@ namespace Welnolin.Tests
             Tap(phone, "Оплатить картой");
             Assert.True(Server.State.MarkPaid(Assert.Single(Server.State.PaymentRequests()).Id));
 
-            Do(phone, "back", "back", "back");
+            // The app reads balances with the realties (cached until they are reloaded): the next start shows it.
+            phone = Launch(DataFolder);
             TapBlock(phone, "Начисления и оплаты");
-            Assert.Contains("К оплате " + Rub("6 317,38"), Screen);
+            Assert.Contains("Переплата +" + Rub("150,50"), Screen);
             Do(phone, "toggle " + Number(Screen, "switch: off"));
             Assert.Contains(Rub("150,50"), Screen);
         }

@@ -30,22 +30,6 @@ namespace Welnolin.Tests
         /// <summary>An amount as the app shows it in Russian: groups split by a no-break space, then the rouble sign.</summary>
         static string Rub(string amount) => amount.Replace(' ', '\u00A0') + " ₽";
 
-        /// <summary>A new user who added a realty of Примерная 1 by its number and an account of it; ends on the home tab.</summary>
-        Phone NewUserWith(string realty, string account)
-        {
-            var phone = SignedIn(out var number);
-            if (Screen.Contains("(EnteringPhonePage)")) SignIn(phone, number, "secret1");
-            Do(phone, "tab 3");
-            Tap(phone, "Добавить");
-            Type(phone, "Улица и номер дома", "Примерная 1");
-            Tap(phone, "ул. Примерная, д. 1");
-            Type(phone, "\"0000\"", realty);
-            Type(phone, "\"00000000\"", account);
-            Tap(phone, "Добавить объект");
-            Do(phone, "answer Ок", "tab 1");
-            return phone;
-        }
-
         /// <summary>A new user with flat 114 (account 10000001, a debt) opens the account screen from the home menu.</summary>
         Phone OpenAccount(string realty = "114", string account = "10000001")
         {

@@ -30,10 +30,10 @@ namespace Welnolin.Tests
             Assert.Contains("л/c 10000002", Screen);
 
             Do(phone, "tab 1");
-            Do(phone, "tap " + Item(Screen, "Примерная 1, 114"));
+            Do(phone, "tap " + ListItem(Screen, "Примерная 1, 114"));
             Assert.Contains("К оплате", Screen);
             Assert.Contains("Видеонаблюдение", Screen);
-            Do(phone, "tap " + Item(Screen, "Тестовая 2, 230"));
+            Do(phone, "tap " + ListItem(Screen, "Тестовая 2, 230"));
             Assert.DoesNotContain("Видеонаблюдение", Screen);
             Assert.Contains("Голосования", Screen);
         }
@@ -43,14 +43,14 @@ namespace Welnolin.Tests
         {
             var phone = Launch();
             SignIn(phone, "0000000000", "123");
-            Do(phone, "tap " + Item(Screen, "Начался отопительный сезон", "tap"));
+            Do(phone, "tap " + ListItem(Screen, "Начался отопительный сезон", "tap"));
             Assert.Contains("(WebViewPage)", Screen);
             var url = Regex.Match(Screen, @"web: (\S+)").Groups[1].Value;
             Assert.Equal(Server.Url + "/news/1", url);
             Assert.Contains("Начался отопительный сезон", new HttpClient().GetStringAsync(url).Result);
 
             Do(phone, "back");
-            Do(phone, "tap " + Item(Screen, "Новости"));
+            Do(phone, "tap " + ListItem(Screen, "Новости"));
             Assert.Contains("== Новости (WebViewPage)", Screen);
             Assert.Contains($"web: {Server.Url}/news\n", Screen);
         }
@@ -64,11 +64,11 @@ namespace Welnolin.Tests
                 ("Заявки", "ProblemRequestListPage"), ("Услуги и сервисы", "MarketplaceCategoryListPage"), ("Видеонаблюдение", "CCTVListPage"),
                 ("Голосования", "PollsListPage"), ("Газета", "MediaListPage"), ("Приборы учета", "MetersPage") })
             {
-                Do(phone, "tap " + Item(Screen, tile));
+                Do(phone, "tap " + ListItem(Screen, tile));
                 Assert.Contains($"({page})", Screen);
                 Do(phone, "back");
             }
-            Do(phone, "tap " + Item(Screen, "не будет горячей воды", "tap"));
+            Do(phone, "tap " + ListItem(Screen, "не будет горячей воды", "tap"));
             Assert.Contains("== Уведомления (NotificationsListPage)", Screen);
         }
 
@@ -122,18 +122,8 @@ namespace Welnolin.Tests
             Assert.Empty(Server.State.FindUser("+7" + number).Realties);
         }
 
-        /// <summary>On the add page: searches the address, picks the suggestion, types the unit and account, submits.</summary>
-        string AddRealty(Phone phone, string search, string suggestion, string unit, string account)
-        {
-            Type(phone, "Улица и номер дома", search);
-            Tap(phone, "button: " + suggestion);
-            Type(phone, "\"0000\"", unit);
-            Type(phone, "\"00000000\"", account);
-            return Tap(phone, "Добавить объект");
-        }
-
         /// <summary>The number of the list item (or tap area) whose lines hold the text.</summary>
-        static int Item(string screen, string text, string kind = "item")
+        static int ListItem(string screen, string text, string kind = "item")
         {
             int current = -1;
             foreach (var line in screen.Split('\n'))

@@ -1,14 +1,15 @@
+using Welnolin.Tests.Harness;
 using Xunit;
 
 namespace Welnolin.Tests
 {
     /// <summary>Marketplace: categories and their services, search, ordering a service, the orders tab.</summary>
-    public class MarketplaceTests : HomeMenuTest
+    public class MarketplaceTests : AppTest
     {
         [Fact]
         public void OrderAServiceOfACategoryForADateAndTimeAndSeeItInTheOrders()
         {
-            var phone = NewUserHome();
+            var phone = NewUserWith("115", "10000004");
             TapItem(phone, "Услуги и сервисы");
             Assert.Contains("Каталог услуг", Screen);
             TapItem(phone, "Сантехника");
@@ -35,7 +36,7 @@ namespace Welnolin.Tests
         [Fact]
         public void SearchRunsOnceTheUserStoppedTypingThreeLetters()
         {
-            var phone = NewUserHome();
+            var phone = NewUserWith("115", "10000004");
             TapItem(phone, "Услуги и сервисы");
             Type(phone, "Поиск по услугам", "ок");
             Assert.DoesNotContain("Мытьё окон", Screen);
@@ -50,7 +51,7 @@ namespace Welnolin.Tests
         [Fact]
         public void OrderWithoutAPhoneIsRefusedWithTheAppsMessage()
         {
-            var phone = NewUserHome();
+            var phone = NewUserWith("115", "10000004");
             TapItem(phone, "Услуги и сервисы");
             TapItem(phone, "Электрика");
             TapItem(phone, "Установка розетки");

@@ -14,28 +14,16 @@ namespace Welnolin.Tests
         // Realty 17833 "Тестовая 2, 230": cold 10023590 (121.17), heat 0451277, electricity 007495038021394 (two tariffs),
         // electricity 41829307 (three tariffs), gas 3309871 (no reading yet).
 
-        /// <summary>A user signed in with the realties 9392 and 17833, on the home tab.</summary>
+        /// <summary>A new user who added the realties 9392 and 17833, on the home tab.</summary>
         Phone SignedInWithRealties()
         {
-            var phone = Launch();
-            SignIn(phone, "0000000000", "123");
+            var phone = NewUserWith("114", "10000001");
+            Do(phone, "tab 3");
+            Tap(phone, "Добавить");
+            AddRealty(phone, "Тестовая", "ул. Тестовая, д. 2", "230", "10000002");
+            Do(phone, "answer Ок", "tab 1");
             return phone;
         }
-
-        /// <summary>The number of the element whose block (its line or a line under it) holds the text.</summary>
-        static int Item(string screen, string text)
-        {
-            int n = -1;
-            foreach (var line in screen.Split('\n'))
-            {
-                var m = Regex.Match(line, @"^\s*\[(\d+)\]");
-                if (m.Success) n = int.Parse(m.Groups[1].Value);
-                if (line.Contains(text) && n >= 0) return n;
-            }
-            throw new Xunit.Sdk.XunitException($"no element with \"{text}\" on the screen:\n{screen}");
-        }
-
-        string TapItem(Phone phone, string text) => Do(phone, "tap " + Item(Screen, text));
 
         /// <summary>Types a reading into the meter's scale entry (0-based tariff) on the readings page.</summary>
         string Reading(Phone phone, string serial, string value, int tariff = 0)

@@ -27,17 +27,6 @@ namespace Welnolin.Tests
 
         static int NumberOf(string line) { var m = Regex.Match(line, @"^\s*\[(\d+)\]"); return m.Success ? int.Parse(m.Groups[1].Value) : -1; }
 
-        /// <summary>Taps the numbered element whose block (its line or the lines under it) holds the text.</summary>
-        string TapItem(Phone phone, string text)
-        {
-            var lines = Screen.Split('\n');
-            var at = Array.FindIndex(lines, l => l.Contains(text));
-            Assert.True(at >= 0, $"no \"{text}\" on the screen:\n{Screen}");
-            for (var i = at; i >= 0; i--)
-                if (NumberOf(lines[i]) > 0) return Do(phone, "tap " + NumberOf(lines[i]));
-            throw new Xunit.Sdk.XunitException($"no element above \"{text}\":\n{Screen}");
-        }
-
         /// <summary>The numbers of the elements after the line that holds the label.</summary>
         int[] After(string label) =>
             Screen.Split('\n').SkipWhile(l => !l.Contains(label)).Select(NumberOf).Where(n => n > 0).ToArray();

@@ -7,7 +7,7 @@ namespace Welnolin.Tests
 {
     /// <summary>The settings tab (PIN, theme, language, notification rules, push, e-mail), the PIN gate at
     /// start with its fingerprint and logout, the organisation's contacts and the login's help pages.</summary>
-    public class SettingsTests : HomeMenuTest
+    public class SettingsTests : AppTest
     {
         /// <summary>Taps the PIN pad's digits.</summary>
         string Pin(Phone phone, string pin)

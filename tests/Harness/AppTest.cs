@@ -100,6 +100,45 @@ namespace Welnolin.Tests.Harness
             return Tap(phone, "Войти");
         }
 
+        /// <summary>The number of the element the line with the text lies in (the text on its own line or
+        /// under it, e.g. a menu tile), or with kind: the first such element after that line.</summary>
+        protected static int Item(string screen, string text, string kind = null)
+        {
+            var lines = screen.Split('\n');
+            var i = Array.FindIndex(lines, l => l.Contains(text));
+            if (i < 0) throw new Xunit.Sdk.XunitException($"no \"{text}\" on the screen:\n{screen}");
+            var indent = lines[i].Length - lines[i].TrimStart().Length + 1;
+            for (int k = kind == null ? i : i + 1; kind == null ? k >= 0 : k < lines.Length; k += kind == null ? -1 : 1)
+            {
+                var m = Regex.Match(lines[k], @"^(\s*)\[(\d+)\]");
+                if (m.Success && (kind == null ? m.Groups[1].Length < indent : lines[k].Contains(kind))) return int.Parse(m.Groups[2].Value);
+            }
+            throw new Xunit.Sdk.XunitException($"no element for \"{text}\" on the screen:\n{screen}");
+        }
+
+        protected string TapItem(Phone phone, string text, string kind = null) => Do(phone, "tap " + Item(Screen, text, kind));
+
+        /// <summary>On the add page: searches the address, picks the suggestion, types the unit and account, submits.</summary>
+        protected string AddRealty(Phone phone, string search, string suggestion, string unit, string account)
+        {
+            Type(phone, "Улица и номер дома", search);
+            Tap(phone, "button: " + suggestion);
+            Type(phone, "\"0000\"", unit);
+            Type(phone, "\"00000000\"", account);
+            return Tap(phone, "Добавить объект");
+        }
+
+        /// <summary>A new user who added a unit of Примерная 1 with an account of it; ends on the home tab.</summary>
+        protected Phone NewUserWith(string unit, string account)
+        {
+            var phone = SignedIn(out _);
+            Do(phone, "tab 3");
+            Tap(phone, "Добавить");
+            AddRealty(phone, "Примерная 1", "ул. Примерная, д. 1", unit, account);
+            Do(phone, "answer Ок", "tab 1");
+            return phone;
+        }
+
         /// <summary>Registers a new user on a new phone and signs in; ends on the home tab.</summary>
         protected Phone SignedIn(out string number, string password = "secret1")
         {

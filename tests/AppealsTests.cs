@@ -12,14 +12,15 @@ namespace Welnolin.Tests
     /// and 17833 "Тестовая 2, 230"), elements found by the text of their block or of the label before them.</summary>
     public abstract class AppealsAreaTest : AppTest
     {
-        /// <summary>The seeded user signed in on a new phone with a photo in its gallery; ends on the home tab.</summary>
-        protected Phone SeededUserWithPhoto()
+        /// <summary>The seeded user (or, with newUser, a new user with the same two realties) signed in on a new
+        /// phone with a photo in its gallery; ends on the home tab.</summary>
+        protected Phone SeededUserWithPhoto(bool newUser = false)
         {
-            var phone = Launch();
+            var phone = newUser ? NewUserWithTwoRealties() : Launch();
             Directory.CreateDirectory(Path.Combine(DataFolder, "gallery"));
             File.WriteAllBytes(Path.Combine(DataFolder, "gallery", "photo.png"), Convert.FromBase64String(
                 "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8BQDwAEhQGAhKmMIQAAAABJRU5ErkJggg=="));
-            SignIn(phone, "0000000000", "123");
+            if (!newUser) SignIn(phone, "0000000000", "123");
             return phone;
         }
 
@@ -71,7 +72,7 @@ namespace Welnolin.Tests
         [Fact]
         public void NewAppealWithAPhotoIsListedUnderTheChosenRealtyAndOpens()
         {
-            var phone = SeededUserWithPhoto();
+            var phone = SeededUserWithPhoto(newUser: true);
             NewAppeal(phone, "Тестовая 2, 230", "Шум", "Шумят соседи");
             Assert.Equal("Обращение успешно отправлено. Спасибо", Alert(phone));
             Assert.Contains("(AppealsListPage)", Screen);

@@ -14,17 +14,6 @@ namespace Welnolin.Tests
         // Realty 17833 "Тестовая 2, 230": cold 10023590 (121.17), heat 0451277, electricity 007495038021394 (two tariffs),
         // electricity 41829307 (three tariffs), gas 3309871 (no reading yet).
 
-        /// <summary>A new user who added the realties 9392 and 17833, on the home tab.</summary>
-        Phone SignedInWithRealties()
-        {
-            var phone = NewUserWith("114", "10000001");
-            Do(phone, "tab 3");
-            Tap(phone, "Добавить");
-            AddRealty(phone, "Тестовая", "ул. Тестовая, д. 2", "230", "10000002");
-            Do(phone, "answer Ок", "tab 1");
-            return phone;
-        }
-
         /// <summary>Types a reading into the meter's scale entry (0-based tariff) on the readings page.</summary>
         string Reading(Phone phone, string serial, string value, int tariff = 0)
         {
@@ -42,7 +31,7 @@ namespace Welnolin.Tests
         [Fact]
         public void MeterListShowsTheMetersOfTheSelectedRealty()
         {
-            var phone = SignedInWithRealties();
+            var phone = NewUserWithTwoRealties();
             TapItem(phone, "Приборы учета");
             Assert.Contains("19923015", Screen);
             Assert.Contains("328.831 м³", Screen);
@@ -58,7 +47,7 @@ namespace Welnolin.Tests
         [Fact]
         public void MeterHistoryShowsTheReadingsAsTableChartAndMeter()
         {
-            var phone = SignedInWithRealties();
+            var phone = NewUserWithTwoRealties();
             TapItem(phone, "Приборы учета");
             TapItem(phone, "10028720");
             Assert.Contains("== Примерная 1, 114 (MeterHistoryPage)", Screen);
@@ -78,7 +67,7 @@ namespace Welnolin.Tests
         [Fact]
         public void ReadingsSentForTwoMetersAreStoredAndAFailingOneIsRefused()
         {
-            var phone = SignedInWithRealties();
+            var phone = NewUserWithTwoRealties();
             TapItem(phone, "Показания");
             Assert.Contains("Показания за Ноябрь: 328,831 м³", Screen);
             Assert.Matches(@"Показания за Декабрь принимаются до 20 Декабря", Screen);
@@ -114,7 +103,7 @@ namespace Welnolin.Tests
         [Fact]
         public void AFailingReadingStopsTheSendEvenWhenALaterMeterIsFine()
         {
-            var phone = SignedInWithRealties();
+            var phone = NewUserWithTwoRealties();
             ReadingsOfTestovaya(phone);
             Reading(phone, "10023590", "500");
             Reading(phone, "3309871", "7,5");
@@ -127,7 +116,7 @@ namespace Welnolin.Tests
         [Fact]
         public void ThreeTariffMetersAndMetersWithoutAReadingLoadAndSend()
         {
-            var phone = SignedInWithRealties();
+            var phone = NewUserWithTwoRealties();
             ReadingsOfTestovaya(phone);
             Assert.Contains("Показания за Ноябрь: 1840,2 кВт*ч", Screen);
             var gas = Screen.Substring(Screen.IndexOf("3309871"));
@@ -151,7 +140,7 @@ namespace Welnolin.Tests
         [Fact]
         public void AReadingBeyondTheUsualConsumptionIsSentOnlyWhenConfirmed()
         {
-            var phone = SignedInWithRealties();
+            var phone = NewUserWithTwoRealties();
             ReadingsOfTestovaya(phone);
             Reading(phone, "0451277", "19,6");
             Send(phone);
@@ -168,7 +157,7 @@ namespace Welnolin.Tests
         [Fact]
         public void SentReadingsComeBackFilledInAndAreNotSentAgain()
         {
-            var phone = SignedInWithRealties();
+            var phone = NewUserWithTwoRealties();
             TapItem(phone, "Показания");
             Reading(phone, "19923015", "333,5");
             Send(phone);

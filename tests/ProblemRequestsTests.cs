@@ -30,7 +30,7 @@ namespace Welnolin.Tests
         [Fact]
         public void NewRequestWithPorchFloorHourAndPhotoIsListedAndOpens()
         {
-            var phone = SeededUserWithPhoto();
+            var phone = SeededUserWithPhoto(newUser: true);
             OpenForm(phone);
             FillCommonPlace(phone, "2", "5", "13:00");
             Tap(phone, "icon:attach");

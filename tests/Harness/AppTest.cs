@@ -139,6 +139,17 @@ namespace Welnolin.Tests.Harness
             return phone;
         }
 
+        /// <summary>A new user who added the realties 9392 (Примерная 1, 114) and 17833 (Тестовая 2, 230); ends on the home tab.</summary>
+        protected Phone NewUserWithTwoRealties()
+        {
+            var phone = NewUserWith("114", "10000001");
+            Do(phone, "tab 3");
+            Tap(phone, "Добавить");
+            AddRealty(phone, "Тестовая", "ул. Тестовая, д. 2", "230", "10000002");
+            Do(phone, "answer Ок", "tab 1");
+            return phone;
+        }
+
         /// <summary>Registers a new user on a new phone and signs in; ends on the home tab.</summary>
         protected Phone SignedIn(out string number, string password = "secret1")
         {

@@ -25,6 +25,7 @@ namespace Welnolin.Tests
             TapItem(phone, "Газета");
             Assert.Contains("== Газета (MediaListPage)", Screen);
             Assert.True(Screen.IndexOf("Вестник дома №3") < Screen.IndexOf("Вестник дома №1"), Screen);
+            Assert.DoesNotContain("Загрузить еще", Screen);
             TapItem(phone, "Вестник дома №2");
             Assert.Matches(@"opened: http://127\.0\.0\.1:\d+/files/newspapers/6c1e4f0a-0000-4000-8000-000000000102\.pdf", Screen);
         }
@@ -32,10 +33,19 @@ namespace Welnolin.Tests
         [Fact]
         public void NewMarkerShowsWhileAnIssueIsUnseenAndGoesOnceTheListWasOpened()
         {
-            NewUserWith("115", "10000004");
+            // a user with realty 9392 signs in on a new phone, which has seen no issue yet
+            var phone = Launch();
+            var number = NewPhoneNumber();
+            Register(phone, number, "secret1");
+            lock (Server.State.Sync) Server.State.FindUser("+7" + number).Realties.Add("9392");
+            SignIn(phone, number, "secret1");
+            Assert.Contains("(icon:circle)", Tile(Screen, "Газета"));
+            // the menu is not rebuilt on a return to the home tab, so the marker stays
+            Do(phone, "tab 2", "tab 1");
+            Assert.Contains("(icon:circle)", Tile(Screen, "Газета"));
             lock (Server.State.Sync) Server.State.Newspapers.Add(new MediaItem
                 { Id = Guid.NewGuid().ToString(), Title = "Вестник дома №4", Teaser = "Весна.", IncrementId = 104, Date = DateTime.Now });
-            var phone = Launch(DataFolder);
+            phone = Launch(DataFolder);
             Assert.Contains("(icon:circle)", Tile(Screen, "Газета"));
             TapItem(phone, "Газета");
             Assert.Contains("Вестник дома №4", Screen);

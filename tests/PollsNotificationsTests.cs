@@ -12,15 +12,15 @@ namespace Welnolin.Tests
     {
         User user;
 
-        /// <summary>A newly registered user signed in on a new phone, with realty 9392 (polls on) when asked;
+        /// <summary>A newly registered user signed in on a new phone, with the realties given (9392 has polls on);
         /// ends on the home tab.</summary>
-        Phone NewUser(bool withRealty = false)
+        Phone NewUser(params string[] realties)
         {
             var phone = Launch();
             var number = NewPhoneNumber();
             Register(phone, number, "secret1");
             user = Server.State.FindUser("+7" + number);
-            if (withRealty) user.Realties.Add("9392");
+            user.Realties.AddRange(realties);
             SignIn(phone, number, "secret1");
             return phone;
         }
@@ -46,7 +46,7 @@ namespace Welnolin.Tests
         [Fact]
         public void NewUserVotesAndSeesTheVoteInTheStatistics()
         {
-            var phone = NewUser(withRealty: true);
+            var phone = NewUser("9392");
             TapItem(phone, "Голосования");
             TapItem(phone, "Благоустройство двора");
             TapItem(phone, "Парковку");
@@ -87,7 +87,24 @@ namespace Welnolin.Tests
             OpenPollFromNotification(phone);
             Assert.Contains("== Голосования (PollViewPage)", Screen);
             Assert.Contains("Благоустройство двора", Screen);
+            Assert.Contains("Выберите, что появится во дворе в следующем году.", Screen);
             Assert.Contains("button: Проголосовать", Screen);
+        }
+
+        [Fact]
+        public void MeterNotificationsOpenTheReadingsAndTheMetersOfTheRealtyTheyName()
+        {
+            // 17833 comes first, so it is the selected realty; the meter notification names 9392
+            var phone = NewUser("17833", "9392");
+            Do(phone, "tab 2");
+            TapItem(phone, "Передайте показания");
+            Tap(phone, "Передать показания");
+            Assert.Contains("== Показания (TransferMeters)", Screen);
+            Do(phone, "back", "back");
+            TapItem(phone, "История показаний");
+            Tap(phone, "К приборам учета");
+            Assert.Contains("== Приборы учета (MetersPage)", Screen);
+            Assert.Matches(@"item: \(current\)\n\s*Примерная 1, 114\n", Screen);
         }
 
         [Fact]
@@ -117,7 +134,7 @@ namespace Welnolin.Tests
         [Fact]
         public void PollWithResultsAfterClosingShowsTheOwnAnswerInsteadOfStatistics()
         {
-            var phone = NewUser(withRealty: true);
+            var phone = NewUser("9392");
             TapItem(phone, "Голосования");
             TapItem(phone, "Капитальный ремонт кровли");
             TapItem(phone, "Против");

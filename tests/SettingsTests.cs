@@ -101,7 +101,8 @@ namespace Welnolin.Tests
             Tap(phone, "Не получается войти?");
             Do(phone, "answer Да");
             Assert.Contains("== (EnteringPhonePage)", Screen);
-            Do(phone, "quit");
+            // "back" ends the app at once, with no sleep to save the properties
+            Do(phone, "back");
             Launch(DataFolder);
             Assert.DoesNotContain("EnterPinCodePage", Screen);
             Assert.Contains("== (EnteringPhonePage)", Screen);
@@ -169,10 +170,9 @@ namespace Welnolin.Tests
         {
             var phone = NewUserSettings(out var number);
             Type(phone, "Email", "no-address");
-            Tap(phone, "Подтвердить email");
-            Assert.Contains("Проверьте правильность ввода email", Screen);
-            Do(phone, "answer Ок");
+            Assert.Contains("button: Подтвердить email (disabled)", Screen);
             Type(phone, "Email", "tenant@mail.example");
+            Assert.Contains("button: Подтвердить email\n", Screen);
             Tap(phone, "Подтвердить email");
             Do(phone, "answer Да");
             Assert.Contains("Письмо для подтверждения отправлено на tenant@mail.example", Screen);
@@ -182,6 +182,11 @@ namespace Welnolin.Tests
                 Assert.Equal("tenant@mail.example", user.Email);
                 Assert.False(user.EmailChecked);
             }
+            // the letter's link confirms the address; the reopened settings have nothing to confirm
+            var link = $"{Server.Url}/confirmEmail?token={Server.State.EmailToken("tenant@mail.example")}";
+            Assert.Contains("Адрес подтверждён", new System.Net.Http.HttpClient().GetStringAsync(link).Result);
+            Do(phone, "answer Закрыть", "tab 1", "tab 4");
+            Assert.Contains("button: Подтвердить email (disabled)", Screen);
         }
 
         [Fact]

@@ -268,7 +268,12 @@ namespace PhoneStandIn
 
         void WalkHeader(object header, DataTemplate template, Element owner, int depth)
         {
-            if (header is View hv) Walk(hv, depth);
+            // a header or footer view is a logical child of the list on Android, so it has the list's context
+            if (header is View hv)
+            {
+                BindableObject.SetInheritedBindingContext(hv, owner.BindingContext);
+                Walk(hv, depth);
+            }
             else if (header != null && template == null) Line(depth, header.ToString());
             else if (header != null) Walk(ItemView(owner, header, template, null), depth);
         }

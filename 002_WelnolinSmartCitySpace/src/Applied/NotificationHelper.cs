@@ -1,6 +1,9 @@
 using Welnolin.SmartCitySpace.Models;
 using Welnolin.SmartCitySpace.Settings;
+using Welnolin.SmartCitySpace.ViewModels;
+using Welnolin.SmartCitySpace.Views;
 using System;
+using System.Linq;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 
@@ -19,8 +22,16 @@ namespace Welnolin.SmartCitySpace.Applied
             // carrying several actions follows the earliest one listed.
             if (SelectedNotification.TryGetMetadata("GO_APPEAL", "APPEAL_ID", out value))
                 await Shell.Current.GoToAsync("//app/realty/appealview?id=" + value);
-            else if (SelectedNotification.HasAction("GO_SEND_METERS") || SelectedNotification.TryGetMetadata("GO_METER", "REALTY_ID", out value))
+            else if (SelectedNotification.HasAction("GO_SEND_METERS"))
+                await Shell.Current.Navigation.PushAsync(new TransferMeters { BindingContext = new TransferMetersViewModel() });
+            else if (SelectedNotification.TryGetMetadata("GO_METER", "REALTY_ID", out value))
             {
+                // The named realty is selected in the shared selection when it is one of the user's.
+                var shared = ((AppShell)Shell.Current).PropertyObjectsViewModel;
+                var realty = shared.Realties.FirstOrDefault(x => x.Id == value);
+                if (realty != null)
+                    shared.SelectedRealty = realty;
+                await Shell.Current.Navigation.PushAsync(new MetersPage { BindingContext = new MetersViewModel() });
             }
             else if (SelectedNotification.TryGetMetadata("GO_ACCOUNT", "ACCOUNT_ID", out value))
                 await Shell.Current.GoToAsync("//app/realty/accountview?id=" + value);

@@ -257,7 +257,7 @@ namespace Welnolin.SmartCitySpace.Auth
             SettingsManager.UserSettings.PinCodeActive = false;
             SettingsManager.UserSettings.UserPinCode = null;
             // Settings are saved here so the cleared PIN survives an app restart.
-            await SettingsManager.SaveSettings();
+            await SettingsManager.SaveSettings(true);
         }
 
         public async static Task SignOut(Page currentPage = null, string phoneNumber = null)
@@ -281,7 +281,7 @@ namespace Welnolin.SmartCitySpace.Auth
             ((AppShell)Shell.Current).PropertyObjectsViewModel.Realties.Clear();
             ((AppShell)Shell.Current).PropertyObjectsViewModel.SelectedRealty = null;
 
-            await SettingsManager.SaveSettings();
+            await SettingsManager.SaveSettings(true);
 
             // Cache clearing failures are swallowed so the user always reaches the login page.
             try

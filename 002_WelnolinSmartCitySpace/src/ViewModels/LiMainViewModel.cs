@@ -140,9 +140,14 @@ namespace Welnolin.SmartCitySpace.ViewModels
             ResetMenuItems();
         }
 
+        private Realty menuRealty;
+
         public override void OnRealtyChanged(Realty newRealty)
         {
-            // The menu follows the selected realty's features: rebuilt as on a theme change.
+            // The menu follows the selected realty's features: rebuilt as on a theme change, only
+            // when another realty than the one it was built for is selected.
+            if (newRealty?.Id == menuRealty?.Id) return;
+            menuRealty = newRealty;
             MenuItems = null;
             ResetMenuItems();
         }

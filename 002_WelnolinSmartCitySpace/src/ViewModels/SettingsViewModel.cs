@@ -157,6 +157,7 @@ namespace Welnolin.SmartCitySpace.ViewModels
                 {
                     emailValid = value;
                     OnPropertyChanged(nameof(EmailValid));
+                    OnPropertyChanged(nameof(EmailConfirmationActive));
                 }
             }
         }

@@ -34,11 +34,7 @@ namespace Welnolin.Tests
         public void NewMarkerShowsWhileAnIssueIsUnseenAndGoesOnceTheListWasOpened()
         {
             // a user with realty 9392 signs in on a new phone, which has seen no issue yet
-            var phone = Launch();
-            var number = NewPhoneNumber();
-            Register(phone, number, "secret1");
-            lock (Server.State.Sync) Server.State.FindUser("+7" + number).Realties.Add("9392");
-            SignIn(phone, number, "secret1");
+            var phone = SignedIn(out _, "9392");
             Assert.Contains("(icon:circle)", Tile(Screen, "Газета"));
             // the menu is not rebuilt on a return to the home tab, so the marker stays
             Do(phone, "tab 2", "tab 1");

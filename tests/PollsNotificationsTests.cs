@@ -16,12 +16,8 @@ namespace Welnolin.Tests
         /// ends on the home tab.</summary>
         Phone NewUser(params string[] realties)
         {
-            var phone = Launch();
-            var number = NewPhoneNumber();
-            Register(phone, number, "secret1");
+            var phone = SignedIn(out var number, realties);
             user = Server.State.FindUser("+7" + number);
-            user.Realties.AddRange(realties);
-            SignIn(phone, number, "secret1");
             return phone;
         }
 

@@ -128,35 +128,33 @@ namespace Welnolin.Tests.Harness
             return Tap(phone, "Добавить объект");
         }
 
-        /// <summary>A new user who added a unit of Примерная 1 with an account of it; ends on the home tab.</summary>
-        protected Phone NewUserWith(string unit, string account)
+        /// <summary>From the home tab: adds the realty on the realties tab as AddRealty does; ends on the home tab.</summary>
+        Phone AddOnRealtiesTab(Phone phone, string search, string suggestion, string unit, string account)
         {
-            var phone = SignedIn(out _);
             Do(phone, "tab 3");
             Tap(phone, "Добавить");
-            AddRealty(phone, "Примерная 1", "ул. Примерная, д. 1", unit, account);
+            AddRealty(phone, search, suggestion, unit, account);
             Do(phone, "answer Ок", "tab 1");
             return phone;
         }
+
+        /// <summary>A new user who added a unit of Примерная 1 with an account of it; ends on the home tab.</summary>
+        protected Phone NewUserWith(string unit, string account) =>
+            AddOnRealtiesTab(SignedIn(out _), "Примерная 1", "ул. Примерная, д. 1", unit, account);
 
         /// <summary>A new user who added the realties 9392 (Примерная 1, 114) and 17833 (Тестовая 2, 230); ends on the home tab.</summary>
-        protected Phone NewUserWithTwoRealties()
-        {
-            var phone = NewUserWith("114", "10000001");
-            Do(phone, "tab 3");
-            Tap(phone, "Добавить");
-            AddRealty(phone, "Тестовая", "ул. Тестовая, д. 2", "230", "10000002");
-            Do(phone, "answer Ок", "tab 1");
-            return phone;
-        }
+        protected Phone NewUserWithTwoRealties() =>
+            AddOnRealtiesTab(NewUserWith("114", "10000001"), "Тестовая", "ул. Тестовая, д. 2", "230", "10000002");
 
-        /// <summary>Registers a new user on a new phone and signs in; ends on the home tab.</summary>
-        protected Phone SignedIn(out string number, string password = "secret1")
+        /// <summary>Registers a new user (password secret1) on a new phone, gives it the realties on the server and
+        /// signs in; ends on the home tab.</summary>
+        protected Phone SignedIn(out string number, params string[] realties)
         {
             var phone = Launch();
             number = NewPhoneNumber();
-            Register(phone, number, password);
-            SignIn(phone, number, password);
+            Register(phone, number, "secret1");
+            lock (Server.State.Sync) Server.State.FindUser("+7" + number).Realties.AddRange(realties);
+            SignIn(phone, number, "secret1");
             return phone;
         }
     }

@@ -532,8 +532,11 @@ namespace Welnolin.SmartCitySpace.Controls
             // Any property whose name ends in "Color" re-runs SetColor, and that includes the
             // BackgroundColor that SetColor itself assigns. The re-entry stops because assigning a
             // bindable property its current value raises no PropertyChanged. Only names ending in
-            // Color or ColorChangeable, plus IsWarningEnabled, trigger a recompute here.
-            if (propertyName?.EndsWith("Color") == true || propertyName?.EndsWith("ColorChangeable") == true || propertyName == "IsWarningEnabled")
+            // Color or ColorChangeable, plus the warning flags and the two background colours,
+            // trigger a recompute here.
+            if (propertyName?.EndsWith("Color") == true || propertyName?.EndsWith("ColorChangeable") == true || propertyName == "IsWarningEnabled"
+                || propertyName == "IsWarningMessageEnabled" || propertyName == "IsWarningFrameEnabled"
+                || propertyName == "BackgroundColorRegular" || propertyName == "BackgroundColorWarning")
             {
                 SetColor();
             } else if (propertyName == "IconGlyph") {

@@ -31,7 +31,7 @@ namespace Welnolin.SmartCitySpace.Controls
                 var count = 0;
                 // ItemsSource is a plain IEnumerable with no count, so it is enumerated to count
                 // the entries.
-                foreach (var itemView in this.ItemsSource)
+                foreach (var itemView in this.ItemsSource ?? Enumerable.Empty<object>())
                 {
                     count++;
                 }

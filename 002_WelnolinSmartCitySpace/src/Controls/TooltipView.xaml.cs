@@ -113,12 +113,12 @@ namespace Welnolin.SmartCitySpace.Controls
                 // the catch and shows all nines. The fraction is dropped toward zero, so -1.5
                 // gives -1.
                 IntPart = (int)LastValue;
-                IntPartString = IntPart.ToString($"D{IntPartLen}");
+                IntPartString = Math.Abs(IntPart).ToString($"D{IntPartLen}");
 
                 // Values that fit in an int but need more digits than IntPartLen also show all
                 // nines. For example, with 3 digits the limit is 1000, so 999 shows as 999 and
                 // 1000 shows as 999.
-                if (IntPart >= IntegerDigits10Pow) { throw new OverflowException(); }
+                if (Math.Abs(IntPart) >= IntegerDigits10Pow) { throw new OverflowException(); }
 
                 string LastValueString = LastValue.ToString(CultureInfo.InvariantCulture);
                 int DotIndex = LastValueString.IndexOf('.');
@@ -134,6 +134,14 @@ namespace Welnolin.SmartCitySpace.Controls
                 IntPartString = new string('9', IntPartLen);
                 FracPartString = new string('9', FracPartLen);
             }
+
+                if (LastValue < 0)
+                {
+                    Label signLabel = new Label() { Text = "-" };
+                    SetLabelStyleIfExists(signLabel, "IntegerDigit");
+
+                    DigitStack.Children.Add(signLabel);
+                }
 
                 // Leading zeros stay dimmed until the first nonzero digit. After that, every digit
                 // uses the integer style, including later zeros, so 00102 dims only the first two.

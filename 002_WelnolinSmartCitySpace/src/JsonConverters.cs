@@ -114,23 +114,22 @@ namespace Welnolin.SmartCitySpace
         {
           return new DateTime(year, month, 1);
         }
-        // "yyyyMMdd". Day 31 in a short month passes this check, and the DateTime constructor then
-        // throws.
+        // "yyyyMMdd". The day is checked against the length of the month.
         if (sDate.Length == 8 &&
             int.TryParse(sDate.Substring(0, 4), out year) &&
             int.TryParse(sDate.Substring(4, 2), out month) &&
             int.TryParse(sDate.Substring(6, 2), out int day) &&
-            month > 0 && month <= 12 && day > 0 && day <= 31)
+            month > 0 && month <= 12 && day > 0 && day <= DateTime.DaysInMonth(year, month))
         {
           return new DateTime(year, month, day);
         }
 
-        // "yyyy-MM-dd" with the day unchecked, so invalid days throw from the constructor.
+        // "yyyy-MM-dd", with the day checked against the length of the month.
         if (sDate.Length == 10 &&
             int.TryParse(sDate.Substring(0, 4), out year) &&
             int.TryParse(sDate.Substring(5, 2), out month) &&
             int.TryParse(sDate.Substring(8, 2), out day) &&
-            month > 0 && month <= 12)
+            month > 0 && month <= 12 && day > 0 && day <= DateTime.DaysInMonth(year, month))
         {
           return new DateTime(year, month, day);
         }

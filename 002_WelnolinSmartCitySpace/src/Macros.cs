@@ -118,8 +118,8 @@ namespace Welnolin.SmartCitySpace
                 if (isEnumerable)
                 {
                     var tempEnum = memVal as IEnumerable;
-                    // A null collection value throws here, outside the try block.
-                    foreach (var el in tempEnum)
+                    // A null collection value is listed as empty.
+                    foreach (var el in tempEnum ?? Enumerable.Empty<object>())
                     {
                         if (showTree && el?.GetType()?.GetInterface(nameof(ITracable)) != null)
                         {
@@ -131,7 +131,7 @@ namespace Welnolin.SmartCitySpace
                         str += ", ";
                     }
                 }
-                else if (showTree && isTracable)
+                else if (showTree && isTracable && memVal != null)
                 {
                     str += memVal.ToStringMembers(skipDefauls, skipMethods, showTypes, showTree).Shift();
                 }

@@ -57,7 +57,7 @@ namespace Welnolin.Tests
             // the switches: [1] Таблица, [2] График, [3] Прибор
             Do(phone, "toggle 2");
             Assert.DoesNotContain("263.806", Screen);
-            Assert.Matches(@"октябрь \d+  4,706 м³\s+ноябрь \d+  5 м³", Screen);
+            Assert.Matches(@"октябрь \d{4}  4,706 м³\s+ноябрь \d{4}  5 м³", Screen);
 
             Do(phone, "toggle 3");
             Assert.Contains("СГВ-15", Screen);

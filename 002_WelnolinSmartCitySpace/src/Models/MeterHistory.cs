@@ -112,7 +112,7 @@ namespace Welnolin.SmartCitySpace.Models
             {
                 // Month and year only, e.g. the month name followed by the year in the current
                 // culture.
-                return SendDate.ToString("MMMM y", Text.GetCurrentCultureInfo());
+                return SendDate.ToString("MMMM yyyy", Text.GetCurrentCultureInfo());
             }
         }
 

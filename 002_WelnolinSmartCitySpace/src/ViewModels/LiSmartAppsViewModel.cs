@@ -50,7 +50,9 @@ namespace Welnolin.SmartCitySpace.ViewModels
             // Throws if path is null or not an absolute URI.
             var uri = new Uri(path);
             // Segments[0] is always "/", so a URL with no path after the host has no Segments[1]
-            // and this throws IndexOutOfRangeException.
+            // and only the host is returned.
+            if (uri.Segments.Length < 2)
+                return uri.Host;
             return uri.Host + "/" + uri.Segments[1] + "..";
         }
 

@@ -63,6 +63,8 @@ namespace Welnolin.SmartCitySpace.ViewModels.Marketplace {
 					return;
 				IsBusy = true;
 				try {
+					if (this.SelectedRealty == null)
+						return;
 					var tmpResult = await DataStore.SearchMarketplaceServices(SearchString,this.SelectedRealty.AccountNumber);
 					// The second argument to AddAll is passed as true, and only the AddAll call
 					// shows what that does to earlier results.

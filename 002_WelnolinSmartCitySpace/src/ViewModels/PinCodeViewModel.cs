@@ -97,9 +97,9 @@ namespace Welnolin.SmartCitySpace.ViewModels
                 try
                 {
                     FingerprintBisy = true;
-                    // CheckFingerprint is async void, so FingerprintBisy is cleared before the
-                    // scan ends and its errors are not caught here.
-                    CheckFingerprint(true);
+                    // The scan is awaited, so FingerprintBisy stays set until it ends and its
+                    // errors are caught here.
+                    await CheckFingerprintAsync(true);
                 }
                 catch (Exception exception) { App.RegisterException(exception); }
                 finally { FingerprintBisy = false; }
@@ -133,6 +133,11 @@ namespace Welnolin.SmartCitySpace.ViewModels
         }
 
         async private void CheckFingerprint(bool useDialog)
+        {
+            await CheckFingerprintAsync(useDialog);
+        }
+
+        private async Task CheckFingerprintAsync(bool useDialog)
         {
             var request = new AuthenticationRequestConfiguration("Вход в приложение", "Прикоснитесь к сенсору отпечатка пальцев..");
             var result = await CrossFingerprint.Current.AuthenticateAsync(request);

@@ -305,7 +305,7 @@ namespace Welnolin.SmartCitySpace.ViewModels
                 {
                     IsShowValidation = true;
                 }
-                if (!FormValidationSuccess)
+                if (!FormValidationSuccess || Realty == null)
                 {
                     return;
                 }

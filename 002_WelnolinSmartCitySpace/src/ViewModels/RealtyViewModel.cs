@@ -234,10 +234,25 @@ namespace Welnolin.SmartCitySpace.ViewModels
     public class CommonRealtyViewModel : BaseRealtyViewModel, ViewModels.Base.IRealtyViewModel
     {
         /// <summary>
-        /// Only a getter is overridden, so assigning Realties here still sets the base field, which
-        /// this getter never returns.
+        /// Assigning Realties here replaces the contents of the shared list held by the shell's
+        /// view model.
         /// </summary>
-        public override ObservableCollection<Models.Realty> Realties { get => ((AppShell)Xamarin.Forms.Shell.Current).PropertyObjectsViewModel.Realties; }
+        public override ObservableCollection<Models.Realty> Realties
+        {
+            get => ((AppShell)Xamarin.Forms.Shell.Current).PropertyObjectsViewModel.Realties;
+            set
+            {
+                var shared = ((AppShell)Xamarin.Forms.Shell.Current).PropertyObjectsViewModel.Realties;
+                if (!ReferenceEquals(shared, value))
+                {
+                    shared.Clear();
+                    if (value != null)
+                        foreach (var r in value)
+                            shared.Add(r);
+                }
+                OnPropertyChanged(nameof(Realties));
+            }
+        }
         public override Models.Realty SelectedRealty
         {
             get => ((AppShell)Xamarin.Forms.Shell.Current).PropertyObjectsViewModel.SelectedRealty;

@@ -19,13 +19,16 @@ namespace Welnolin.SmartCitySpace.Views.Behaviours
         {
             try
             {
-                // Empty input fails as missing only when required. Otherwise it reaches
-                // MailAddress, which throws, and the input is reported as malformed.
+                // Empty input fails as missing only when required. Otherwise it is
+                // accepted as an empty optional value.
                 if (string.IsNullOrWhiteSpace(text) && IsRequired)
                 {
                     message = "Поле email не заполнено";
                     return false;
                 }
+
+                if (string.IsNullOrWhiteSpace(text))
+                    return true;
 
                 var addr = new System.Net.Mail.MailAddress(text);
                 return addr.Address == text;

@@ -110,7 +110,7 @@ namespace Welnolin.SmartCitySpace.Views
             }
             // Only reached when every validation result on the e-mail field passed; the first
             // failing result shows its message and stops.
-            if(!ViewModel.IsPaymentAvailable)
+            if(ViewModel == null || !ViewModel.IsPaymentAvailable)
             {
                 await DisplayAlert(Text.Get(TT.INFORMATION, Lan.CURRENT), Text.Get(TT.PAYMENT_IS_NOT_AVAILABLE, Lan.CURRENT), "OK");
                 return;

@@ -18,9 +18,12 @@ namespace Welnolin.SmartCitySpace.Views.Converters
         /// </summary>
         private ICommand _navigationCommand = new Command<string>(
             (url) => {
-                // new Uri throws for a relative or malformed link, so each link must be an
-                // absolute address.
-                Launcher.OpenAsync(new Uri(url));
+                // A relative or malformed link is ignored, so only absolute addresses are
+                // opened.
+                if (Uri.TryCreate(url, UriKind.Absolute, out var uri))
+                {
+                    Launcher.OpenAsync(uri);
+                }
             });
 
         /// <summary>

@@ -298,9 +298,8 @@ namespace Welnolin.SmartCitySpace.Views
                 StoriesContainer.Opacity = 0;
                 StoriesContainer.IsVisible = false;
 
-                // Unlike the news handler, op2 is not null-checked here, so a null result throws.
                 var op2 = AuthenticationService.GetFirstSurveys();
-                if (op2.Item1 != null && op2.Item2 != null)
+                if (op2 != null && op2.Item1 != null && op2.Item2 != null)
                 {
                     SurveyToIgnore survey = new SurveyToIgnore(op2.Item1, op2.Item2);
                     var ModalSurvey = (this as IAuthActions).DependentPageShow(new SurveyPage(survey.MosquittoUrl, survey.Topic, op2.Item2, account.Item3), nameof(SurveyPage) + ",Stack:" + account.Item3);

@@ -45,6 +45,11 @@ namespace Welnolin.SmartCitySpace.Views.Meters
             {
                 // Every assignment re-renders, including assigning the same model again from
                 // BindingContextChanged.
+                if (!ReferenceEquals(this.model, value))
+                {
+                    this.ScalesStackLayout.Children.Clear();
+                    Scales.Clear();
+                }
                 this.model = value;
                 this.Render();
             }
@@ -58,7 +63,7 @@ namespace Welnolin.SmartCitySpace.Views.Meters
                 {
                     // Scales are matched by reference against the bound MeterFace's scale objects,
                     // so re-rendering the same model adds no duplicate rows; a scale removed from
-                    // the model keeps its row until the model is set to null.
+                    // the model keeps its row until another model is set.
                     if (!Scales.Any((item) => item.Model == scale))
                     {
                         var scale_entry = new ScaleEntry { BindingContext = scale };
@@ -77,14 +82,15 @@ namespace Welnolin.SmartCitySpace.Views.Meters
                 {
                     this.AccessBlock.IsVisible = true;
                     this.ScalesStackLayout.IsVisible = false;
+                    accessButton.IsVisible = true;
                     accessMessage.Text = this.model.SendValueRestrictionReason;
                 }
                 else
                 {
                     this.AccessBlock.IsVisible = true;
                     this.ScalesStackLayout.IsVisible = false;
-                    // Only this branch hides the edit button, and no branch shows it again, so a
-                    // card that once rendered a restricted meter keeps it hidden.
+                    // Only this branch hides the edit button; the notification branch shows it
+                    // again.
                     accessButton.IsVisible = false;
 
                     accessMessage.Text = this.model.SendValueRestrictionReason;
@@ -92,8 +98,7 @@ namespace Welnolin.SmartCitySpace.Views.Meters
             }
             else
             {
-                // A null model is the only path that clears rows, so switching straight from one
-                // meter to another keeps the earlier meter's rows.
+                // Rows are cleared whenever a different model, including null, is assigned.
                 this.ScalesStackLayout.Children.Clear();
                 Scales.Clear();
             }

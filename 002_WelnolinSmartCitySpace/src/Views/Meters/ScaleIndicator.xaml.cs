@@ -101,10 +101,15 @@ namespace Welnolin.SmartCitySpace.Views.Meters {
 				// The decimal-to-int cast throws OverflowException outside the int range, so such
 				// values fall into the all-nines branch below; inside that range, values at or
 				// above 10^IntegerPartNum are sent there by the check after formatting.
-				long MajorValue = (int)LastValue;
+				long MajorValue = (int)Math.Abs(LastValue);
 				MajorDigits = MajorValue.ToString("D" + maxIntDigitsNum.ToString());
 
 				if (MajorValue >= IntegerDigits10Pow) throw new OverflowException();
+				if (LastValue < 0) {
+					// The minus sign takes the first box, so the magnitude must fit in the rest.
+					if (MajorValue >= IntegerDigits10Pow / 10) throw new OverflowException();
+					MajorDigits = "-" + MajorDigits.Substring(1);
+				}
 
 				// Culture-dependent ToString may use a comma as decimal mark; normalising to '.'
 				// lets one IndexOf find it. Only the text after the mark is used, so e.g. 22.28
@@ -162,7 +167,8 @@ namespace Welnolin.SmartCitySpace.Views.Meters {
 
 		private void SetLabelStyleIfExists(Label label, string dynamicStyleName) {
 			// A missing key leaves the label with its default style instead of failing.
-			object resourceObject = Resources[dynamicStyleName];
+			object resourceObject;
+			Resources.TryGetValue(dynamicStyleName, out resourceObject);
 			if(resourceObject is Style) {
 				label.Style = (Style)resourceObject;
 			}

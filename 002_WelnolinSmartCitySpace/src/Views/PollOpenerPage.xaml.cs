@@ -53,6 +53,12 @@ namespace Welnolin.SmartCitySpace.Views
                     viewModel.SelectedPoll = poll;
                     BindingContext = viewModel;
                 }
+                else
+                {
+                    await DisplayAlert("Alert", "No data", "OK");
+                    await Shell.Current.Navigation.PopAsync();
+                    return;
+                }
             }
             else
             {

@@ -120,6 +120,8 @@ namespace Welnolin.Tests
             Do(phone, "answer Ок");
             Assert.Contains("(RealtyAddPage)", Screen);
             Assert.Empty(Server.State.FindUser("+7" + number).Realties);
+            Type(phone, "Улица и номер дома", "Примерная 1");
+            Assert.Contains("Добавить объект (disabled)", Screen);
         }
 
         /// <summary>The number of the list item (or tap area) whose lines hold the text.</summary>

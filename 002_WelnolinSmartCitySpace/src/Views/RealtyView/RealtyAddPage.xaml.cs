@@ -27,6 +27,8 @@ namespace Welnolin.SmartCitySpace.Views.RealtyView
             if (e.Reason == AutoSuggestionBoxTextChangeReason.UserInput)
             {
                 AutoSuggestBox sbox = (AutoSuggestBox)sender;
+                RealtyStreet = null;
+                CheckSubmitEnabled();
                 if (string.IsNullOrWhiteSpace(sbox?.Text)) { return; }
 
                 List<SuitableAddressDto> suitableAddressDtos = await DependencyService.Get<IRealtyWebWork>().GetSuitableAddress(sbox.Text, null);

@@ -302,8 +302,11 @@ namespace Welnolin.SmartCitySpace.Views.UserView
                 // hint in place.
                 HideActivity();
             }
-            catch
+            catch (Exception exc)
             {
+                App.RegisterException(exc);
+                SetHint(Localization.Extensions.T(Localization.TT.ERROR_HAS_OCCURRED), false);
+                ConfirmCodeLoginEntry.IsEnabled = true;
                 return;
             }
             finally

@@ -247,10 +247,10 @@ namespace Welnolin.SmartCitySpace.Views.UserView
             // only read for its error message.
             if (!AccountManager.IsAuthorized)
             {
-                NotificatinMessage(loginResult.ErrorMessage, false);
                 // Going back to AuthEnteringPassword re-enables the inputs and the submit button
                 // that AuthInProgress disabled, so the user can retry.
                 await ChangeState(LoginState.AuthEnteringPassword);
+                NotificatinMessage(loginResult.ErrorMessage, false);
                 return;
             }
 
@@ -451,7 +451,7 @@ namespace Welnolin.SmartCitySpace.Views.UserView
                     ConfirmCodeLoginEntry.Opacity = 0;
                     ConfirmCodeLoginEntry.IsEnabled = false;
                     ConfirmCodeLoginEntry.IsVisible = false;
-                    ConfirmCodeLoginEntry.IsVisible = true;
+                    PasswordLoginEntry.IsVisible = true;
                     PasswordLoginEntry.IsEnabled = true;
                     await PasswordLoginEntry.FadeTo(1, 250);
 

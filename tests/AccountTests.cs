@@ -53,6 +53,12 @@ namespace Welnolin.Tests
             var phone = Launch();
             SignIn(phone, "0000000000", "forgot");
             Tap(phone, "Восстановить пароль");
+            Type(phone, "Телефон", NewPhoneNumber());
+            Tap(phone, "Отправить код подтверждения");
+            Assert.Contains("Номер телефона не зарегистрирован", Screen);
+            Tap(phone, "(icon:back)");
+            Assert.Contains("== (SingInPage)", Screen);
+            Tap(phone, "Восстановить пароль");
             Tap(phone, "Отправить код подтверждения");
             Type(phone, "Код", Server.State.LastCode("+70000000000"));
             Tap(phone, "Подтвердить номер");

@@ -574,9 +574,9 @@ namespace Welnolin.SmartCitySpace.Views.UserView {
 			}
 			IsBackTapped = true;
 
-			// The page is closed only from the first step. In every other state a tap moves one
-			// step back inside the page.
-			if (State == PageState.EnteringPhone) {
+			// The page is closed only where there is no earlier step. In every other state a tap
+			// moves one step back inside the page.
+			if (!await StepBackState()) {
 				// The page may have been shown modally or pushed, so it is removed from whichever
 				// stack holds it. If it is in neither stack, nothing is popped.
 				if (Navigation.ModalStack.Contains(this)) {
@@ -585,9 +585,6 @@ namespace Welnolin.SmartCitySpace.Views.UserView {
 				else if (Navigation.NavigationStack.Contains(this)) {
 					await Navigation.PopAsync(false);
 				}
-			}
-			else {
-				await StepBackState();
 			}
 
 			IsBackTapped = false;

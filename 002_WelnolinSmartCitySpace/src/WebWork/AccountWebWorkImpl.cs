@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -23,7 +24,7 @@ namespace Welnolin.SmartCitySpace.WebWork
         {
             // The subtraction ignores Kind, so a local DateTime is written as if it were UTC.
             writer.WriteRawValue(((DateTime)value - _epoch).TotalMilliseconds
-                                 .ToString());
+                                 .ToString(CultureInfo.InvariantCulture));
         }
 
         public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)

@@ -171,7 +171,7 @@ namespace Welnolin.SmartCitySpace.WebWork
       using ( var client = new HttpClient() )
       {
         var response = await client.SendAsync( message );
-        var result = JsonConvert.DeserializeObject<WebWorkResult>( await response.Content.ReadAsStringAsync(), Default );
+        var result = JsonConvert.DeserializeObject<WebWorkResult>( await response.Content.ReadAsStringAsync(), Default ) ?? new WebWorkResult();
         // The body is parsed first, then Status is always overwritten with the HTTP status code,
         // whatever the body said.
         result.Status = (int)response.StatusCode;
@@ -202,7 +202,7 @@ namespace Welnolin.SmartCitySpace.WebWork
       using ( var client = new HttpClient() )
       {
         var response = await client.SendAsync( message );
-        var result = JsonConvert.DeserializeObject<WebWorkResult>( await response.Content.ReadAsStringAsync(), Default );
+        var result = JsonConvert.DeserializeObject<WebWorkResult>( await response.Content.ReadAsStringAsync(), Default ) ?? new WebWorkResult();
         result.Status = (int)response.StatusCode;
         return result;
       }
@@ -227,7 +227,7 @@ namespace Welnolin.SmartCitySpace.WebWork
         DateTime = data.StartDate.GetValueOrDefault(),
         IsUrgent = data.IsImportant,
         HtmlText = data.HtmlText,
-        Metadata = JsonConvert.DeserializeObject<NotificationMetadata>( data.MetaData, Default )
+        Metadata = data.MetaData == null ? null : JsonConvert.DeserializeObject<NotificationMetadata>( data.MetaData, Default )
       };
 
       return r;
@@ -255,7 +255,7 @@ namespace Welnolin.SmartCitySpace.WebWork
       using( var client = new HttpClient() )
       {
         var response = await client.SendAsync( message );
-        var result = JsonConvert.DeserializeObject<WebWorkResult>( await response.Content.ReadAsStringAsync(), Default );
+        var result = JsonConvert.DeserializeObject<WebWorkResult>( await response.Content.ReadAsStringAsync(), Default ) ?? new WebWorkResult();
         result.Status = (int)response.StatusCode;
         return result;
       }

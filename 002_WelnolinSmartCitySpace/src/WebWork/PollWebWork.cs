@@ -97,7 +97,7 @@ namespace Welnolin.SmartCitySpace.WebWork
       using ( var client = new HttpClient() )
       {
         var response = await client.SendAsync( message );
-        var result = JsonConvert.DeserializeObject<WebWorkResult>( await response.Content.ReadAsStringAsync(), Default );
+        var result = JsonConvert.DeserializeObject<WebWorkResult>( await response.Content.ReadAsStringAsync(), Default ) ?? new WebWorkResult();
         result.Status = (int)response.StatusCode;
         return result;
       }
@@ -121,7 +121,7 @@ namespace Welnolin.SmartCitySpace.WebWork
       using ( var client = new HttpClient() )
       {
         var response = await client.SendAsync( message );
-        var result = JsonConvert.DeserializeObject<WebWorkResult>( await response.Content.ReadAsStringAsync(), Default );
+        var result = JsonConvert.DeserializeObject<WebWorkResult>( await response.Content.ReadAsStringAsync(), Default ) ?? new WebWorkResult();
         result.Status = (int)response.StatusCode;
         return result;
       }

@@ -15,7 +15,7 @@ namespace Welnolin.SmartCitySpace.WebWork.Raw
         public string Subject { get; set; }
         public string DateString { get; set; }
 
-        [JsonProperty(ItemConverterType = typeof(Iso8601JavaDateTimeConverter))]
+        [JsonConverter(typeof(Iso8601JavaDateTimeConverter))]
         public DateTime Date { get; set; }
         public string UserName { get; set; }
         public string UserAddress { get; set; }

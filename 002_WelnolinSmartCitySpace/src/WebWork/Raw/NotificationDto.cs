@@ -27,10 +27,10 @@ namespace Welnolin.SmartCitySpace.WebWork.Raw
         public bool IsImportant { get; set; }
         public bool IsViewed { get; set; }
 
-        [JsonProperty(ItemConverterType = typeof(Iso8601JavaDateTimeConverter))]
+        [JsonConverter(typeof(Iso8601JavaDateTimeConverter))]
         public DateTime? StartDate { get; set; }
 
-        [JsonProperty(ItemConverterType = typeof(Iso8601JavaDateTimeConverter))]
+        [JsonConverter(typeof(Iso8601JavaDateTimeConverter))]
         public DateTime? EndDate { get; set; }
 
         public string AccountVerCommonId { get; set; }

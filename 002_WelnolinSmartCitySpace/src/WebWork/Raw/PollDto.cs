@@ -20,17 +20,17 @@ namespace Welnolin.SmartCitySpace.WebWork.Raw
         public string UnicodeIcon { get; set; }
         public string Color { get; set; }
         
-        [JsonProperty(ItemConverterType = typeof(Iso8601JavaDateTimeConverter))]
+        [JsonConverter(typeof(Iso8601JavaDateTimeConverter))]
         public DateTime? CreatedAt { get; set; }
         
-        [JsonProperty(ItemConverterType = typeof(Iso8601JavaDateTimeConverter))]
+        [JsonConverter(typeof(Iso8601JavaDateTimeConverter))]
         public DateTime? ActivatedAt { get; set; }
         
-        [JsonProperty(ItemConverterType = typeof(Iso8601JavaDateTimeConverter))]
+        [JsonConverter(typeof(Iso8601JavaDateTimeConverter))]
         public DateTime? DeactivatedAt { get; set; }
         public bool Answered { get; set; }
         
-        [JsonProperty(ItemConverterType = typeof(Iso8601JavaDateTimeConverter))]
+        [JsonConverter(typeof(Iso8601JavaDateTimeConverter))]
         public DateTime? AnsweredDate { get; set; }
         public string PollResultType { get; set; }
 

@@ -14,10 +14,10 @@ namespace Welnolin.SmartCitySpace.WebWork.Raw
         public string UnicodeIcon { get; set; }
         public string Color { get; set; }
 
-        [JsonProperty(ItemConverterType = typeof(Iso8601JavaDateTimeConverter))]
+        [JsonConverter(typeof(Iso8601JavaDateTimeConverter))]
         public DateTime? CreatedAt { get; set; }
 
-        [JsonProperty(ItemConverterType = typeof(Iso8601JavaDateTimeConverter))]
+        [JsonConverter(typeof(Iso8601JavaDateTimeConverter))]
         public DateTime? ActivatedAt { get; set; }
 
         public IList<PollQuestionStatisticsDto> QuestionStatistics { get; set; } = new List<PollQuestionStatisticsDto>();

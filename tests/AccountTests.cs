@@ -141,6 +141,8 @@ namespace Welnolin.Tests
             Assert.Contains("Произошла ошибка", Screen);
             Assert.DoesNotContain("был отправлен", Screen);
             Assert.Contains("entry \"Код\":  (disabled)", Screen);
+            Assert.Contains("-- alert: Ошибка при получении данных", Screen);
+            Do(phone, "answer OK");
 
             lock (Server.State.Sync) Server.State.Unreachable.Clear();
             Do(phone, "back");

@@ -184,7 +184,7 @@ namespace Welnolin.SmartCitySpace.WebWork
                     }
                 }
             }
-            catch (System.Net.WebException ex)
+            catch (Exception ex) when (ex is System.Net.WebException || ex is HttpRequestException)
             {
                 // Network errors are both registered and broadcast. Timeouts and other exceptions
                 // are only registered.
@@ -341,7 +341,7 @@ namespace Welnolin.SmartCitySpace.WebWork
             {
                 return JsonConvert.DeserializeObject<WebWorkResult>(jsonContent, Default);
             }
-            catch (JsonReaderException ex)
+            catch (JsonException ex)
             {
                 App.RegisterException(ex, new Dictionary<string, string> { { "CONTENT", jsonContent } });
             }

@@ -94,6 +94,7 @@ public class MyShellBottomNavViewAppearanceTracker : Xamarin.Forms.Platform.Andr
             } else {
                 // Restores the captured list and drops the accent's colour filter, which would
                 // otherwise win over it, so a previously accented icon returns to normal tinting.
+                item.Icon.ClearColorFilter();
                 item.Icon.SetTintList(_defaultList);
                 item.Icon.ClearColorFilter();
             }

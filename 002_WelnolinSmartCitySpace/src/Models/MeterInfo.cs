@@ -241,7 +241,7 @@ namespace Welnolin.SmartCitySpace.Models
                 if (NextMaintenanceDays == null) return "нет данных";
 
                 // Zero days counts as time remaining here, while the colour for zero is red.
-                return (NextMaintenanceDays >= 0) ? //согласно п.2.16.2
+                return (NextMaintenanceDays >= 0) ?
                         "До следующей поверки осталось " + Math.Abs(NextMaintenanceDays.Value).ToString() + " дн."
                         :
                         "Срок поверки истек " + Math.Abs(NextMaintenanceDays.Value).ToString() + " дн. назад";

@@ -467,7 +467,7 @@ namespace Welnolin.SmartCitySpace.Views
         {
             internal LiMainPageOld root;
             internal object[] parentValues;
-            internal object LoadDataTemplate() => LiMainPage.LoadXamlTile(".LiMainPageOld.2.xaml");
+            internal object LoadDataTemplate() => LiMainPage.LoadXamlTile(".LiMainPageOld.RealtyCard.xaml");
         }
 
         class NewsItemTemplate

@@ -26,7 +26,7 @@ namespace Welnolin.SmartCitySpace.Views
             // other theme keeps whatever ItemTemplate InitializeComponent set.
             if (Settings.Theme == "Default")
             {
-                var emptySm = new DataTemplate(() =>
+                var newsCardTemplate = new DataTemplate(() =>
                 {
                     var newsTap = new TapGestureRecognizer
                     {
@@ -43,7 +43,7 @@ namespace Welnolin.SmartCitySpace.Views
                         path: "BindingContext.OpenNewsCommand",
                         source: newsList));
 
-                    Grid dt = new Grid
+                    Grid card = new Grid
                     {
                         ColumnDefinitions = {
                             new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) }
@@ -52,7 +52,7 @@ namespace Welnolin.SmartCitySpace.Views
                     };
                     // A dynamic resource follows later changes to the app-wide "NewsHeight" value,
                     // so every card resizes without rebuilding the template.
-                    dt.SetDynamicResource(VisualElement.WidthRequestProperty, "NewsHeight");
+                    card.SetDynamicResource(VisualElement.WidthRequestProperty, "NewsHeight");
 
                     var newsImage = new CachedImage
                     {
@@ -101,12 +101,12 @@ namespace Welnolin.SmartCitySpace.Views
                         }
                     };
 
-                    dt.Children.Add(new Grid { Children = { fold } });
+                    card.Children.Add(new Grid { Children = { fold } });
 
-                    return dt;
+                    return card;
                 });
 
-                CarouselNews.ItemTemplate = emptySm;
+                CarouselNews.ItemTemplate = newsCardTemplate;
             }
         }
     }

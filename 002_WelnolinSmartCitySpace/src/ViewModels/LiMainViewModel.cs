@@ -179,13 +179,13 @@ namespace Welnolin.SmartCitySpace.ViewModels
             // already has items; OnModeChanged and OnRealtyChanged set MenuItems to null first.
             if (SelectedRealty != null && MenuItems.Count <= 0)
             {
-                // Always null here, so every icon is requested with a null color.
-                string color = null;
+                // Always null here, so every icon is requested with a null theme.
+                string theme = null;
                 if (SelectedRealty.TransferMetersAllowed)
                 {
                     MenuItems.Add(new MenuItem
                     {
-                        IconSource = SvgImageSource.FromResource(App.GetResource("MeterMenuIcon.svg", color), Assembly.Load(App.GetResourceAssembly())),
+                        IconSource = SvgImageSource.FromResource(App.GetResource("MeterMenuIcon.svg", theme), Assembly.Load(App.GetResourceAssembly())),
                         Title = Text.Get(TT.MENU_TRANSFER_METERS, Lan.CURRENT),
                         ReactAction = async () =>
                         {
@@ -202,7 +202,7 @@ namespace Welnolin.SmartCitySpace.ViewModels
                 {
                     MenuItems.Add(new MenuItem
                     {
-                        IconSource = SvgImageSource.FromResource(App.GetResource("PayMenuIcon.svg", color), Assembly.Load(App.GetResourceAssembly())),
+                        IconSource = SvgImageSource.FromResource(App.GetResource("PayMenuIcon.svg", theme), Assembly.Load(App.GetResourceAssembly())),
                         Title = Text.Get(TT.MENU_BILLS_AND_PAYS, Lan.CURRENT),
                         ReactAction = async () =>
                         {
@@ -237,7 +237,7 @@ namespace Welnolin.SmartCitySpace.ViewModels
                 {
                     MenuItems.Add(new MenuItem
                     {
-                        IconSource = SvgImageSource.FromResource(App.GetResource("AppealMenuIcon.svg", color), Assembly.Load(App.GetResourceAssembly())),
+                        IconSource = SvgImageSource.FromResource(App.GetResource("AppealMenuIcon.svg", theme), Assembly.Load(App.GetResourceAssembly())),
                         Title = Text.Get(TT.MENU_APPEALS, Lan.CURRENT),
                         ReactAction = async () =>
                         {
@@ -254,7 +254,7 @@ namespace Welnolin.SmartCitySpace.ViewModels
                 {
                     MenuItems.Add(new MenuItem
                     {
-                        IconSource = SvgImageSource.FromResource(App.GetResource("ProblemRequestMenuIcon.svg", color), Assembly.Load(App.GetResourceAssembly())),
+                        IconSource = SvgImageSource.FromResource(App.GetResource("ProblemRequestMenuIcon.svg", theme), Assembly.Load(App.GetResourceAssembly())),
                         Title = Text.Get(TT.MENU_PROBLEM_REQUEST, Lan.CURRENT),
                         ReactAction = async () =>
                         {
@@ -280,7 +280,7 @@ namespace Welnolin.SmartCitySpace.ViewModels
                 {
                     MenuItems.Add(new MenuItem
                     {
-                        IconSource = SvgImageSource.FromResource(App.GetResource("MarketplaceMenuIcon.svg", color), Assembly.Load(App.GetResourceAssembly())),
+                        IconSource = SvgImageSource.FromResource(App.GetResource("MarketplaceMenuIcon.svg", theme), Assembly.Load(App.GetResourceAssembly())),
                         Title = Text.Get(TT.MENU_MARKETPLACE, Lan.CURRENT),
                         ReactAction = async () =>
                         {
@@ -297,7 +297,7 @@ namespace Welnolin.SmartCitySpace.ViewModels
                 {
                     MenuItems.Add(new MenuItem
                     {
-                        IconSource = SvgImageSource.FromResource(App.GetResource("CCTVMenuIcon.svg", color), Assembly.Load(App.GetResourceAssembly())),
+                        IconSource = SvgImageSource.FromResource(App.GetResource("CCTVMenuIcon.svg", theme), Assembly.Load(App.GetResourceAssembly())),
                         Title = Text.Get(TT.MENU_CCTV, Lan.CURRENT),
                         ReactAction = async () =>
                         {
@@ -314,7 +314,7 @@ namespace Welnolin.SmartCitySpace.ViewModels
                 {
                     MenuItems.Add(new MenuItem
                     {
-                        IconSource = SvgImageSource.FromResource(App.GetResource("PollMenuIcon.svg", color), Assembly.Load(App.GetResourceAssembly())),
+                        IconSource = SvgImageSource.FromResource(App.GetResource("PollMenuIcon.svg", theme), Assembly.Load(App.GetResourceAssembly())),
                         Title = Text.Get(TT.MENU_POLLS, Lan.CURRENT),
                         ReactAction = async () =>
                         {
@@ -331,7 +331,7 @@ namespace Welnolin.SmartCitySpace.ViewModels
                 {
                     MenuItems.Add(new MenuItem
                     {
-                        IconSource = SvgImageSource.FromResource(App.GetResource("NewsMenuIcon.svg", color), Assembly.Load(App.GetResourceAssembly())),
+                        IconSource = SvgImageSource.FromResource(App.GetResource("NewsMenuIcon.svg", theme), Assembly.Load(App.GetResourceAssembly())),
                         Title = Text.Get(TT.MENU_NEWS, Lan.CURRENT),
                         ReactAction = async () =>
                         {
@@ -357,7 +357,7 @@ namespace Welnolin.SmartCitySpace.ViewModels
                 {
                     MenuItems.Add(new MenuItem
                     {
-                        IconSource = SvgImageSource.FromResource(App.GetResource("NewspaperMenuIcon.svg", color), Assembly.Load(App.GetResourceAssembly())),
+                        IconSource = SvgImageSource.FromResource(App.GetResource("NewspaperMenuIcon.svg", theme), Assembly.Load(App.GetResourceAssembly())),
                         Title = Text.Get(TT.MENU_NEWSPAPER, Lan.CURRENT),
                         MediaDataType = NEWSPAPER,
                         ReactAction = async () =>
@@ -385,7 +385,7 @@ namespace Welnolin.SmartCitySpace.ViewModels
                 {
                     MenuItems.Add(new MenuItem
                     {
-                        IconSource = SvgImageSource.FromResource(App.GetResource("MeterInfoMenuIcon.svg", color), Assembly.Load(App.GetResourceAssembly())),
+                        IconSource = SvgImageSource.FromResource(App.GetResource("MeterInfoMenuIcon.svg", theme), Assembly.Load(App.GetResourceAssembly())),
                         Title = Text.Get(TT.MENU_METERS, Lan.CURRENT),
                         ReactAction = async () =>
                         {

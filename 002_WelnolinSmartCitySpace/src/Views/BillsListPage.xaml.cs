@@ -38,14 +38,14 @@ namespace Welnolin.SmartCitySpace.Views
 				return;
 
             ((ListView)sender).SelectedItem = null;
-			var abvm = new AccountViewModel();
+			var accountViewModel = new AccountViewModel();
 			// The account page opens with the property fixed so its bills stay tied to this
 			// property.
-			abvm.IsRealtyChangeEnabled = false;
-			abvm.Account = (Account)e.Item;
-			abvm.SelectedRealty = viewModel.PropertyObject;
+			accountViewModel.IsRealtyChangeEnabled = false;
+			accountViewModel.Account = (Account)e.Item;
+			accountViewModel.SelectedRealty = viewModel.PropertyObject;
             var billsPaymentPage = new BillsPaymentsPage();
-            billsPaymentPage.BindingContext = abvm;
+            billsPaymentPage.BindingContext = accountViewModel;
             await Navigation.PushAsync(billsPaymentPage);
 		}
 	}

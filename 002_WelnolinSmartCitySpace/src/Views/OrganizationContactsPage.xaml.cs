@@ -63,16 +63,16 @@ namespace Welnolin.SmartCitySpace.Views
                 // two settings can differ.
                 Url = appsettings.AppStoreShareUrl;
             }
-            ShareTextRequest snackBar = new ShareTextRequest
+            ShareTextRequest shareRequest = new ShareTextRequest
             {
                 Uri = Url,
             };
 
-            snackBar.Title = "Отправить ссылку на приложение " + appsettings.OrganizationName;
-            snackBar.Text = "Я пользуюсь приложением " + appsettings.OrganizationName;
-            snackBar.Subject = "Я пользуюсь приложением " + appsettings.OrganizationName;
+            shareRequest.Title = "Отправить ссылку на приложение " + appsettings.OrganizationName;
+            shareRequest.Text = "Я пользуюсь приложением " + appsettings.OrganizationName;
+            shareRequest.Subject = "Я пользуюсь приложением " + appsettings.OrganizationName;
 
-            await Share.RequestAsync(snackBar);
+            await Share.RequestAsync(shareRequest);
             // The event is logged only after the share sheet call returns, and whether or not the
             // user actually shared.
             Microsoft.AppCenter.Analytics.Analytics.TrackEvent("Promo", new Dictionary<string, string> { { "Action", "Share" } });

@@ -113,11 +113,11 @@ namespace Welnolin.SmartCitySpace.Views
                     await SettingsManager.SaveSettings();
                 });
                 var enterPinCodePage = new EnterPinCodePage();
-                var pinPage = new PinCodeEnterViewModel
+                var pinViewModel = new PinCodeEnterViewModel
                 {
                     Title = "PIN",
                 };
-                enterPinCodePage.BindingContext = pinPage;
+                enterPinCodePage.BindingContext = pinViewModel;
                 await this.Navigation.PushModalAsync(enterPinCodePage);
             }
             

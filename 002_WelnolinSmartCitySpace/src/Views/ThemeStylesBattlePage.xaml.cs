@@ -39,12 +39,12 @@ namespace Welnolin.SmartCitySpace.Views
 
 		void Button_Clicked(System.Object sender, System.EventArgs e)
 		{
-			var label = sender as Button;
+			var button = sender as Button;
 			// Only a Button sender can be dialled; anything else is ignored.
-			if (label == null)
+			if (button == null)
 				return;
 
-			label.DialNumberFromButtonCommandParameter();
+			button.DialNumberFromButtonCommandParameter();
 		}
 
 		void Init()

@@ -302,10 +302,10 @@ namespace Welnolin.SmartCitySpace.WebWork
             {
                 // The body is read before checking the status code, so an error body is read and
                 // then discarded.
-                var test = await response.Content.ReadAsStringAsync();
+                var content = await response.Content.ReadAsStringAsync();
                 if (response.IsSuccessStatusCode)
                 {
-                    var meters_raw = JsonConvert.DeserializeObject<List<MeterRaw>>(test, new JsonSerializerSettings { MissingMemberHandling = MissingMemberHandling.Ignore });
+                    var meters_raw = JsonConvert.DeserializeObject<List<MeterRaw>>(content, new JsonSerializerSettings { MissingMemberHandling = MissingMemberHandling.Ignore });
                     var meters = new List<MeterInfo>();
                     meters_raw.ForEach((raw) => { meters.Add(MeterDataAdapter.GetByRawData(raw)); });
                     meters.Sort((i1, i2) =>

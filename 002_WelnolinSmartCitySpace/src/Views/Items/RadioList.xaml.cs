@@ -19,7 +19,7 @@ namespace Welnolin.SmartCitySpace.Views.Items
         /// Defaults to -1, meaning no row chosen. The value is written from taps; setting it from
         /// outside does not change which row is checked.
         /// </summary>
-        public static BindableProperty SelectedIndexProperty = BindableProperty.Create("SelectedIndex", typeof(int), typeof(RadioList), -1, Xamarin.Forms.BindingMode.TwoWay, null, OnSelectedItemChanged);
+        public static BindableProperty SelectedIndexProperty = BindableProperty.Create("SelectedIndex", typeof(int), typeof(RadioList), -1, Xamarin.Forms.BindingMode.TwoWay, null, OnSelectedIndexChanged);
 
         public string CheckedGlyph
         {
@@ -131,7 +131,7 @@ namespace Welnolin.SmartCitySpace.Views.Items
             base.OnBindingContextChanged();
         }
 
-        private static void OnSelectedItemChanged(BindableObject bindable, object oldvalue, object newvalue)
+        private static void OnSelectedIndexChanged(BindableObject bindable, object oldvalue, object newvalue)
         {
         }
 

@@ -17,7 +17,7 @@ namespace Welnolin.SmartCitySpace.Views.Items
         /// Default -1 builds no icons. The change callback rebuilds every icon, so the count should
         /// be set before Value, Glyph, size or colours are expected to apply to icons.
         /// </summary>
-        public static BindableProperty ItemsCountProperty = BindableProperty.Create("ItemsCount", typeof(int), typeof(RatingControl), -1, Xamarin.Forms.BindingMode.TwoWay, null, OnItemsSourceChanged, null, null, null);
+        public static BindableProperty ItemsCountProperty = BindableProperty.Create("ItemsCount", typeof(int), typeof(RatingControl), -1, Xamarin.Forms.BindingMode.TwoWay, null, OnItemsCountChanged, null, null, null);
         public static BindableProperty IconSizeProperty = BindableProperty.Create("IconSize", typeof(int), typeof(RatingControl), 24, Xamarin.Forms.BindingMode.OneWay, null, IconSizePropertyChanged, null, null, null);
         public static BindableProperty SelectedIndexProperty = BindableProperty.Create("SelectedIndex", typeof(int), typeof(RatingControl), -1, Xamarin.Forms.BindingMode.TwoWay, null, null, null, null, null);
         public static BindableProperty ValueProperty = BindableProperty.Create("Value", typeof(int), typeof(RatingControl), -1, Xamarin.Forms.BindingMode.TwoWay, null, ValuePropertyChanged, null, null, null);
@@ -139,7 +139,7 @@ namespace Welnolin.SmartCitySpace.Views.Items
             var r = bindable as RatingControl;
             r.SelectedIndex = value - 1;
             // Indexes layout children up to ItemsCount, relying on the layout holding exactly
-            // ItemsCount Image children built by OnItemsSourceChanged.
+            // ItemsCount Image children built by OnItemsCountChanged.
             for (int i = 0; i < r.ItemsCount; i++)
             {
                 var item = r.layout.Children[i] as Image;
@@ -176,7 +176,7 @@ namespace Welnolin.SmartCitySpace.Views.Items
         /// not reapplied, so after a count change every icon shows unselected until Value changes
         /// or a tap occurs.
         /// </summary>
-        private static void OnItemsSourceChanged(BindableObject bindable, object oldvalue, object newvalue)
+        private static void OnItemsCountChanged(BindableObject bindable, object oldvalue, object newvalue)
         {
             var picker = bindable as RatingControl;
             picker.layout.Children.Clear();

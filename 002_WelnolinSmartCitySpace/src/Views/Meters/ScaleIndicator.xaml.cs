@@ -62,19 +62,19 @@ namespace Welnolin.SmartCitySpace.Views.Meters {
 			FractionDigitsNum = FractionPartLen;
 			this.SeparatorChar = SeparatorChar;
 
-			long vpwr = 1;
+			long power = 1;
 			// 10^IntegerPartLen is the overflow bound for the whole part, e.g. 5 digits gives
 			// 100000.
 			for (byte j = 0; j < IntegerPartLen; j++) {
-				vpwr *= 10;
+				power *= 10;
 			}
-			IntegerDigits10Pow = vpwr;
+			IntegerDigits10Pow = power;
 
-			vpwr = 1;
+			power = 1;
 			for (byte j = 0; j < FractionPartLen; j++) {
-				vpwr *= 10;
+				power *= 10;
 			}
-			FractionDigits10Pow = vpwr;
+			FractionDigits10Pow = power;
 		}
 
 		public decimal Value {

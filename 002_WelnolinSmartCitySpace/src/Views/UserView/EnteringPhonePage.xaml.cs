@@ -85,11 +85,11 @@ namespace Welnolin.SmartCitySpace.Views.UserView
 
         private bool ValidatePhoneNumber()
         {
-            var passw = PhoneEntry.Text.Trim();
+            var phoneText = PhoneEntry.Text.Trim();
             // The entry sits next to a fixed "+7" label, so the country code is added here. The
             // result is stored even when it fails the check, and password recovery passes it on
             // regardless.
-            PhoneNumber = "+7" + passw;
+            PhoneNumber = "+7" + phoneText;
 
             // This needs 8–15 digits in total with an optional leading plus. With "+7" in front,
             // the entry must hold 6–13 digits: "9001234567" becomes "+79001234567" (11 digits) and

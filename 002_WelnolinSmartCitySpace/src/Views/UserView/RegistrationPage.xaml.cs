@@ -133,12 +133,12 @@ namespace Welnolin.SmartCitySpace.Views.UserView
 			// The single & makes both checks run, so both fields get their valid/invalid marking
 			// even when the number already fails.
 			if (CheckNumber() & CheckPassword())
-				await Step2();
+				await CheckPhoneAndConfirmIt();
 			AllFormsStackLayout.IsEnabled = true;
 		}
 
 
-		private async System.Threading.Tasks.Task Step2()
+		private async System.Threading.Tasks.Task CheckPhoneAndConfirmIt()
 		{
 			try
 			{
@@ -146,13 +146,13 @@ namespace Welnolin.SmartCitySpace.Views.UserView
 				ActivityIndicator.IsRunning = true;
 				await ActivityIndicator.FadeTo(1);
 
-				bool? exists = await DependencyService.Get<ICellPhoneWebWork>().IsPhoneUnique(PhoneNumber);
+				bool? isUnique = await DependencyService.Get<ICellPhoneWebWork>().IsPhoneUnique(PhoneNumber);
 
 				// A null result means the check itself failed, so it gets a generic error instead
 				// of the "already exists" notice.
-				if (exists == true)
+				if (isUnique == true)
 					await Shell.Current.Navigation.PushModalAsync(new ConfirmPhonePage() { PhoneNumber = PhoneNumber, Password = Password }, false);
-				else if (exists == false)
+				else if (isUnique == false)
 					await DisplayAlert(string.Empty, TT.PHONENUMBER_ALREADY_EXISTS.T(), TT.OK.T());
 				else
 					await DisplayAlert(string.Empty, TT.ERROR_HAS_OCCURRED.T(), TT.OK.T());

@@ -52,7 +52,7 @@ namespace Welnolin.SmartCitySpace
         {
             if (Application.Current.Properties.ContainsKey(name))
             {
-                var result = (T)defaultVal;
+                var result = defaultVal;
                 if (Application.Current.Properties.TryGetValue(name, out var value))
                 {
                     try

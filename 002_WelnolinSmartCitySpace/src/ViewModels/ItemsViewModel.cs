@@ -32,9 +32,8 @@ namespace Welnolin.SmartCitySpace.ViewModels
             // listed.
             MessagingCenter.Subscribe<NewItemPage, Item>(this, "AddItem", async (obj, item) =>
             {
-                var newItem = item as Item;
-                Items.Add(newItem);
-                await DataStore.AddItemAsync(newItem);
+                Items.Add(item);
+                await DataStore.AddItemAsync(item);
             });
         }
 

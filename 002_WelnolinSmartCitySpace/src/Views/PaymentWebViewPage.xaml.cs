@@ -45,7 +45,7 @@ namespace Welnolin.SmartCitySpace.Views
                 // A negative balance is the debt to pay, e.g. -12.50 gives 12.50; zero or a credit
                 // balance gives 0.
                 if (ViewModel.Account.Amount < 0)
-                    amount = (double)(-ViewModel.Account.Amount);
+                    amount = -ViewModel.Account.Amount;
                 else
                     amount = 0;
             }

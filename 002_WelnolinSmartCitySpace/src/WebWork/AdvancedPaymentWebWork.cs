@@ -114,7 +114,7 @@ namespace Welnolin.SmartCitySpace.WebWork
             {
                 // Serialized with default Newtonsoft settings, not the Default settings used to
                 // read responses.
-                var content = new StringContent(JsonConvert.SerializeObject(paymentUserData).ToString(), Encoding.UTF8, "application/json");
+                var content = new StringContent(JsonConvert.SerializeObject(paymentUserData), Encoding.UTF8, "application/json");
 
                 // Builds the address with an empty query, so all payment data travels in the JSON
                 // body.

@@ -76,7 +76,7 @@ namespace Welnolin.SmartCitySpace.WebWork
                     {
                         {"accountId", accountId},
                         {"cameraId", cameraId}
-                    }).ToString(), Encoding.UTF8, "application/json");
+                    }), Encoding.UTF8, "application/json");
 
                     return CreatePostRequest("/rest/video/forpost/getStreamUrlByCameraId", dataContent, null);
                 },

@@ -28,7 +28,7 @@ namespace Welnolin.SmartCitySpace.WebWork
               { "ownerEmail", email },
               { "isEmailRequired", "true" },
               { "isFromSite", "false"}
-            } ).ToString(), Encoding.UTF8, "application/json" );
+            } ), Encoding.UTF8, "application/json" );
 
           // organizationAlias comes from settings, not from the caller.
           var url = BuildUri(

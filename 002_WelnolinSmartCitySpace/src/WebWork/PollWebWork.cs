@@ -83,7 +83,7 @@ namespace Welnolin.SmartCitySpace.WebWork
       // Only ids and the user's answers are sent; the mapping is done by the Poll-to-PollDto
       // ConvertFromRaw.
       var httpContent = new StringContent(
-        JsonConvert.SerializeObject( ConvertFromRaw( selectedPoll ), Default ).ToString(),
+        JsonConvert.SerializeObject( ConvertFromRaw( selectedPoll ), Default ),
         Encoding.UTF8,
         "application/json" );
       HttpRequestMessage message = new HttpRequestMessage

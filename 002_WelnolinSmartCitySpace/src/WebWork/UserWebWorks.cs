@@ -64,7 +64,7 @@ namespace Welnolin.SmartCitySpace.WebWork
             return await ExecutePostRequestAsync(() =>
             {
                 var sc = new StringContent(
-                    JsonConvert.SerializeObject(UserInfoAdapter.GetUserInfoRaw(userInfo), Default).ToString(),
+                    JsonConvert.SerializeObject(UserInfoAdapter.GetUserInfoRaw(userInfo), Default),
                     Encoding.UTF8, "application/json");
                 return CreatePostRequest("/rest/postUserSettings", sc);
             });
@@ -160,7 +160,7 @@ namespace Welnolin.SmartCitySpace.WebWork
             return await ExecutePostRequestAsync(() =>
             {
                 var sc = new StringContent(
-                    JsonConvert.SerializeObject(UserInfoAdapter.GetUserInfoRaw(userInfo), Default).ToString(),
+                    JsonConvert.SerializeObject(UserInfoAdapter.GetUserInfoRaw(userInfo), Default),
                     Encoding.UTF8, "application/json");
                 return CreatePostRequest("/rest/sendEmailConfirmation", sc);
             }, (content) => 
@@ -202,7 +202,7 @@ namespace Welnolin.SmartCitySpace.WebWork
             return await ExecutePostRequestAsync(() =>
             {
                 var sc = new StringContent(
-                    JsonConvert.SerializeObject(notificationSetting, Default).ToString(),
+                    JsonConvert.SerializeObject(notificationSetting, Default),
                     Encoding.UTF8, "application/json");
                 return CreatePostRequest("/rest/postNotificationRuleEventsSettings", sc);
             });
@@ -217,7 +217,7 @@ namespace Welnolin.SmartCitySpace.WebWork
             return await ExecutePostRequestAsync(() =>
             {
                 var sc = new StringContent(
-                    JsonConvert.SerializeObject(notificationSettings, Default).ToString(),
+                    JsonConvert.SerializeObject(notificationSettings, Default),
                     Encoding.UTF8, "application/json");
                 return CreatePostRequest("/rest/postNotificationRuleEventSettings", sc);
             });

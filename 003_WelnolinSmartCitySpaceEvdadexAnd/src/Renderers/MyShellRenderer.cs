@@ -56,13 +56,11 @@ public class MyShellBottomNavViewAppearanceTracker : Xamarin.Forms.Platform.Andr
 
     public override void SetAppearance(BottomNavigationView bottomView, Xamarin.Forms.IShellAppearanceElement appearance)
     {
-        var appearanceObj = appearance as IShellAppearanceElement;
-
-        var tabBarBackgroundColor = appearanceObj.EffectiveTabBarBackgroundColor;
-        var tabBarForegroundColor = appearanceObj.EffectiveTabBarForegroundColor;
-        var tabBarDisabledColor = appearanceObj.EffectiveTabBarDisabledColor;
-        var tabBarUnselectedColor = appearanceObj.EffectiveTabBarUnselectedColor;
-        var tabBarTitleColor = appearanceObj.EffectiveTabBarTitleColor;
+        var tabBarBackgroundColor = appearance.EffectiveTabBarBackgroundColor;
+        var tabBarForegroundColor = appearance.EffectiveTabBarForegroundColor;
+        var tabBarDisabledColor = appearance.EffectiveTabBarDisabledColor;
+        var tabBarUnselectedColor = appearance.EffectiveTabBarUnselectedColor;
+        var tabBarTitleColor = appearance.EffectiveTabBarTitleColor;
 
         // Captured once, before any theme is applied, so a reset can restore the bar's original
         // colours. The fallback list is built from ints because the Color overload would read this

@@ -149,7 +149,7 @@ namespace Welnolin.SmartCitySpace.Views.Meters {
 				Label Ch = new Label() {
 					Text=SeparatorChar?.ToString()
 				};
-				SetLabelStyleIfExists((Label)Ch, "IntegerDigit");
+				SetLabelStyleIfExists(Ch, "IntegerDigit");
 				DigitStack.Children.Add(Ch);
 			}
 

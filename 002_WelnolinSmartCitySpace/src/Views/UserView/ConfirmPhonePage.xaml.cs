@@ -80,7 +80,7 @@ namespace Welnolin.SmartCitySpace.Views.UserView
 
                     // Rounds up once 50 or more seconds remain in the minute. Example: 2:55 left
                     // shows "3", and 2:40 left shows "2".
-                    int minutes = Convert.ToInt32(diff.Minutes);
+                    int minutes = diff.Minutes;
                     if (diff.Seconds > 49)
                         ++minutes;
 

@@ -19,7 +19,6 @@ namespace Welnolin.SmartCitySpace.Controls
 
         private void RadioCollectionView_ChildAdded(object sender, ElementEventArgs e)
         {
-            var element = e.Element;
         }
 
         protected override Xamarin.Forms.SizeRequest OnMeasure(double widthConstraint, double heightConstraint)

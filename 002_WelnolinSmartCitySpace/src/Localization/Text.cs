@@ -267,8 +267,7 @@ namespace Welnolin.SmartCitySpace.Localization
 
         public static List<string> GetAllTTAsStringList()
         {
-            List<string> lst = System.Enum.GetValues(typeof(TT)).Cast<TT>().Select(tt => tt.ToString()).ToList();
-            return lst;
+            return System.Enum.GetValues(typeof(TT)).Cast<TT>().Select(tt => tt.ToString()).ToList();
         }
 	}
     public class LanguageAttribute:System.Attribute

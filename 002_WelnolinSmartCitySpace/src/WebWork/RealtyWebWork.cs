@@ -56,9 +56,7 @@ namespace Welnolin.SmartCitySpace.WebWork
         /// </summary>
         public static async Task<List<Realty>> GetRealties(IDataStore<Realty> dataStore = null)
         {
-            var dependencyService = DependencyService.Get<IRealtyWebWork>();
-           
-            return await dependencyService.GetRealtiesWithAccounts();
+            return await DependencyService.Get<IRealtyWebWork>().GetRealtiesWithAccounts();
         }
 
         /// <summary>

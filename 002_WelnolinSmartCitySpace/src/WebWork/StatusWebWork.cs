@@ -75,8 +75,7 @@ namespace Welnolin.SmartCitySpace.WebWork
                     string content = await response.Content.ReadAsStringAsync();
                     if (response.IsSuccessStatusCode)
                     {
-                        var statusData = JsonConvert.DeserializeObject<AppVersion>(content, Default);
-                        return statusData;
+                        return JsonConvert.DeserializeObject<AppVersion>(content, Default);
                     }
                 }
 

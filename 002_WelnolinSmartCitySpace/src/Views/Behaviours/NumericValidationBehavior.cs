@@ -58,7 +58,6 @@ namespace Welnolin.SmartCitySpace.Views.Behaviours
                 return;
             }
             var input = (args?.NewTextValue ?? "").Trim();
-            var _old = (args?.OldTextValue ?? "").Trim();
             // Blank input leaves TextColor unchanged, so a previous invalid colour stays after the
             // entry is cleared.
             if (string.IsNullOrWhiteSpace(input))

@@ -50,7 +50,6 @@ namespace Welnolin.SmartCitySpace.Views.RealtyView
 
         private void AddressAutoSuggestBox_QuerySubmitted(object sender, AutoSuggestBoxQuerySubmittedEventArgs e)
         {
-            object chosenSuggestion = e.ChosenSuggestion;
         }
 
         public SuitableAddressDto RealtyStreet { get; set; }

@@ -25,7 +25,7 @@ namespace Welnolin.SmartCitySpace.ViewModels
 
         public AppealsViewModel()
         {
-            LoadCommand = new Command(async () => await ExecuteLoadAsync(0, 10, true));
+            LoadCommand = new Command(async () => await ExecuteLoadAsync(0, Limit, true));
             OpenFormCommand = new Command(async () => {
                 var page = new NewAppealPage();
                 // The new request form is bound to the property selected now, not to later

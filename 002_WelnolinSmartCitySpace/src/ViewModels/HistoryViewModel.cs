@@ -28,7 +28,7 @@ namespace Welnolin.SmartCitySpace.ViewModels
         public PaymentHistoryViewModel()
         {
             LoadCommand = new Command(async () =>
-                await ExecuteLoadAsync(0, 10, true));
+                await ExecuteLoadAsync(0, Limit, true));
             IsBusy = false;
         }
 
@@ -56,7 +56,7 @@ namespace Welnolin.SmartCitySpace.ViewModels
         public BillHistoryViewModel()
         {
             LoadCommand = new Command(async () =>
-                await ExecuteLoadAsync(0, 10, true));
+                await ExecuteLoadAsync(0, Limit, true));
             IsBusy = false;
         }
 

@@ -27,7 +27,7 @@ namespace Welnolin.SmartCitySpace.ViewModels
             Title = Text.Get(TT.PAGE_TITLE_NOTIFICATION, Lan.CURRENT);
 
             // Always reloads the first page of 10 items.
-            LoadCommand = new Command(async () => await ExecuteLoadAsync(0, 10, true));
+            LoadCommand = new Command(async () => await ExecuteLoadAsync(0, Limit, true));
 
             OpenDetailsCommand = new Command(async (object selected) =>
             {

@@ -24,7 +24,7 @@ namespace Welnolin.SmartCitySpace.ViewModels
         {
             Title = Text.Get(TT.PAGE_TITLE_NOTIFICATION);
 
-            LoadNotificationsCommand = new Command(async () => await ExecuteLoadAsync(0, 10, true));
+            LoadNotificationsCommand = new Command(async () => await ExecuteLoadAsync(0, Limit, true));
 
             // The item is removed locally before the server call, so the list updates at once even
             // if the delete then fails.
@@ -46,7 +46,7 @@ namespace Welnolin.SmartCitySpace.ViewModels
             {
                 await DataStore.MarkAllAsRead();
                 MessagingCenter.Send(Shell.Current, MessageIds.NOTIFICATION_REFRESH);
-                await ExecuteLoadAsync(0, 10, true);
+                await ExecuteLoadAsync(0, Limit, true);
             });
 
             ActionCommand = new Command(async x =>

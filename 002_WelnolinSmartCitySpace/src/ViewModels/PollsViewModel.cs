@@ -18,7 +18,7 @@ namespace Welnolin.SmartCitySpace.ViewModels
 
         public PollsViewModel()
         {
-            LoadCommand = new Command(async () => await ExecuteLoadAsync(0, 10, true));
+            LoadCommand = new Command(async () => await ExecuteLoadAsync(0, Limit, true));
 
             IsBusy = false;
         }

@@ -24,7 +24,7 @@ namespace Welnolin.SmartCitySpace.ViewModels
         {
             // Always restarts at offset 0 with a page of 10; the third argument is passed as true
             // to the base loader.
-            LoadCommand = new Command(async () => await ExecuteLoadAsync(0, 10, true));
+            LoadCommand = new Command(async () => await ExecuteLoadAsync(0, Limit, true));
 
             OpenFormCommand = new Command(async () =>
             {

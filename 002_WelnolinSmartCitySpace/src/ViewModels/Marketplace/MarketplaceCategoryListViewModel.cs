@@ -33,7 +33,7 @@ namespace Welnolin.SmartCitySpace.ViewModels.Marketplace {
 			// Loads the first page of ten categories, then re-raises the visibility flags so the
 			// view shows categories again.
 			LoadCommand = new Command(async () => {
-				await ExecuteLoadAsync(0, 10, true);
+				await ExecuteLoadAsync(0, Limit, true);
 
 				IsCategoriesVisible = true;
 				IsSearchVisible = false;

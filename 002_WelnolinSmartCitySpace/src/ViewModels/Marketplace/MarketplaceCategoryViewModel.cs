@@ -39,7 +39,7 @@ namespace Welnolin.SmartCitySpace.ViewModels.Marketplace {
 		public MarketplaceCategoryViewModel() {
 
 			LoadCommand = new Command(async () => {
-				await ExecuteLoadAsync(0, 10, true);
+				await ExecuteLoadAsync(0, Limit, true);
 			});
 
 			OpenServiceCommand = new Command(async (x) => {

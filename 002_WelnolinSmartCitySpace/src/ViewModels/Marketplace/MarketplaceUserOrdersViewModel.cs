@@ -17,7 +17,7 @@ namespace Welnolin.SmartCitySpace.ViewModels.Marketplace {
 		public MarketplaceUserOrdersViewModel() {
 			// Assigned before any realty change, because OnRealtyChanged runs this command.
 			LoadCommand = new Command(async () => {
-				await ExecuteLoadAsync(0, 10, true);
+				await ExecuteLoadAsync(0, Limit, true);
 			});
 			OpenDetailCommand = new Command(async (x) => {
 				MarketplaceUserOrderDetailPage page = new MarketplaceUserOrderDetailPage();

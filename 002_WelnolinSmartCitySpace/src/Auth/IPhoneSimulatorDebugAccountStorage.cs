@@ -103,7 +103,7 @@ namespace Welnolin.SmartCitySpace.Auth
             }
             catch
             {
-                D.W("[DeserializeAccounts: stored accounts could not be read]", "app_events");
+                DebugLog.Write("[DeserializeAccounts: stored accounts could not be read]", "app_events");
             }
             return new List<LinAccount>();
         }

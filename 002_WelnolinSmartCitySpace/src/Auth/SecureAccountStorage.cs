@@ -98,7 +98,7 @@ namespace Welnolin.SmartCitySpace.Auth
                 return convertedList;
             } catch
             {
-                D.W("[DeserializeAccounts: stored accounts could not be read]", "app_events");
+                DebugLog.Write("[DeserializeAccounts: stored accounts could not be read]", "app_events");
             }
             return new List<LinAccount>();
         }

@@ -3,7 +3,7 @@ using Welnolin.SmartCitySpace.Services;
 
 namespace Welnolin.SmartCitySpace
 {
-  public static class D
+  public static class DebugLog
   {
     public const string APP_EVENTS = "app_events";
 
@@ -11,7 +11,7 @@ namespace Welnolin.SmartCitySpace
     /// <summary>
     /// The body is empty, so every call is a no-op whatever the message or category.
     /// </summary>
-    public static void W(string message = "\n", string category = APP_EVENTS)
+    public static void Write(string message = "\n", string category = APP_EVENTS)
     {
 
     }

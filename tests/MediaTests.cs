@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Text.RegularExpressions;
 using PortalStandIn;
 using Welnolin.Tests.Harness;
@@ -69,6 +70,21 @@ namespace Welnolin.Tests
             Do(phone, "back");
             TapItem(phone, "Видеонаблюдение");
             Assert.Contains("Нет избранных камер", Screen);
+        }
+
+        [Fact]
+        public void StarOnARealtyWithoutAHousingAccountIsIgnored()
+        {
+            // 17833 keeps only a capital repair account, so it has no primary account; the list still
+            // shows the cameras of 9392 after the switch
+            lock (Server.State.Sync)
+                foreach (var a in Server.State.AllRealties.Single(r => r.Id == "17833").Accounts)
+                    (a.ServiceName, a.ServiceType) = ("Капитальный ремонт", "CAPITAL_REPAIR");
+            var phone = SignedIn(out _, "9392", "17833");
+            TapItem(phone, "Видеонаблюдение");
+            TapItem(phone, "Тестовая 2, 230");
+            TapItem(phone, "Подъезд 1", "image button");
+            Assert.Empty(phone.Errors);
         }
 
         [Fact]

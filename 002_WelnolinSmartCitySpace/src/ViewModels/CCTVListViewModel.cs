@@ -106,6 +106,11 @@ namespace Welnolin.SmartCitySpace.ViewModels
                     return;
                 }
 
+                if (SelectedRealty is null || SelectedRealty.PrimaryAccount is null)
+                {
+                    return;
+                }
+
                 try
                 {
                     IsBusy = true;

@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using System.Text.RegularExpressions;
 using PortalStandIn;
 using Welnolin.Tests.Harness;
@@ -75,11 +74,13 @@ namespace Welnolin.Tests
         [Fact]
         public void StarOnARealtyWithoutAHousingAccountIsIgnored()
         {
-            // 17833 keeps only a capital repair account, so it has no primary account; the list still
-            // shows the cameras of 9392 after the switch
+            // 10000002, the only account of 17833, becomes a capital repair account, so 17833 has no
+            // primary account; the list still shows the cameras of 9392 after the switch
             lock (Server.State.Sync)
-                foreach (var a in Server.State.AllRealties.Single(r => r.Id == "17833").Accounts)
-                    (a.ServiceName, a.ServiceType) = ("Капитальный ремонт", "CAPITAL_REPAIR");
+            {
+                var account = Server.State.FindAccount("10000002");
+                (account.ServiceName, account.ServiceType) = ("Капитальный ремонт", "CAPITAL_REPAIR");
+            }
             var phone = SignedIn(out _, "9392", "17833");
             TapItem(phone, "Видеонаблюдение");
             TapItem(phone, "Тестовая 2, 230");
